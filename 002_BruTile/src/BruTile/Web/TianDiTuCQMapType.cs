@@ -1,0 +1,13 @@
+namespace BruTile.Web
+{
+    /// <summary>
+    /// Also picks which levels TianDiTuCQSchema keeps.
+    /// </summary>
+    public enum TianDiTuCQMapType
+    {
+        Map,
+        Satellite,
+        Roads,
+        DEM,
+    }
+}

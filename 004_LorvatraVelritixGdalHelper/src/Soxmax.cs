@@ -1,0 +1,26 @@
+using System.Data.SQLite;
+
+namespace Lorvatra.Velritix.GdalHelper
+{
+    [SQLiteFunction(Name = "soxmax", Arguments = 1, FuncType = FunctionType.Scalar)]
+    public class Soxmax : SQLiteFunction
+    {
+        /// <summary>
+        /// Largest x of the shape's bounding box. Bad or empty input gives 0.
+        /// </summary>
+        public override object Invoke(object[] arg1)
+        {
+            double xValue = 0;
+
+            try
+            {
+                OSGeo.OGR.Envelope env = new OSGeo.OGR.Envelope();
+                OSGeo.OGR.Geometry geometry = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                geometry.GetEnvelope(env);
+                xValue = env.MaxX;
+            }
+            catch { }
+            return xValue;
+        }
+    }
+}

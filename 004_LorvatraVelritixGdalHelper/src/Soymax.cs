@@ -1,0 +1,26 @@
+using System.Data.SQLite;
+
+namespace Lorvatra.Velritix.GdalHelper
+{
+    [SQLiteFunction(Name = "soymax", Arguments = 1, FuncType = FunctionType.Scalar)]
+    public class Soymax : SQLiteFunction
+    {
+        /// <summary>
+        /// Largest y of the shape's bounding box. Bad or empty input gives 0.
+        /// </summary>
+        public override object Invoke(object[] arg1)
+        {
+            double yValue = 0;
+
+            try
+            {
+                OSGeo.OGR.Envelope env = new OSGeo.OGR.Envelope();
+                OSGeo.OGR.Geometry geometry = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                geometry.GetEnvelope(env);
+                yValue = env.MaxY;
+            }
+            catch { }
+            return yValue;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+
+namespace Lorvatra.Management
+{
+    /// <summary>
+    /// Lists and opens the ".sore" result files in a map's analysisResult folder.
+    /// </summary>
+    public class AnalysisResultManagement : BaseManagement
+    {
+        public AnalysisResultManagement(string directory)
+            : base(directory)
+        {
+
+        }
+
+        public List<AnalysisResultDatabase> GetAnalysisResults()
+        {
+            List<AnalysisResultDatabase> list = new List<AnalysisResultDatabase>();
+            // Only top-level files are scanned, and the extension test is case-sensitive.
+            string[] fileNames = System.IO.Directory.GetFiles(this.Directory);
+            foreach (string fileName in fileNames)
+            {
+                if (fileName.EndsWith(AnalysisResultDatabase.Extension))
+                {
+                    AnalysisResultDatabase management = new AnalysisResultDatabase(fileName);
+                    list.Add(management);
+                }
+            }
+            return list;
+        }
+        public AnalysisResultDatabase GetAnalysisResult(string name)
+        {
+            AnalysisResultDatabase manager = null;
+            DirectoryInfo info = new DirectoryInfo(this.Directory);
+            string mapName=info.Parent.Name;
+
+            string fileName = string.Format("{0}\\{1}@{2}{3}", this.Directory, name,mapName, AnalysisResultDatabase.Extension);
+            // Returns null when no such file exists.
+            if (System.IO.File.Exists(fileName))
+            {
+                manager = new AnalysisResultDatabase(fileName);
+            }
+            return manager;
+        }
+        public void Remove(string name)
+        {
+            string fileName = string.Format("{0}\\{1}{2}", this.Directory, name, AnalysisResultDatabase.Extension);
+            // File.Delete does nothing when the file is absent.
+            File.Delete(fileName);
+        }
+
+
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+namespace Lorvatra.Management
+{
+   /// <summary>
+   /// Keeps JPEG pictures in a map's picture folder, one ".jpg" file per name.
+   /// </summary>
+   public class PictureManagement:BaseManagement
+   {
+       public PictureManagement(string directory)
+           : base(directory)
+       {
+
+       }
+       /// <summary>
+       /// 获取图片名称集合
+       /// </summary>
+       public List<string> GetPictures()
+       {
+           var files = System.IO.Directory.GetFiles(this.Directory);
+            // The extension test ignores case, and full paths are returned. Files ending in
+            // ".jpeg" are not listed.
+            List<string> names =files.ToList().Where(x=>x.ToLower().EndsWith(".jpg")).ToList();
+           return names;
+       }
+       public  void AddPicture(Stream stream, string name)
+       {
+           string destName = string.Format("{0}\\{1}.jpg", this.Directory,name);
+           // A picture with the same name is overwritten.
+           using (FileStream fStream = File.Create(destName))
+           {
+               byte[] buffer = new byte[stream.Length];
+               // The stream is copied from its start, so it must be seekable and report its
+               // Length.
+               stream.Seek(0, SeekOrigin.Begin);
+               stream.Read(buffer, 0, buffer.Length);
+               fStream.Write(buffer, 0, buffer.Length);
+           }
+   
+       }
+       /// <summary>
+       /// 获取图片路径
+       /// </summary>
+       public  string GetPicture(string name)
+       {
+           // The path is returned even when the file does not exist.
+           string imagePath = string.Format("{0}\\{1}.jpg", this.Directory, name);
+           return imagePath;
+       }
+   }
+}

@@ -1,0 +1,299 @@
+using Lorvatra.Velritix.DotSpatialHelper;
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+
+namespace Lorvatra.Velritix.DotSpatialHelper
+{
+    ///<summary>soxi(geom1,geom2):返回geom1和geom2的交集。
+    ///--@geom1 json文本格式几何图形。
+    ///--@geom2 json文本格式几何图形。
+    ///Insert-Select soxi('{"coordinates":[110.110243244561,20.0300231614865],"type":"Point"}','{"coordinates":[110.11020178946,20.0299915747297],"type":"Point"}')</summary >
+    [SQLiteFunction(Name = "soxi", Arguments = 2, FuncType = FunctionType.Scalar)]
+    public class Soxi : SQLiteFunction
+    {
+        /// <summary>
+        /// Empty string is returned for a null or empty argument, for inputs that do not intersect,
+        /// and for a polygon result whose area falls below 0.001; any exception from parsing or
+        /// geometry work is rethrown to the caller.
+        /// </summary>
+        public override object Invoke(object[] arg1)
+        {
+            string rl = string.Empty;
+
+            // Both arguments must be non-null and have non-empty text; otherwise the result is an
+            // empty string without parsing either one.
+            if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()) || arg1[1] == null || string.IsNullOrEmpty(arg1[1].ToString()))
+            {
+                rl = string.Empty;
+            }
+            else
+            {
+                try
+                {
+                    var igeo1 = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                    var igeo2 = GeometryHelper.JsonStrToGeometry(arg1[1].ToString());
+                    var type1 = igeo1.OgcGeometryType;
+                    var type2 = igeo2.OgcGeometryType;
+
+                    // The intersection is only computed when the shapes touch; disjoint inputs
+                    // leave the result as the empty string.
+                    if (igeo1.Intersects(igeo2))
+                    {
+                        var igeo3 = GetIntersection(igeo1, igeo2);
+                        var type3 = igeo3.OgcGeometryType;
+
+                        // The area filter is chosen by the type of the first input, not of the
+                        // intersection, so a polygon first argument drops any intersection smaller
+                        // than 0.001 square units, including point or line results, whose area is
+                        // zero.
+                        switch (type1)
+                        {
+                            case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                            case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                                // The threshold is in the input's coordinate units; with degree
+                                // coordinates, 0.001 is a square of about 0.0316 by 0.0316
+                                // degrees.
+                                if (igeo3.Area < 0.001)
+                                {
+                                    igeo3 = null;
+                                }
+                                break;
+                            default:
+                                break;
+                        }
+
+                        // A null here comes from the area filter or from an empty list merged by
+                        // UnionGeometry; both map to an empty string.
+                        if (igeo3 == null || igeo3.IsEmpty)
+                        {
+                            rl = string.Empty;
+                        }
+                        else
+                        {
+                            rl = GeometryHelper.GeometryToJsonStr(igeo3);
+                        }
+
+                    }
+                }
+                catch (Exception e)
+                {
+                    // Rethrowing this way resets the stack trace to this line.
+                    throw e;
+                }
+            }
+            return rl;
+        }
+
+        /// <summary>
+        /// Splits multi-part and collection inputs into single parts recursively, intersects single
+        /// parts pairwise, and merges the pieces; returns null when nothing was collected.
+        /// </summary>
+        private GeoAPI.Geometries.IGeometry GetIntersection(GeoAPI.Geometries.IGeometry geo1, GeoAPI.Geometries.IGeometry geo2)
+        {
+            GeoAPI.Geometries.IGeometry rl = null;
+            List<GeoAPI.Geometries.IGeometry> geos = new List<GeoAPI.Geometries.IGeometry>();
+            var lx1 = geo1.OgcGeometryType;
+            var lx2 = geo2.OgcGeometryType;
+
+            // Any type outside these cases falls through with no pieces, giving a null result.
+            switch (geo1.OgcGeometryType)
+            {
+                #region 几何对象与Point/LineString/Polygon求交集
+                case GeoAPI.Geometries.OgcGeometryType.Point:
+                case GeoAPI.Geometries.OgcGeometryType.LineString:
+                case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                    switch (geo2.OgcGeometryType)
+                    {
+                        case GeoAPI.Geometries.OgcGeometryType.Point:
+                        case GeoAPI.Geometries.OgcGeometryType.LineString:
+                        case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                            // The Intersects test skips building empty intersection geometries for
+                            // parts that do not touch.
+                            if (geo1.Intersects(geo2))
+                            {
+                                var igeo = geo1.Intersection(geo2);
+                                if (igeo != null)
+                                {
+                                    geos.Add(igeo);
+                                }
+                            }
+                            break;
+                        case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                            for (int i = 0; i < geo2.NumGeometries; i++)
+                            {
+                                var igeo = geo2.GetGeometryN(i);
+                                var igeo2 = GetIntersection(geo1, igeo);
+                                if (igeo2 != null)
+                                {
+                                    geos.Add(igeo2);
+                                }
+                            }
+                            break;
+                        case GeoAPI.Geometries.OgcGeometryType.GeometryCollection:
+                            for (int i = 0; i < geo2.NumGeometries; i++)
+                            {
+                                var igeo = geo2.GetGeometryN(i);
+                                var igeo2 = GetIntersection(geo1, igeo);
+                                if (igeo2 != null)
+                                {
+                                    geos.Add(igeo2);
+                                }
+                            }
+                            break;
+                        default:
+                            break;
+                    }
+                    break;
+                #endregion
+
+                #region 几何对象与MultiPoint/MultiLineString/MultiPolygon/GeometryCollection求交集
+                case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
+                case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
+                case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                case GeoAPI.Geometries.OgcGeometryType.GeometryCollection:
+                    switch (geo2.OgcGeometryType)
+                    {
+                        case GeoAPI.Geometries.OgcGeometryType.Point:
+                        case GeoAPI.Geometries.OgcGeometryType.LineString:
+                        case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                        case GeoAPI.Geometries.OgcGeometryType.GeometryCollection:
+                            // Only the first argument is split here; the second is split once the
+                            // recursion reaches a single part, so every part of one meets every
+                            // part of the other.
+                            for (int i = 0; i < geo1.NumGeometries; i++)
+                            {
+                                var igeo = geo1.GetGeometryN(i);
+                                var igeo2 = GetIntersection(igeo, geo2);
+                                if (igeo2 != null)
+                                {
+                                    geos.Add(igeo2);
+                                }
+                            }
+                            break;
+
+                        default:
+                            break;
+                    }
+                    break;
+                #endregion
+
+                default:
+                    break;
+            }
+
+            //结果合并
+            rl = UnionGeometry(geos);
+
+            return rl;
+        }
+
+        /// <summary>
+        /// The first geometry sets the result's family; later geometries of another family are
+        /// dropped, so a mix of point and line pieces keeps only the pieces matching the first one.
+        /// Returns null for an empty list.
+        /// </summary>
+        private GeoAPI.Geometries.IGeometry UnionGeometry(List<GeoAPI.Geometries.IGeometry> geometries)
+        {
+            GeoAPI.Geometries.IGeometry rl = null;
+
+            for (int i = 0; i < geometries.Count; i++)
+            {
+                if (rl == null)
+                {
+                    rl = geometries[i];
+                    continue;
+                }
+                else
+                {
+                    var geo = geometries[i];
+                    // Parts are collected into a new multi-geometry without a geometric union, so
+                    // overlapping pieces are kept as separate parts. A first piece outside these
+                    // families, such as a collection, leaves the result unchanged and ignores the
+                    // rest.
+                    switch (rl.OgcGeometryType)
+                    {
+                        case GeoAPI.Geometries.OgcGeometryType.Point:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
+                            var lPoints = new List<GeoAPI.Geometries.IPoint>();
+                            for (int j = 0; j < rl.NumGeometries; j++)
+                            {
+                                var igeo = rl.GetGeometryN(j);
+                                // The "as" cast yields null for a part of another type.
+                                lPoints.Add(igeo as GeoAPI.Geometries.IPoint);
+                            }
+                            switch (geo.OgcGeometryType)
+                            {
+                                case GeoAPI.Geometries.OgcGeometryType.Point:
+                                case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
+                                    for (int j = 0; j < geo.NumGeometries; j++)
+                                    {
+                                        var igeo = geo.GetGeometryN(j);
+                                        lPoints.Add(igeo as GeoAPI.Geometries.IPoint);
+                                    }
+                                    break;
+                                default:
+                                    break;
+                            }
+                            // The result is a Multi type even when only two single points are
+                            // combined, e.g. two Points give a MultiPoint with two parts.
+                            rl = new NetTopologySuite.Geometries.MultiPoint(lPoints.ToArray());
+                            break;
+                        case GeoAPI.Geometries.OgcGeometryType.LineString:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
+                            var lLines = new List<GeoAPI.Geometries.ILineString>();
+                            for (int j = 0; j < rl.NumGeometries; j++)
+                            {
+                                var igeo = rl.GetGeometryN(j);
+                                lLines.Add(igeo as GeoAPI.Geometries.ILineString);
+                            }
+                            switch (geo.OgcGeometryType)
+                            {
+                                case GeoAPI.Geometries.OgcGeometryType.LineString:
+                                case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
+                                    for (int j = 0; j < geo.NumGeometries; j++)
+                                    {
+                                        var igeo = geo.GetGeometryN(j);
+                                        lLines.Add(igeo as GeoAPI.Geometries.ILineString);
+                                    }
+                                    break;
+                                default:
+                                    break;
+                            }
+                            rl = new NetTopologySuite.Geometries.MultiLineString(lLines.ToArray());
+                            break;
+                        case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                        case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                            var lPolygons = new List<GeoAPI.Geometries.IPolygon>();
+                            for (int j = 0; j < rl.NumGeometries; j++)
+                            {
+                                var igeo = rl.GetGeometryN(j);
+                                lPolygons.Add(igeo as GeoAPI.Geometries.IPolygon);
+                            }
+                            switch (geo.OgcGeometryType)
+                            {
+                                case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                                case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                                    for (int j = 0; j < geo.NumGeometries; j++)
+                                    {
+                                        var igeo = geo.GetGeometryN(j);
+                                        lPolygons.Add(igeo as GeoAPI.Geometries.IPolygon);
+                                    }
+                                    break;
+                                default:
+                                    break;
+                            }
+                            rl = new NetTopologySuite.Geometries.MultiPolygon(lPolygons.ToArray());
+                            break;
+                    }
+                }
+            }
+            return rl;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Data.SQLite;
+
+namespace Lorvatra.Velritix.DotSpatialHelper
+{
+    ///<summary>soxmax(geom0):返回结果几何图形矩阵最大的X数值。
+    ///--@geom1 json文本格式几何图形。
+    ///Insert-Select soxmax('{"coordinates":[110.110243244561,20.0300231614865],"type":"Point"}')</summary >
+    [SQLiteFunction(Name = "soxmax", Arguments = 1, FuncType = FunctionType.Scalar)]
+    public class Soxmax : SQLiteFunction
+    {
+        /// <summary>
+        /// Returns 0 when the argument is null or cannot be parsed, because every exception is
+        /// swallowed; a real 0 value cannot be told apart from a failure.
+        /// </summary>
+        public override object Invoke(object[] arg1)
+        {
+            double rl = 0;
+
+            try
+            {
+                var igeo1 = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                var ienv = igeo1.EnvelopeInternal;
+
+                // For a Point the envelope is degenerate, so MaxX equals the point's X.
+                rl = ienv.MaxX;
+            }
+            catch
+            {
+            }
+
+            return rl;
+        }
+    }
+}

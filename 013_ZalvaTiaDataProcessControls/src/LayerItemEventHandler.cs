@@ -1,0 +1,2 @@
+namespace ZalvaTia.DataProcess.Controls;
+public delegate void LayerItemEventHandler(object sender, LayerItemEventArgs args);

@@ -1,0 +1,3 @@
+namespace ZalvaTia.DataProcess.Controls
+{
+}
