@@ -37,5 +37,13 @@ namespace Lorvatra
         {
             FileName = fileName;
         }
+
+        /// <summary>
+        /// 重命名；可重命名的文件重写此方法，基类不支持
+        /// </summary>
+        public virtual bool ReName(string name)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

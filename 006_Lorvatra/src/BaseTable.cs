@@ -166,7 +166,7 @@ namespace Lorvatra
         /// </summary>
         /// <param name="filterExpression">过滤条件</param>
         /// <returns></returns>
-        public DataTable GetDatas(string filterExpression)
+        public DataTable GetDatas(string filterExpression = null)
         {
             DataColumn[] columns = GetColumns();
             DataTable datatable = new DataTable();

@@ -19,7 +19,7 @@ namespace Lorvatra
     /// 触发PropertyChanged事件
     /// </summary>
     /// <param name="propertyName"></param>
-    public virtual void OnPropertyChanged(string propertyName)
+    public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
     {
       if (PropertyChanged != null)
       {

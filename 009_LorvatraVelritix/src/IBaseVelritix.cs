@@ -39,6 +39,12 @@ namespace Lorvatra.Velritix
         MetadataInfo MetadataInfo { get; set; }
         #endregion
     }
+    /// <summary>
+    /// Geometry表接口
+    /// </summary>
+    public interface IGeometryTable
+    {
+    }
     public enum PointShapeType
     {
         esriSMSCircle = 0,
