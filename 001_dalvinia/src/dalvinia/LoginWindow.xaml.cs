@@ -12,7 +12,7 @@ namespace dalvinia
     /// </summary>
     public partial class LoginWindow
     {
-        private QrcodeLoginHelper _loginHelper;
+        private Login _loginHelper;
         public LoginWindow()
         {
             InitializeComponent();
@@ -24,8 +24,9 @@ namespace dalvinia
             }
             var numKey = 1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8999);
             var appName = string.Format($"FT:{numKey}");
-            _loginHelper = new QrcodeLoginHelper(appName, LoginSuccessed);
+            _loginHelper = new Login(appName, LoginSuccessed);
             this.DataContext = _loginHelper;
+            qrcodeImg.Source = _loginHelper.GetQRCodeBitmap();
 
         }
         private void LoginSuccessed(object sender, EventArgs e)

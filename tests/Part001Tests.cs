@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Web.Script.Serialization;
+using dalvinia;
+using ZalvaTia.MapSky.Services;
+using Xunit;
+
+namespace Lorvatra.Tests
+{
+    public class Part001Tests
+    {
+        // The login service as LoginWindow starts it, on 127.0.0.1 through the address setting.
+        static Login StartLogin(EventHandler loginSuccess)
+        {
+            IpHelper.IPAddress = "127.0.0.1";
+            return new Login("FT:1234", loginSuccess);
+        }
+
+        // The URL the QR code carries.
+        static string Url(Login login) => (string)typeof(Login).GetField("_uriPrefix", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login);
+
+        static string Post(string url, string json)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "POST";
+            request.Timeout = 5000;
+            byte[] body = Encoding.UTF8.GetBytes(json);
+            using (var stream = request.GetRequestStream()) { stream.Write(body, 0, body.Length); }
+            using (var reader = new StreamReader(request.GetResponse().GetResponseStream(), Encoding.UTF8))
+            {
+                return (string)new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(reader.ReadToEnd())["result"];
+            }
+        }
+
+        [Fact]
+        public void APhonePostingTheAppNameAndAUserLogsIn()
+        {
+            var loggedIn = new ManualResetEventSlim();
+            var login = StartLogin((sender, e) => loggedIn.Set());
+            try
+            {
+                string url = Url(login);
+                Assert.StartsWith("http://127.0.0.1:", url);
+                Assert.Equal("ok", Post(url, "{\"app\":\"FT:1234\",\"method\":\"login\",\"user\":\"李明\"}"));
+                Assert.True(loggedIn.Wait(5000));
+                Assert.Equal("李明", login.UserName);
+            }
+            finally { login.Stop(); }
+        }
+
+        [Fact]
+        public void APostWithoutAUserOrForAnotherAppIsNoLoginAndTheServiceListensOn()
+        {
+            int logins = 0;
+            var login = StartLogin((sender, e) => Interlocked.Increment(ref logins));
+            try
+            {
+                string url = Url(login);
+                Assert.Equal("user为空", Post(url, "{\"app\":\"FT:1234\",\"method\":\"login\"}"));
+                Assert.Equal("user为空", Post(url, "{\"app\":\"FT:4321\",\"method\":\"login\",\"user\":\"li\"}"));
+                Assert.Equal("user为空", Post(url, "{\"app\":\"FT:1234\",\"method\":\"logout\",\"user\":\"li\"}"));
+                Assert.Equal(0, logins);
+                Assert.Null(login.UserName);
+                Assert.Equal("ok", Post(url, "{\"app\":\"FT:1234\",\"method\":\"login\",\"user\":\"li\"}"));
+            }
+            finally { login.Stop(); }
+        }
+
+        [Fact]
+        public void StopFreesThePortForTheNextService()
+        {
+            var first = StartLogin(null);
+            string url = Url(first);
+            first.Stop();
+            var second = StartLogin(null);
+            try { Assert.Equal(url, Url(second)); }
+            finally { second.Stop(); }
+        }
+    }
+}
