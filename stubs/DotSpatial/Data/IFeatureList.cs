@@ -1,0 +1,9 @@
+// Stand-in for DotSpatial.Data.IFeatureList (DotSpatial is not served).
+using System.Collections.Generic;
+
+namespace DotSpatial.Data
+{
+    public interface IFeatureList : IList<IFeature>
+    {
+    }
+}
