@@ -1,0 +1,8 @@
+// Stand-in for DotSpatial.Symbology.IFeatureLayer (DotSpatial is not served): the layer a label
+// layer belongs to.
+namespace DotSpatial.Symbology
+{
+    public interface IFeatureLayer
+    {
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for DotSpatial.Symbology's symbolizer interfaces (DotSpatial is not served).
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace DotSpatial.Symbology
+{
+    public interface IFeatureSymbolizer
+    {
+    }
+
+    public interface IPointSymbolizer : IFeatureSymbolizer
+    {
+        IList<ISymbol> Symbols { get; set; }
+    }
+
+    public interface ILineSymbolizer : IFeatureSymbolizer
+    {
+        void SetFillColor(Color color);
+        Color GetFillColor();
+        void SetWidth(double width);
+        double GetWidth();
+    }
+
+    public interface IPolygonSymbolizer : IFeatureSymbolizer
+    {
+        void SetFillColor(Color color);
+        Color GetFillColor();
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for DotSpatial.Symbology.PolygonScheme (DotSpatial is not served).
+namespace DotSpatial.Symbology
+{
+    public class PolygonScheme : FeatureScheme<IPolygonCategory>, IPolygonScheme
+    {
+    }
+}
