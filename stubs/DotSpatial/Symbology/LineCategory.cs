@@ -1,14 +1,11 @@
 // Stand-in for DotSpatial.Symbology.LineCategory (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class LineCategory : FeatureCategory, ILineCategory
+    public class LineCategory : FeatureCategory<ILineSymbolizer>, ILineCategory
     {
-        public ILineSymbolizer Symbolizer { get; set; } = new LineSymbolizer();
-
-        IFeatureSymbolizer IFeatureCategory.Symbolizer
+        public LineCategory()
         {
-            get => Symbolizer;
-            set => Symbolizer = (ILineSymbolizer)value;
+            Symbolizer = new LineSymbolizer();
         }
     }
 }

@@ -1,14 +1,11 @@
 // Stand-in for DotSpatial.Symbology.PointCategory (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class PointCategory : FeatureCategory, IPointCategory
+    public class PointCategory : FeatureCategory<IPointSymbolizer>, IPointCategory
     {
-        public IPointSymbolizer Symbolizer { get; set; } = new PointSymbolizer();
-
-        IFeatureSymbolizer IFeatureCategory.Symbolizer
+        public PointCategory()
         {
-            get => Symbolizer;
-            set => Symbolizer = (IPointSymbolizer)value;
+            Symbolizer = new PointSymbolizer();
         }
     }
 }

@@ -1,14 +1,11 @@
 // Stand-in for DotSpatial.Symbology.PolygonCategory (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class PolygonCategory : FeatureCategory, IPolygonCategory
+    public class PolygonCategory : FeatureCategory<IPolygonSymbolizer>, IPolygonCategory
     {
-        public IPolygonSymbolizer Symbolizer { get; set; } = new PolygonSymbolizer();
-
-        IFeatureSymbolizer IFeatureCategory.Symbolizer
+        public PolygonCategory()
         {
-            get => Symbolizer;
-            set => Symbolizer = (IPolygonSymbolizer)value;
+            Symbolizer = new PolygonSymbolizer();
         }
     }
 }
