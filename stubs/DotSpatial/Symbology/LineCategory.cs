@@ -1,0 +1,11 @@
+// Stand-in for DotSpatial.Symbology.LineCategory (DotSpatial is not served).
+namespace DotSpatial.Symbology
+{
+    public class LineCategory : FeatureCategory<ILineSymbolizer>, ILineCategory
+    {
+        public LineCategory()
+        {
+            Symbolizer = new LineSymbolizer();
+        }
+    }
+}
