@@ -1,0 +1,11 @@
+// Stand-in for DotSpatial.Symbology.PointCategory (DotSpatial is not served).
+namespace DotSpatial.Symbology
+{
+    public class PointCategory : FeatureCategory<IPointSymbolizer>, IPointCategory
+    {
+        public PointCategory()
+        {
+            Symbolizer = new PointSymbolizer();
+        }
+    }
+}
