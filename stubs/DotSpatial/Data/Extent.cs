@@ -54,6 +54,14 @@ namespace DotSpatial.Data
             MaxY = Math.Max(MaxY, other.MaxY);
         }
 
+        public void ExpandBy(double dx, double dy)
+        {
+            MinX -= dx;
+            MaxX += dx;
+            MinY -= dy;
+            MaxY += dy;
+        }
+
         public Envelope ToEnvelope()
         {
             return IsEmpty() ? new Envelope() : new Envelope(MinX, MaxX, MinY, MaxY);

@@ -41,6 +41,29 @@ namespace DotSpatial.Data
             return Features.Count;
         }
 
+        public DataColumn[] GetColumns()
+        {
+            var columns = new DataColumn[DataTable.Columns.Count];
+            DataTable.Columns.CopyTo(columns, 0);
+            return columns;
+        }
+
+        /// <summary>
+        /// Counts the rows matching each filter expression; a null or empty expression counts all
+        /// rows. A positive maxSampleSize caps each count.
+        /// </summary>
+        public int[] GetCounts(string[] expressions, ICancelProgressHandler progressHandler, int maxSampleSize)
+        {
+            var counts = new int[expressions.Length];
+            for (int i = 0; i < expressions.Length; i++)
+            {
+                if (progressHandler != null && progressHandler.Cancel) break;
+                int count = string.IsNullOrEmpty(expressions[i]) ? DataTable.Rows.Count : DataTable.Select(expressions[i]).Length;
+                counts[i] = maxSampleSize > 0 && count > maxSampleSize ? maxSampleSize : count;
+            }
+            return counts;
+        }
+
         public override Extent Extent
         {
             get

@@ -10,6 +10,8 @@ namespace DotSpatial.Data
         DataTable DataTable { get; set; }
         IFeature AddFeature(IGeometry geometry);
         int NumRows();
+        DataColumn[] GetColumns();
+        int[] GetCounts(string[] expressions, ICancelProgressHandler progressHandler, int maxSampleSize);
         void UpdateExtent();
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for DotSpatial.Data.ICancelProgressHandler (DotSpatial is not served).
+namespace DotSpatial.Data
+{
+    public interface ICancelProgressHandler : IProgressHandler
+    {
+        bool Cancel { get; }
+    }
+}
