@@ -74,19 +74,19 @@ namespace Lorvatra.Data
       var type = BaseVelritix.GetVelritixType(fileName);
       switch (type)
       {
-        case VelritixType.Image:
+        case VelritixType.image:
           dataSet = new SvImageSet(fileName);
           break;
-        case VelritixType.Online:
+        case VelritixType.online:
           dataSet = new SvOnlineSet(fileName);
           break;
         // All vector-like types, including database-backed graphics, share SvVectorSet.
-        case VelritixType.Point:
-        case VelritixType.Line:
-        case VelritixType.Polygon:
-        case VelritixType.NewGraphic:
-        case VelritixType.SqliteDatabaseGraphic:
-        case VelritixType.MssqlGraphic:
+        case VelritixType.vector:
+        case VelritixType.vectorbytes:
+        case VelritixType.vectorbytesfts5:
+        case VelritixType.graphic:
+        case VelritixType.graphicbytes:
+        case VelritixType.graphicbytesfts5:
           dataSet = new SvVectorSet(fileName);
           break;
       }

@@ -61,7 +61,7 @@ namespace Lorvatra.Data
 
       // A file name like "roads@city" gives Name "roads" and ProjectName "city"; text after a
       // second '@' is dropped. Without '@' both keep their previous values.
-      if (Filename.Contains("@"))
+      if (shortName.Contains("@"))
       {
         Name = shortName.Split('@')[0];
         ProjectName = shortName.Split('@')[1];

@@ -61,7 +61,7 @@ namespace Lorvatra.Data
       Extent = new Extent(Velritix.MetadataInfo.XMin, Velritix.MetadataInfo.YMin, Velritix.MetadataInfo.XMax, Velritix.MetadataInfo.YMax);
 
       // Same name split as images: "base@proj" sets Name "base" and ProjectName "proj".
-      if (Filename.Contains("@"))
+      if (shortName.Contains("@"))
       {
         Name = shortName.Split('@')[0];
         ProjectName = shortName.Split('@')[1];

@@ -100,16 +100,15 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             VelritixType type = GetVelritixType(fileName);
             switch (type)
             {
-                case VelritixType.vector_sqlite:
-                case VelritixType.vector_sqlite_cluster:
-                case VelritixType.vector_sqlite_dbscan:
-                case VelritixType.vector_sqlite_objectidlist:
-                case VelritixType.vector_topojson_full:
-                case VelritixType.vector_topojson_simple:                
+                case VelritixType.vector:
+                case VelritixType.vectorbytes:
+                case VelritixType.vectorbytesfts5:
+                case VelritixType.graphic:
+                case VelritixType.graphicbytes:
+                case VelritixType.graphicbytesfts5:                
                     result = new VectorVelritix(fileName);
                     break;
-                case VelritixType.image_sqlite:
-                case VelritixType.raster_sqlite:
+                case VelritixType.image:
                     result = new ImageVelritix(fileName);
                     break;
                 case VelritixType.online:

@@ -2,6 +2,7 @@ using Lorvatra.Velritix.DotSpatialHelper;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
+using NetTopologySuite.Geometries;
 
 namespace Lorvatra.Velritix.DotSpatialHelper
 {
@@ -49,8 +50,8 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                         // zero.
                         switch (type1)
                         {
-                            case GeoAPI.Geometries.OgcGeometryType.Polygon:
-                            case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                            case OgcGeometryType.Polygon:
+                            case OgcGeometryType.MultiPolygon:
                                 // The threshold is in the input's coordinate units; with degree
                                 // coordinates, 0.001 is a square of about 0.0316 by 0.0316
                                 // degrees.
@@ -89,10 +90,10 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// Splits multi-part and collection inputs into single parts recursively, intersects single
         /// parts pairwise, and merges the pieces; returns null when nothing was collected.
         /// </summary>
-        private GeoAPI.Geometries.IGeometry GetIntersection(GeoAPI.Geometries.IGeometry geo1, GeoAPI.Geometries.IGeometry geo2)
+        private IGeometry GetIntersection(IGeometry geo1, IGeometry geo2)
         {
-            GeoAPI.Geometries.IGeometry rl = null;
-            List<GeoAPI.Geometries.IGeometry> geos = new List<GeoAPI.Geometries.IGeometry>();
+            IGeometry rl = null;
+            List<IGeometry> geos = new List<IGeometry>();
             var lx1 = geo1.OgcGeometryType;
             var lx2 = geo2.OgcGeometryType;
 
@@ -100,14 +101,14 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             switch (geo1.OgcGeometryType)
             {
                 #region 几何对象与Point/LineString/Polygon求交集
-                case GeoAPI.Geometries.OgcGeometryType.Point:
-                case GeoAPI.Geometries.OgcGeometryType.LineString:
-                case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                case OgcGeometryType.Point:
+                case OgcGeometryType.LineString:
+                case OgcGeometryType.Polygon:
                     switch (geo2.OgcGeometryType)
                     {
-                        case GeoAPI.Geometries.OgcGeometryType.Point:
-                        case GeoAPI.Geometries.OgcGeometryType.LineString:
-                        case GeoAPI.Geometries.OgcGeometryType.Polygon:
+                        case OgcGeometryType.Point:
+                        case OgcGeometryType.LineString:
+                        case OgcGeometryType.Polygon:
                             // The Intersects test skips building empty intersection geometries for
                             // parts that do not touch.
                             if (geo1.Intersects(geo2))
@@ -119,9 +120,9 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                                 }
                             }
                             break;
-                        case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                        case OgcGeometryType.MultiPoint:
+                        case OgcGeometryType.MultiLineString:
+                        case OgcGeometryType.MultiPolygon:
                             for (int i = 0; i < geo2.NumGeometries; i++)
                             {
                                 var igeo = geo2.GetGeometryN(i);
@@ -132,7 +133,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                                 }
                             }
                             break;
-                        case GeoAPI.Geometries.OgcGeometryType.GeometryCollection:
+                        case OgcGeometryType.GeometryCollection:
                             for (int i = 0; i < geo2.NumGeometries; i++)
                             {
                                 var igeo = geo2.GetGeometryN(i);
@@ -150,19 +151,19 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                 #endregion
 
                 #region 几何对象与MultiPoint/MultiLineString/MultiPolygon/GeometryCollection求交集
-                case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
-                case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
-                case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
-                case GeoAPI.Geometries.OgcGeometryType.GeometryCollection:
+                case OgcGeometryType.MultiPoint:
+                case OgcGeometryType.MultiLineString:
+                case OgcGeometryType.MultiPolygon:
+                case OgcGeometryType.GeometryCollection:
                     switch (geo2.OgcGeometryType)
                     {
-                        case GeoAPI.Geometries.OgcGeometryType.Point:
-                        case GeoAPI.Geometries.OgcGeometryType.LineString:
-                        case GeoAPI.Geometries.OgcGeometryType.Polygon:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
-                        case GeoAPI.Geometries.OgcGeometryType.GeometryCollection:
+                        case OgcGeometryType.Point:
+                        case OgcGeometryType.LineString:
+                        case OgcGeometryType.Polygon:
+                        case OgcGeometryType.MultiPoint:
+                        case OgcGeometryType.MultiLineString:
+                        case OgcGeometryType.MultiPolygon:
+                        case OgcGeometryType.GeometryCollection:
                             // Only the first argument is split here; the second is split once the
                             // recursion reaches a single part, so every part of one meets every
                             // part of the other.
@@ -198,9 +199,9 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// dropped, so a mix of point and line pieces keeps only the pieces matching the first one.
         /// Returns null for an empty list.
         /// </summary>
-        private GeoAPI.Geometries.IGeometry UnionGeometry(List<GeoAPI.Geometries.IGeometry> geometries)
+        private IGeometry UnionGeometry(List<IGeometry> geometries)
         {
-            GeoAPI.Geometries.IGeometry rl = null;
+            IGeometry rl = null;
 
             for (int i = 0; i < geometries.Count; i++)
             {
@@ -218,23 +219,23 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                     // rest.
                     switch (rl.OgcGeometryType)
                     {
-                        case GeoAPI.Geometries.OgcGeometryType.Point:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
-                            var lPoints = new List<GeoAPI.Geometries.IPoint>();
+                        case OgcGeometryType.Point:
+                        case OgcGeometryType.MultiPoint:
+                            var lPoints = new List<IPoint>();
                             for (int j = 0; j < rl.NumGeometries; j++)
                             {
                                 var igeo = rl.GetGeometryN(j);
                                 // The "as" cast yields null for a part of another type.
-                                lPoints.Add(igeo as GeoAPI.Geometries.IPoint);
+                                lPoints.Add(igeo as IPoint);
                             }
                             switch (geo.OgcGeometryType)
                             {
-                                case GeoAPI.Geometries.OgcGeometryType.Point:
-                                case GeoAPI.Geometries.OgcGeometryType.MultiPoint:
+                                case OgcGeometryType.Point:
+                                case OgcGeometryType.MultiPoint:
                                     for (int j = 0; j < geo.NumGeometries; j++)
                                     {
                                         var igeo = geo.GetGeometryN(j);
-                                        lPoints.Add(igeo as GeoAPI.Geometries.IPoint);
+                                        lPoints.Add(igeo as IPoint);
                                     }
                                     break;
                                 default:
@@ -244,22 +245,22 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                             // combined, e.g. two Points give a MultiPoint with two parts.
                             rl = new NetTopologySuite.Geometries.MultiPoint(lPoints.ToArray());
                             break;
-                        case GeoAPI.Geometries.OgcGeometryType.LineString:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
-                            var lLines = new List<GeoAPI.Geometries.ILineString>();
+                        case OgcGeometryType.LineString:
+                        case OgcGeometryType.MultiLineString:
+                            var lLines = new List<ILineString>();
                             for (int j = 0; j < rl.NumGeometries; j++)
                             {
                                 var igeo = rl.GetGeometryN(j);
-                                lLines.Add(igeo as GeoAPI.Geometries.ILineString);
+                                lLines.Add(igeo as ILineString);
                             }
                             switch (geo.OgcGeometryType)
                             {
-                                case GeoAPI.Geometries.OgcGeometryType.LineString:
-                                case GeoAPI.Geometries.OgcGeometryType.MultiLineString:
+                                case OgcGeometryType.LineString:
+                                case OgcGeometryType.MultiLineString:
                                     for (int j = 0; j < geo.NumGeometries; j++)
                                     {
                                         var igeo = geo.GetGeometryN(j);
-                                        lLines.Add(igeo as GeoAPI.Geometries.ILineString);
+                                        lLines.Add(igeo as ILineString);
                                     }
                                     break;
                                 default:
@@ -267,22 +268,22 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                             }
                             rl = new NetTopologySuite.Geometries.MultiLineString(lLines.ToArray());
                             break;
-                        case GeoAPI.Geometries.OgcGeometryType.Polygon:
-                        case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
-                            var lPolygons = new List<GeoAPI.Geometries.IPolygon>();
+                        case OgcGeometryType.Polygon:
+                        case OgcGeometryType.MultiPolygon:
+                            var lPolygons = new List<IPolygon>();
                             for (int j = 0; j < rl.NumGeometries; j++)
                             {
                                 var igeo = rl.GetGeometryN(j);
-                                lPolygons.Add(igeo as GeoAPI.Geometries.IPolygon);
+                                lPolygons.Add(igeo as IPolygon);
                             }
                             switch (geo.OgcGeometryType)
                             {
-                                case GeoAPI.Geometries.OgcGeometryType.Polygon:
-                                case GeoAPI.Geometries.OgcGeometryType.MultiPolygon:
+                                case OgcGeometryType.Polygon:
+                                case OgcGeometryType.MultiPolygon:
                                     for (int j = 0; j < geo.NumGeometries; j++)
                                     {
                                         var igeo = geo.GetGeometryN(j);
-                                        lPolygons.Add(igeo as GeoAPI.Geometries.IPolygon);
+                                        lPolygons.Add(igeo as IPolygon);
                                     }
                                     break;
                                 default:

@@ -1,0 +1,9 @@
+namespace Lorvatra.Data
+{
+    /// <summary>
+    /// Image package data set.
+    /// </summary>
+    public interface ISvImageSet : ISvDataSet
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Lorvatra.Velritix.DotSpatialHelper
+{
+    /// <summary>
+    /// Online tile package.
+    /// </summary>
+    public interface IOnlineVelritix : IDsVelritix
+    {
+    }
+}
