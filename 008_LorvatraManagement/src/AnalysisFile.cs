@@ -39,6 +39,7 @@ namespace Lorvatra.Management
             // The file moves within its folder to destName plus ".soal". File.Move throws if the
             // target exists, so true is returned only after a move.
             File.Move(this.FileName, destFileName);
+            this.FileName = destFileName;
             isSuccess = true;
             return isSuccess;
         }

@@ -46,7 +46,7 @@ namespace Lorvatra.Management
         }
         public void Remove(string name)
         {
-            string fileName = string.Format("{0}\\{1}{2}", this.Directory, name, AnalysisResultDatabase.Extension);
+            string fileName = string.Format("{0}\\{1}@{2}{3}", this.Directory, name, new DirectoryInfo(this.Directory).Parent.Name, AnalysisResultDatabase.Extension);
             // File.Delete does nothing when the file is absent.
             File.Delete(fileName);
         }

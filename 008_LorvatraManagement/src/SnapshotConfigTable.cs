@@ -99,7 +99,8 @@ namespace Lorvatra.Management
         private List<SnapshotConfigInfo> DeSerializeToSnapshotConfigInfos(byte[] buffer)
         {
             // The binder limits deserialization to the allowed types; any other type throws.
-            List<SnapshotConfigInfo> recordInfos = null;
+            List<SnapshotConfigInfo> recordInfos = new List<SnapshotConfigInfo>();
+            if (buffer.Length == 0) return recordInfos;
             using (MemoryStream ms = new MemoryStream(buffer))
             {
                 ms.Seek(0, SeekOrigin.Begin);

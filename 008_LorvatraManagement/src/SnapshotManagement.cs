@@ -46,9 +46,7 @@ namespace Lorvatra.Management
         public string AddSnapshot(Bitmap bmp, string name)
         {
             string outputFile = string.Format("{0}\\{1}.jpg", this.Directory, name);
-            // Saved with no explicit format, so the content is not necessarily JPEG despite the
-            // extension.
-            bmp.Save(outputFile);
+            bmp.Save(outputFile, ImageFormat.Jpeg);
             return outputFile;
         }
         /// <summary>

@@ -1,0 +1,9 @@
+namespace Lorvatra
+{
+    /// <summary>
+    /// 记录接口
+    /// </summary>
+    public interface IRecord
+    {
+    }
+}

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Data.SQLite;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Lorvatra.Management;
+using Xunit;
+
+namespace Lorvatra.Tests
+{
+    public class Part008Tests
+    {
+        static HistoryManagement NewHistory() => HistoryManagement.OpenOrCreateHistoryManagement(Path.Combine(TestPackage.NewFolder(), "history"));
+
+        [Fact]
+        public void MapsAreAddedListedRenamedAndRemovedWithTheirMapRecord()
+        {
+            HistoryManagement history = NewHistory();
+            Assert.True(Directory.Exists(Path.Combine(history.Directory, "analysis")));
+            MapManagementCollection maps = history.MapManagementCollection;
+            maps.AddMapManagement("/data/city.proj");
+            maps.AddMapManagement("/data/farm.proj");
+            Assert.Equal(new[] { "city", "farm" }, maps.GetMapManagements().Select(x => Path.GetFileName(x.Directory)).OrderBy(x => x));
+
+            MapTable table = maps.GetMapManagement("city").MapConfigDatabase.MapTable;
+            ProjectRecord record = table.GetProjectRecord();
+            Assert.Equal(("/data/city.proj", "city", null), (record.ProjectPath, record.Name, record.ThumbnailBuffer));
+            table.UpdateMapRecord(new ProjectRecord { ProjectPath = "/data/city2.proj", ThumbnailBuffer = new byte[] { 1, 2 } });
+            record = table.GetProjectRecord();
+            Assert.Equal("city2", record.Name);
+            Assert.Equal(new byte[] { 1, 2 }, record.ThumbnailBuffer);
+
+            MapManagement city = maps.GetMapManagement("city");
+            Assert.True(city.ReName("town"));
+            Assert.Null(maps.GetMapManagement("city"));
+            Assert.Equal("/data/city2.proj", city.MapConfigDatabase.MapTable.GetProjectRecord().ProjectPath);
+            Assert.True(Directory.Exists(city.SnapshotManagement.Directory));
+            maps.RemoveProjectManagement("town");
+            Assert.Null(maps.GetMapManagement("town"));
+            Assert.Single(maps.GetMapManagements());
+        }
+
+        [Fact]
+        public void ConfigDbKeepsLookUpsAndBookmarks()
+        {
+            MapConfigDatabase db = NewHistory().MapManagementCollection.AddMapManagement("/data/city.proj").MapConfigDatabase;
+            db.LookUpTable.AddLookUpRecord(new LookUpRecord { LayerName = "roads", FieldName = "kind", Key = "main" });
+            db.LookUpTable.AddLookUpRecord(new LookUpRecord { LayerName = "roads", FieldName = "kind", Key = "side" });
+            Assert.Equal(new[] { "roads/kind/main", "roads/kind/side" }, db.LookUpTable.GetLookUpRecords().Select(x => x.LayerName + "/" + x.FieldName + "/" + x.Key));
+
+            var mark = new BookmarkRecord { Name = "home", GroupName = "g", MinX = 1, MinY = 2, MaxX = 3.5, MaxY = 4 };
+            mark.SelectedFeatures["roads"] = new List<int> { 3, 7 };
+            mark.LayersVisibility["roads"] = false;
+            db.BookMarkTable.AddBookmarkRecord(mark);
+            db.BookMarkTable.AddBookmarkRecord(new BookmarkRecord { Name = "home", GroupName = "h" });
+            BookmarkRecord read = db.BookMarkTable.GetBookmarkRecords().Single(x => x.GroupName == "g");
+            Assert.Equal((1.0, 2.0, 3.5, 4.0), (read.MinX, read.MinY, read.MaxX, read.MaxY));
+            Assert.Equal(new[] { 3, 7 }, read.SelectedFeatures["roads"]);
+            Assert.False(read.LayersVisibility["roads"]);
+
+            mark.MaxX = 9;
+            mark.SelectedFeatures["roads"] = new List<int> { 1 };
+            db.BookMarkTable.UpdateBookmarkRecord(mark);
+            read = db.BookMarkTable.GetBookmarkRecords().Single(x => x.GroupName == "g");
+            Assert.Equal(9.0, read.MaxX);
+            Assert.Equal(new[] { 1 }, read.SelectedFeatures["roads"]);
+            Assert.Equal(0.0, db.BookMarkTable.GetBookmarkRecords().Single(x => x.GroupName == "h").MaxX);
+            db.BookMarkTable.Remove("h", "home");
+            Assert.Single(db.BookMarkTable.GetBookmarkRecords());
+
+            Assert.Throws<SQLiteException>(() => db.BookMarkTable.AddBookmarkRecord(new BookmarkRecord { Name = "home", GroupName = "g" }));
+        }
+
+        [Fact]
+        public void AnalysisDefinitionsAndResultsAreListedOpenedRenamedAndRemoved()
+        {
+            HistoryManagement history = NewHistory();
+            AnalysisManagement analyses = history.AnalysisManagement;
+            File.WriteAllText(Path.Combine(analyses.Directory, "buffer.soal"), "{\"type\":\"buffer\",\"distance\":5}");
+            File.WriteAllText(Path.Combine(analyses.Directory, "notes.txt"), "x");
+            AnalysisFile file = analyses.GetAnalysisFiles().Single();
+            Assert.NotNull(file.Analyzer);
+            Assert.Null(analyses.GetAnalysisFile("none"));
+            Assert.True(file.ReName("buffer5"));
+            Assert.Equal("buffer5", file.Name);
+            Assert.NotNull(analyses.GetAnalysisFile("buffer5").Analyzer);
+            analyses.Remove("buffer5");
+            Assert.Empty(analyses.GetAnalysisFiles());
+
+            AnalysisResultManagement results = history.MapManagementCollection.AddMapManagement("/data/city.proj").AnalysisResultManagement;
+            using (var connection = new SQLiteConnection("Data Source = " + Path.Combine(results.Directory, "buffer@city.sore")))
+            {
+                connection.Open();
+                TestPackage.Execute(connection, "CREATE TABLE result (id INTEGER, area REAL, name TEXT)");
+                TestPackage.Execute(connection, "INSERT INTO result VALUES (1, 2.5, 'a'), (2, 4.0, 'b')");
+            }
+            Assert.Single(results.GetAnalysisResults());
+            AnalysisResultDatabase result = results.GetAnalysisResult("buffer");
+            DataTable all = result.GetTable("result");
+            Assert.Equal((3, 2), (all.Columns.Count, all.Rows.Count));
+            DataTable some = result.GetTable("result", new[] { "name", "area" });
+            Assert.Equal(new[] { "name", "area" }, some.Columns.Cast<DataColumn>().Select(x => x.ColumnName));
+            Assert.Equal(4.0, some.Rows[1]["area"]);
+            result.Dispose();
+            results.Remove("buffer");
+            Assert.Empty(results.GetAnalysisResults());
+            Assert.Null(results.GetAnalysisResult("buffer"));
+        }
+
+        [Fact]
+        public void SnapshotsPicturesAndDocumentsAreKept()
+        {
+            MapManagement map = NewHistory().MapManagementCollection.AddMapManagement("/data/city.proj");
+            SnapshotManagement snapshots = map.SnapshotManagement;
+            // AddSnapshot saves through libgdiplus, which does not map the "\\" joins under Mono.
+            string path = Path.Combine(snapshots.Directory, "first.jpg");
+            File.WriteAllBytes(path, new byte[] { 1 });
+            string renamed = snapshots.Rename(path, "second");
+            Assert.Equal(new[] { "second.jpg" }, snapshots.GetSnapshots().Select(Path.GetFileName));
+            Assert.Throws<Exception>(() => snapshots.Rename(path, "third"));
+            snapshots.RemoveSnapshot("second");
+            Assert.Empty(snapshots.GetSnapshots());
+
+            map.PictureManagement.AddPicture(new MemoryStream(new byte[] { 1, 2, 3 }), "p");
+            map.PictureManagement.AddPicture(new MemoryStream(new byte[] { 4 }), "p");
+            Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(map.PictureManagement.GetPicture("p")));
+            Assert.Single(map.PictureManagement.GetPictures());
+            map.DocumentManagement.AddDocument(new MemoryStream(new byte[] { 5, 6 }), "d");
+            Assert.Equal(new byte[] { 5, 6 }, File.ReadAllBytes(map.DocumentManagement.GetDocuments().Single()));
+        }
+
+        [Fact]
+        public void SnapshotConfigsAreCreatedListedWrittenAndReadBack()
+        {
+            SnapshotConfigManagement configs = NewHistory().MapManagementCollection.AddMapManagement("/data/city.proj").SnapshotConfigManagement;
+            SnapshotConfigDatabase db = configs.AddSnapshotConfigDatabase("report");
+            SnapshotConfigRecord fresh = db.SnapshotConfigTable.GetSnapshotConfigRecord();
+            Assert.Equal(("", 0, 0), (fresh.LayerLegendText, fresh.WordBuffer.Length, fresh.SnapshotConfigInfos.Count));
+
+            var record = new SnapshotConfigRecord { LayerLegendText = "parcels", WordBuffer = new byte[] { 9, 8 } };
+            record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", TableIndex = 0, RowIndex = 1, CellIndex = 2, Filed = "OWNER" });
+            record.SnapshotConfigInfos.Add(new SnapshotConfigImageInfo { Name = "map", Layers = new ObservableCollection<string> { "parcels", "roads" } });
+            record.SnapshotConfigInfos.Add(new SnapshotConfigScaleInfo { Name = "scale", PictureName = "map" });
+            db.SnapshotConfigTable.UpdateMapRecord(record);
+
+            SnapshotConfigRecord read = configs.GetSnapshotConfigDatabases().Single().SnapshotConfigTable.GetSnapshotConfigRecord();
+            Assert.Equal("parcels", read.LayerLegendText);
+            Assert.Equal(new byte[] { 9, 8 }, read.WordBuffer);
+            var text = (SnapshotConfigTextInfo)read.SnapshotConfigInfos[0];
+            Assert.Equal(("owner", 1, 2, "OWNER", SnapshotConfigInfoType.Text), (text.Name, text.RowIndex, text.CellIndex, text.Filed, text.SnapshotConfigInfoType));
+            Assert.Equal(new[] { "parcels", "roads" }, ((SnapshotConfigImageInfo)read.SnapshotConfigInfos[1]).Layers);
+            Assert.Equal("map", ((SnapshotConfigScaleInfo)read.SnapshotConfigInfos[2]).PictureName);
+
+            Assert.Null(configs.GetSnapshotConfigDatabase("none"));
+            Assert.Throws<Exception>(() => configs.RemoveSnapshotConfigDatabase(Path.Combine(configs.Directory, "x.db")));
+            configs.RemoveSnapshotConfigDatabase(configs.GetSnapshotConfigDatabase("report").FileName);
+            Assert.Empty(configs.GetSnapshotConfigDatabases());
+        }
+    }
+}
