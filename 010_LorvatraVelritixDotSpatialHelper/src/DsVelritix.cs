@@ -12,6 +12,19 @@ namespace Lorvatra.Velritix.DotSpatialHelper
     /// </summary>
     public abstract class DsVelritix : BaseVelritix, IDsVelritix
     {
+        /// <summary>
+        /// Binds this assembly's SQL functions (soxi, soarea, ...) before a package connection
+        /// opens: System.Data.SQLite finds [SQLiteFunction] classes by itself only in the
+        /// assemblies loaded before its first connection.
+        /// </summary>
+        static DsVelritix()
+        {
+            foreach (Type type in typeof(DsVelritix).Assembly.GetTypes())
+            {
+                if (type.IsDefined(typeof(SQLiteFunctionAttribute), false))
+                    SQLiteFunction.RegisterFunction(type);
+            }
+        }
         public DsVelritix(string fileName) :
             base(fileName)
         {
