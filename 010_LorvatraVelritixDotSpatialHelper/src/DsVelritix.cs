@@ -12,6 +12,19 @@ namespace Lorvatra.Velritix.DotSpatialHelper
     /// </summary>
     public abstract class DsVelritix : BaseVelritix, IDsVelritix
     {
+        /// <summary>
+        /// Binds this assembly's SQL functions (soxi, soarea, ...) before a package connection
+        /// opens: System.Data.SQLite finds [SQLiteFunction] classes by itself only in the
+        /// assemblies loaded before its first connection.
+        /// </summary>
+        static DsVelritix()
+        {
+            foreach (Type type in typeof(DsVelritix).Assembly.GetTypes())
+            {
+                if (type.IsDefined(typeof(SQLiteFunctionAttribute), false))
+                    SQLiteFunction.RegisterFunction(type);
+            }
+        }
         public DsVelritix(string fileName) :
             base(fileName)
         {
@@ -100,16 +113,15 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             VelritixType type = GetVelritixType(fileName);
             switch (type)
             {
-                case VelritixType.vector_sqlite:
-                case VelritixType.vector_sqlite_cluster:
-                case VelritixType.vector_sqlite_dbscan:
-                case VelritixType.vector_sqlite_objectidlist:
-                case VelritixType.vector_topojson_full:
-                case VelritixType.vector_topojson_simple:                
+                case VelritixType.vector:
+                case VelritixType.vectorbytes:
+                case VelritixType.vectorbytesfts5:
+                case VelritixType.graphic:
+                case VelritixType.graphicbytes:
+                case VelritixType.graphicbytesfts5:                
                     result = new VectorVelritix(fileName);
                     break;
-                case VelritixType.image_sqlite:
-                case VelritixType.raster_sqlite:
+                case VelritixType.image:
                     result = new ImageVelritix(fileName);
                     break;
                 case VelritixType.online:
