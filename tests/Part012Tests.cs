@@ -144,6 +144,12 @@ namespace Lorvatra.Tests
             opened.Open(file);
             Assert.Equal("类型", opened.FieldConfigs[0].Caption);
 
+            // A domain copied for an affected field is a separate tree with the same names.
+            var water = saved.FieldConfigs[0].FieldDomains[1];
+            var copy = (FieldDomain)water.Clone();
+            Assert.NotSame(water.AffectFilds[0], copy.AffectFilds.Single());
+            Assert.Equal("lake", copy.AffectFilds[0].FieldDomains.Single().Name);
+
             // IsFTS forces IsByte on and IsEditable off; clearing IsByte clears IsFTS again.
             var flags = new PolygonConfig { IsEditable = true };
             flags.IsFTS = true;
@@ -163,6 +169,16 @@ namespace Lorvatra.Tests
             string wkt = "GEOGCS[\"GCS_WGS_1984\",DATUM[\"D_WGS_1984\",SPHEROID[\"WGS_1984\",6378137,298.257223563]],PRIMEM[\"Greenwich\",0],UNIT[\"Degree\",0.0174532925199433]]";
             File.WriteAllText(Path.Combine(folder, "roads.prj"), wkt);
             Assert.Equal(wkt, config.GetProjection(layer).Wkt);
+        }
+
+        [Fact]
+        public void ImageConfigIsSavedAndOpened()
+        {
+            string file = Path.Combine(TestPackage.NewFolder(), "image.config");
+            new ImageConfig { NoData = -9999, MinLevel = 3, increment = 1.5, OutPath = "/out" }.SaveAs(file);
+            var opened = new ImageConfig();
+            opened.Open(file);
+            Assert.Equal((-9999, 3, 1.5, "/out"), (opened.NoData, opened.MinLevel, opened.increment, opened.OutPath));
         }
 
         [Fact]
