@@ -1,0 +1,11 @@
+// Stand-in for DotSpatial.Symbology.PolygonCategory (DotSpatial is not served).
+namespace DotSpatial.Symbology
+{
+    public class PolygonCategory : FeatureCategory<IPolygonSymbolizer>, IPolygonCategory
+    {
+        public PolygonCategory()
+        {
+            Symbolizer = new PolygonSymbolizer();
+        }
+    }
+}
