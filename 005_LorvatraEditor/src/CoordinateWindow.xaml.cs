@@ -38,6 +38,7 @@ namespace Lorvatra.Editor
             // Confirming only raises CoordinateAdded. The window stays open, and subscribers
             // decide what happens next.
             this.confirmBtn.Click += new RoutedEventHandler(this.ConfirmBtn_Click);
+            this.cancelBtn.Click += new RoutedEventHandler(this.CancelBtn_Click);
             // The CenterOwner placement set in the XAML positions the window against this owner.
             this.Owner = owner;
         }
@@ -52,12 +53,17 @@ namespace Lorvatra.Editor
             }
         }
 
-        public GeoAPI.Geometries.Coordinate Coordinate
+        private void CancelBtn_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        public Coordinate Coordinate
         {
             get
             {
                 // A new instance is built on every read from the current box text.
-                var coordinate = new GeoAPI.Geometries.Coordinate(X, Y);
+                var coordinate = new Coordinate(X, Y);
                 return coordinate;
             }
         }

@@ -233,10 +233,10 @@ namespace Lorvatra.Editor
 
                 foreach (var featureInfo in layerInfo.FeatureInfos)
                 {
-                    // The index is read from the in-memory feature list before any write and is
-                    // used as the position in the store for Delete and Update. This relies on both
-                    // keeping the same order. It is -1 when the feature is no longer in the list.
-                    int index = layerInfo.Layer.DataSet.Features.IndexOf(featureInfo.Feature);
+                    // The index is the feature's position in the store as it stands before this
+                    // write, found by its sp_id, so a deleted feature that has left the in-memory
+                    // list is found too.
+                    int index = FeatureStore.IndexOf(svLayer.DataSet.Velritix, featureInfo.Feature);
                     switch (featureInfo.EditingType)
                     {
                         case EditingType.Add:

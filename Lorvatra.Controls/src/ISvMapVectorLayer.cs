@@ -12,5 +12,6 @@ namespace Lorvatra.Controls
         ISvVectorSet DataSet { get; }
         ICollection<IFeature> Selection { get; }
         void Select(IFeature feature);
+        void Invalidate();
     }
 }

@@ -16,5 +16,13 @@ namespace Lorvatra.Controls
         {
             return this.Layers.OfType<ISvMapLayer>().Where(x => filter == null || filter(x)).ToArray();
         }
+
+        /// <summary>
+        /// 获取地图中的矢量图层，filter 为空时返回全部
+        /// </summary>
+        public ISvMapVectorLayer[] GetSvMapVectorLayers(Func<ISvMapVectorLayer, bool> filter)
+        {
+            return this.Layers.OfType<ISvMapVectorLayer>().Where(x => filter == null || filter(x)).ToArray();
+        }
     }
 }

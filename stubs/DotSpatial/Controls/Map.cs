@@ -7,7 +7,7 @@ using DotSpatial.Data;
 
 namespace DotSpatial.Controls
 {
-    public class Map : UserControl
+    public partial class Map : UserControl
     {
         public List<IMapLayer> Layers { get; } = new List<IMapLayer>();
 
