@@ -6,8 +6,16 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using DocumentFormat.OpenXml.Packaging;
+using DotSpatial.Data;
+using Lorvatra.Controls;
+using Lorvatra.Data;
 using Lorvatra.Management;
+using Lorvatra.Safety;
+using Novacode;
 using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Lorvatra.Tests
 {
@@ -158,6 +166,123 @@ namespace Lorvatra.Tests
             Assert.Throws<Exception>(() => configs.RemoveSnapshotConfigDatabase(Path.Combine(configs.Directory, "x.db")));
             configs.RemoveSnapshotConfigDatabase(configs.GetSnapshotConfigDatabase("report").FileName);
             Assert.Empty(configs.GetSnapshotConfigDatabases());
+        }
+    
+        class ParcelLayer : ISvMapVectorLayer
+        {
+            public ParcelLayer(ISvVectorSet set) { DataSet = set; }
+            public string LegendText { get; set; } = "parcels";
+            public bool IsVisible { get; set; }
+            public ISvVectorSet DataSet { get; }
+            public ICollection<IFeature> Selection { get; } = new List<IFeature>();
+            public void Select(IFeature feature) => Selection.Add(feature);
+        }
+
+        static W.TableCell Cell(int twips, string text, W.MergedCellValues? merge = null)
+        {
+            var properties = new W.TableCellProperties(new W.TableCellWidth { Width = twips.ToString(), Type = W.TableWidthUnitValues.Dxa });
+            if (merge != null) properties.VerticalMerge = new W.VerticalMerge { Val = merge };
+            var run = new W.Run(new W.RunProperties(new W.Bold()), new W.Text(text ?? ""));
+            return new W.TableCell(properties, new W.Paragraph(new W.ParagraphProperties(new W.Justification { Val = W.JustificationValues.Center }), run));
+        }
+
+        static W.TableRow Row(params W.TableCell[] cells) => new W.TableRow(new[] { new W.TableRowProperties(new W.TableRowHeight { Val = 750U }) }.Concat<DocumentFormat.OpenXml.OpenXmlElement>(cells));
+
+        /// <summary>Table 0: owner and scale; table 1: the map picture merged over two rows of 50 px (200 x 100 px).</summary>
+        static byte[] Template()
+        {
+            var ms = new MemoryStream();
+            using (var doc = WordprocessingDocument.Create(ms, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+            {
+                doc.AddMainDocumentPart().Document = new W.Document(new W.Body(
+                    new W.Table(Row(Cell(1500, "owner"), Cell(1500, "scale"))),
+                    new W.Paragraph(),
+                    new W.Table(Row(Cell(3000, "map", W.MergedCellValues.Restart), Cell(1500, "a")), Row(Cell(3000, null, W.MergedCellValues.Continue), Cell(1500, "b"))),
+                    new W.Paragraph(new W.Run(new W.Break { Type = W.BreakValues.Page }))));
+            }
+            return ms.ToArray();
+        }
+
+        static string Parcels()
+        {
+            var metadata = Part007Tests.Metadata("vector");
+            metadata["shapetype"] = "polygon";
+            string file = TestPackage.Create(Path.Combine(TestPackage.NewFolder(), "parcels.velritix"), metadata);
+            using (var connection = new SQLiteConnection(string.Format("Data Source = {0}", file)))
+            {
+                connection.SetPassword(VelritixManagement.GetPassWords(file));
+                connection.Open();
+                TestPackage.Execute(connection, "CREATE TABLE geometry (sp_id INTEGER, shape TEXT)");
+                TestPackage.Execute(connection, "CREATE TABLE attribute (sp_id INTEGER, owner TEXT)");
+                var boxes = new[] { (100, 50, "ann"), (1000, 100, "bob"), (50, 100, "cy") };
+                for (int i = 0; i < boxes.Length; i++)
+                {
+                    var (w, h, owner) = boxes[i];
+                    TestPackage.Execute(connection, "INSERT INTO geometry VALUES (@p0, @p1)", i + 1, $"{{\"rings\":[[[0,0],[{w},0],[{w},{h}],[0,{h}],[0,0]]]}}");
+                    TestPackage.Execute(connection, "INSERT INTO attribute VALUES (@p0, @p1)", i + 1, owner);
+                }
+            }
+            return file;
+        }
+
+        static List<W.Table> Tables(MemoryStream stream)
+        {
+            using (var doc = WordprocessingDocument.Open(new MemoryStream(stream.ToArray()), false))
+            {
+                return doc.MainDocumentPart.Document.Body.Elements<W.Table>().Select(x => (W.Table)x.CloneNode(true)).ToList();
+            }
+        }
+
+        [Fact]
+        public void TheReportWritesAPagePerFeatureWithItsAttributeScaleAndPicture()
+        {
+            SnapshotConfigDatabase config = NewHistory().MapManagementCollection.AddMapManagement("/data/city.proj").SnapshotConfigManagement.AddSnapshotConfigDatabase("parcels");
+            var record = new SnapshotConfigRecord { LayerLegendText = "parcels", WordBuffer = Template() };
+            record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", Filed = "owner" });
+            record.SnapshotConfigInfos.Add(new SnapshotConfigScaleInfo { Name = "scale", CellIndex = 1, PictureName = "map" });
+            record.SnapshotConfigInfos.Add(new SnapshotConfigImageInfo { Name = "map", TableIndex = 1, Layers = { "parcels" } });
+            config.SnapshotConfigTable.UpdateMapRecord(record);
+
+            // The caller: the template from the record, the layer by its legend text, the target saved.
+            record = config.SnapshotConfigTable.GetSnapshotConfigRecord();
+            var map = new SvMap();
+            map.Layers.Add(new ParcelLayer((ISvVectorSet)new SvDataProvider().Open(Parcels())));
+            var layer = (ISvMapVectorLayer)map.GetSvMapLayers(x => x.LegendText == record.LayerLegendText).Single();
+            var output = new MemoryStream();
+            var progress = new List<int>();
+            using (DocX origin = DocX.Load(new MemoryStream(record.WordBuffer)))
+            using (DocX target = DocX.Create(output))
+            {
+                var helper = new MultiSnapshotHelper(map, origin, target, layer, config);
+                helper.DoSnapshot((caption, value, max) => progress.Add(value), null);
+                target.Save();
+
+                // The picture's extent is drawn at the scale written: 200 px at 1:2000 and 96 dpi.
+                var extent = new Extent(0, 0, 100, 50);
+                var rect = new Rectangle(0, 0, 200, 100);
+                helper.CaculateSuitableExtent(extent, ref rect, out double scale);
+                Assert.Equal(2000, scale);
+                Assert.Equal(200 * 2000 * 0.0254 / 96, extent.Width, 6);
+            }
+            Assert.Equal(new[] { 33, 66, 100 }, progress);
+            Assert.Empty(layer.Selection);
+            List<W.Table> tables = Tables(output);
+            Assert.Equal(6, tables.Count);
+            Assert.Equal(new[] { "ann|1:2000", "bob|1:19000", "cy|1:4000" }, new[] { 0, 2, 4 }.Select(i => string.Join("|", tables[i].Descendants<W.TableCell>().Select(c => c.InnerText))));
+            W.Paragraph owner = tables[0].Descendants<W.Paragraph>().First();
+            Assert.Equal((true, W.JustificationValues.Center), (owner.Descendants<W.Bold>().Any(), owner.ParagraphProperties.Justification.Val.Value));
+            Assert.All(new[] { 1, 3, 5 }, i => Assert.Single(tables[i].Descendants<W.Drawing>()));
+
+            // Cancelling stops before the next feature.
+            var cancel = new CancellationTokenSource();
+            output = new MemoryStream();
+            using (DocX origin = DocX.Load(new MemoryStream(record.WordBuffer)))
+            using (DocX target = DocX.Create(output))
+            {
+                new MultiSnapshotHelper(map, origin, target, layer, config).DoSnapshot((caption, value, max) => cancel.Cancel(), cancel);
+                target.Save();
+            }
+            Assert.Equal(2, Tables(output).Count);
         }
     }
 }

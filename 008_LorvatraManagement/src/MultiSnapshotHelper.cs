@@ -199,7 +199,7 @@ namespace Lorvatra.Management
 
             // Widens the extent further so that it is drawn at the rounded scale in the same
             // rectangle.
-            srcExtent.ExpandBy(srcExtent.Width / (oldLength2NewLength * 2), srcExtent.Height / (oldLength2NewLength * 2));
+            srcExtent.ExpandBy((srcExtent.Width / oldLength2NewLength - srcExtent.Width) / 2, (srcExtent.Height / oldLength2NewLength - srcExtent.Height) / 2);
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace Lorvatra.Management
                             SnapshotConfigImageInfo imageInfo = SnapshotConfigRecord.SnapshotConfigInfos.FirstOrDefault(x => x.Name == scaleInfo.PictureName) as SnapshotConfigImageInfo;
                             double w;
                             double h;
-                            this.CalculateCellSize(tb, imageInfo.RowIndex, imageInfo.CellIndex, out w, out h);
+                            this.CalculateCellSize(doc.Tables[imageInfo.TableIndex], imageInfo.RowIndex, imageInfo.CellIndex, out w, out h);
                             Extent ex = ft.Geometry.EnvelopeInternal.ToExtent();
                             Rectangle rect = new Rectangle(0, 0, (int)w, (int)h);
                             this.CaculateSuitableExtent(ex, ref rect, out scaleFactor);
