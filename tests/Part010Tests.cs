@@ -1,8 +1,10 @@
 using System;
 using System.Data.SQLite;
+using System.Linq;
 using DotSpatial.Data;
 using Lorvatra.Data;
 using Lorvatra.Velritix.DotSpatialHelper;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Lorvatra.Tests
@@ -50,6 +52,11 @@ namespace Lorvatra.Tests
             // Square, Shifted and a NULL row: the NULL is skipped, the overlap is 1 by 2.
             Assert.Equal(2.0, Scalar(c, "soarea(sogi(g)) FROM (SELECT " + Square + " AS g UNION ALL SELECT NULL UNION ALL SELECT " + Shifted + ")"));
             Assert.Equal("", Scalar(c, "sogi(g) FROM (SELECT " + Square + " AS g) WHERE 0"));
+            Assert.Equal("", Scalar(c, "sogi(g) FROM (SELECT " + Square + " AS g UNION ALL SELECT " + Far + ")"));
+
+            // A square with a square hole: each ring is written closed once, with 5 points.
+            string holed = (string)Scalar(c, "soxo('{\"rings\":[[[0,0],[0,4],[4,4],[4,0]]]}', '{\"rings\":[[[1,1],[1,3],[3,3],[3,1]]]}')");
+            Assert.Equal(new[] { 5, 5 }, JObject.Parse(holed)["rings"].Select(ring => ring.Count()).ToArray());
             package.CloseConnection();
             package.Dispose();
         }

@@ -265,9 +265,8 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                     var coor = shell.Coordinates[j];
                     ringArray.Add(new double[] { coor.X, coor.Y });
                 }
-                // Checks the polygon's overall first and last coordinates, not those of this ring,
-                // to decide whether the ring needs closing.
-                if (polygon.Coordinates[0].X != polygon.Coordinates[polygon.Coordinates.Count() - 1].X || polygon.Coordinates[0].Y != polygon.Coordinates[polygon.Coordinates.Count() - 1].Y)
+                // Closes the ring only if its own first and last coordinates differ.
+                if (shell.Coordinates[0].X != shell.Coordinates[shell.NumPoints - 1].X || shell.Coordinates[0].Y != shell.Coordinates[shell.NumPoints - 1].Y)
                 {
                     ringArray.Add(new double[] { shell.Coordinates[0].X, shell.Coordinates[0].Y });
                 }
@@ -282,7 +281,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                         ringArray2.Add(new double[] { coor.X, coor.Y });
                     }
 
-                    if (polygon.Coordinates[0].X != polygon.Coordinates[polygon.Coordinates.Count() - 1].X || polygon.Coordinates[0].Y != polygon.Coordinates[polygon.Coordinates.Count() - 1].Y)
+                    if (item.Coordinates[0].X != item.Coordinates[item.NumPoints - 1].X || item.Coordinates[0].Y != item.Coordinates[item.NumPoints - 1].Y)
                     {
                         ringArray2.Add(new double[] { item.Coordinates[0].X, item.Coordinates[0].Y });
                     }
@@ -313,7 +312,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                     var coor = shell.Coordinates[j];
                     ringArray.Add(new double[] { coor.X, coor.Y });
                 }
-                if (polygon.Coordinates[0].X != polygon.Coordinates[polygon.Coordinates.Count() - 1].X || polygon.Coordinates[0].Y != polygon.Coordinates[polygon.Coordinates.Count() - 1].Y)
+                if (shell.Coordinates[0].X != shell.Coordinates[shell.NumPoints - 1].X || shell.Coordinates[0].Y != shell.Coordinates[shell.NumPoints - 1].Y)
                 {
                     ringArray.Add(new double[] { shell.Coordinates[0].X, shell.Coordinates[0].Y });
                 }
@@ -328,7 +327,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                         ringArray2.Add(new double[] { coor.X, coor.Y });
                     }
 
-                    if (polygon.Coordinates[0].X != polygon.Coordinates[polygon.Coordinates.Count() - 1].X || polygon.Coordinates[0].Y != polygon.Coordinates[polygon.Coordinates.Count() - 1].Y)
+                    if (item.Coordinates[0].X != item.Coordinates[item.NumPoints - 1].X || item.Coordinates[0].Y != item.Coordinates[item.NumPoints - 1].Y)
                     {
                         ringArray2.Add(new double[] { item.Coordinates[0].X, item.Coordinates[0].Y });
                     }

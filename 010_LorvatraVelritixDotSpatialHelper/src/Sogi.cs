@@ -43,7 +43,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                 {
                     IGeometry targetGeo = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(argrr);
                     IGeometry result = targetGeo.Intersection(source);
-                    if (result == null)
+                    if (result == null || result.IsEmpty)
                     {
                         argrr = "no";
                     }
