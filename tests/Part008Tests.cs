@@ -176,6 +176,7 @@ namespace Lorvatra.Tests
             public ISvVectorSet DataSet { get; }
             public ICollection<IFeature> Selection { get; } = new List<IFeature>();
             public void Select(IFeature feature) => Selection.Add(feature);
+            public void Invalidate() { }
         }
 
         static W.TableCell Cell(int twips, string text, W.MergedCellValues? merge = null)
