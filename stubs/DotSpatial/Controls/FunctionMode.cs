@@ -4,7 +4,6 @@ namespace DotSpatial.Controls
 {
     public enum FunctionMode
     {
-        None,
         Pan,
         Info,
         Label

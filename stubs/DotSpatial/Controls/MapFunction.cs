@@ -10,11 +10,8 @@ namespace DotSpatial.Controls
         public GeoMouseArgs(MouseEventArgs e, Map map)
             : base(e.Button, e.Clicks, e.X, e.Y, e.Delta)
         {
-            Map = map;
             GeographicLocation = map.PixelToProj(e.Location);
         }
-
-        public Map Map { get; private set; }
 
         /// <summary>
         /// The mouse position in map coordinates.
@@ -53,7 +50,6 @@ namespace DotSpatial.Controls
         public void DoMouseDown(GeoMouseArgs e) { OnMouseDown(e); }
         public void DoMouseMove(GeoMouseArgs e) { OnMouseMove(e); }
         public void DoMouseUp(GeoMouseArgs e) { OnMouseUp(e); }
-        public void DoMouseDoubleClick(GeoMouseArgs e) { OnMouseDoubleClick(e); }
         public void DoKeyDown(KeyEventArgs e) { OnKeyDown(e); }
 
         protected virtual void OnActivate() { }
@@ -61,7 +57,6 @@ namespace DotSpatial.Controls
         protected virtual void OnMouseDown(GeoMouseArgs e) { }
         protected virtual void OnMouseMove(GeoMouseArgs e) { }
         protected virtual void OnMouseUp(GeoMouseArgs e) { }
-        protected virtual void OnMouseDoubleClick(GeoMouseArgs e) { }
         protected virtual void OnKeyDown(KeyEventArgs e) { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for DotSpatial.Controls.Map (DotSpatial is not served), its part for tools: the view
-// extent, the conversion between pixels and map coordinates, the FunctionMode and the list of
+// extent, the conversion from pixels to map coordinates, the FunctionMode and the list of
 // MapFunctions that receive the mouse and key input. Nothing is drawn.
 using System.Collections.Generic;
 using System.Drawing;
@@ -27,13 +27,6 @@ namespace DotSpatial.Controls
                 ViewExtents.MaxY - position.Y * ViewExtents.Height / client.Height);
         }
 
-        public Point ProjToPixel(Coordinate location)
-        {
-            Rectangle client = ClientRectangle;
-            return new Point((int)System.Math.Round((location.X - ViewExtents.MinX) * client.Width / ViewExtents.Width),
-                (int)System.Math.Round((ViewExtents.MaxY - location.Y) * client.Height / ViewExtents.Height));
-        }
-
         private IEnumerable<MapFunction> ActiveFunctions()
         {
             return MapFunctions.Where(f => f.Enabled).ToArray();
@@ -55,12 +48,6 @@ namespace DotSpatial.Controls
         {
             foreach (var function in ActiveFunctions()) function.DoMouseUp(new GeoMouseArgs(e, this));
             base.OnMouseUp(e);
-        }
-
-        protected override void OnMouseDoubleClick(MouseEventArgs e)
-        {
-            foreach (var function in ActiveFunctions()) function.DoMouseDoubleClick(new GeoMouseArgs(e, this));
-            base.OnMouseDoubleClick(e);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
