@@ -116,9 +116,9 @@ namespace Lorvatra.Tests
             Assert.Equal(new object[] { "b", "c" }, set.Features.Select(f => f.DataRow["name"]).ToArray());
             Mouse(map, "OnMouseDown", 50, 50);
             Drag(map, 50, 50, 60, 40);
-            var added = new Feature(new Point(30, 30)) { DataRow = set.DataTable.NewRow() };
+            // As AddShapeFunction adds a shape.
+            IFeature added = set.AddFeature(new Point(30, 30));
             added.DataRow["name"] = "d";
-            set.Features.Add(added);
             log.Add(new EditFeatureInfo(added, EditingType.Add));
             Assert.Equal(new[] { EditingType.Delete, EditingType.Update, EditingType.Add }, log.Select(x => x.EditingType).ToArray());
 

@@ -101,7 +101,6 @@ namespace Lorvatra.Editor
             }
 
             IFeature feature = Layer.DataSet.AddFeature(geometry);
-            feature.DataRow = Layer.DataSet.DataTable.NewRow();
             OnShapeFinished(feature, EditingType.Add);
         }
 
