@@ -29,7 +29,7 @@ namespace Lorvatra.Velritix.GdalHelper
                 {
                     OSGeo.OGR.Geometry geometry_r = GeometryHelper.JsonStrToGeometry(argrr);
                     OSGeo.OGR.Geometry geometry_union = geometry_r.Intersection(geometry_src);
-                    if (geometry_union == null)
+                    if (geometry_union == null || geometry_union.IsEmpty())
                     {
                         argrr = "no";
                     }
@@ -47,7 +47,7 @@ namespace Lorvatra.Velritix.GdalHelper
 
         public override object Final(object contextData)
         {
-            // Returns an empty string when no row held a shape or the intersection came out null.
+            // Returns an empty string when no row held a shape or the intersection came out empty.
             if (argrr == null || argrr.Equals("no"))
             {
                 argrr = "";
