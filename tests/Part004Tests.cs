@@ -9,7 +9,7 @@ namespace Lorvatra.Tests
     {
         const string Point = "{\"x\":1,\"y\":2}";
         const string Line = "{\"paths\":[[[0,0],[3,4],[3,8]]]}";
-        // A 10 x 10 square with a 2 x 2 hole; the shells below are left open, the reader closes them.
+        // A 10 x 10 square with a 2 x 2 hole; the rings below it are left open and closed by the reader.
         const string Holed = "{\"rings\":[[[0,0],[0,10],[10,10],[10,0],[0,0]],[[2,2],[4,2],[4,4],[2,4],[2,2]]]}";
         const string Overlap = "{\"rings\":[[[5,5],[15,5],[15,15],[5,15]]]}";
         const string Beside = "{\"rings\":[[[10,0],[20,0],[20,10],[10,10]]]}";
@@ -81,6 +81,8 @@ namespace Lorvatra.Tests
                 // Cut in two, the result is written as one list of rings and read back whole.
                 Assert.Equal(76.0, Query(connection, "SELECT soarea(soxo(@p0, @p1))", Holed,
                     "{\"rings\":[[[4,-1],[6,-1],[6,11],[4,11]]]}"));
+                // Two line pieces (a multi-line) have no JSON form.
+                Assert.Equal("", Query(connection, "SELECT soxo(@p0, @p1)", "{\"paths\":[[[-5,5],[15,5]]]}", Holed));
 
                 Assert.Equal(new object[] { "b", "b", "a" }, new[] {
                     Query(connection, "SELECT soif(NULL, 'b')"), Query(connection, "SELECT soif('', 'b')"), Query(connection, "SELECT soif('a', 'b')") });
