@@ -1,8 +1,12 @@
-// Stand-in for DotSpatial.Symbology.IFeatureLayer (DotSpatial is not served): the layer a label
-// layer belongs to.
+// Stand-in for DotSpatial.Symbology.IFeatureLayer (DotSpatial is not served): a layer over a
+// feature set, drawn with its symbolizer; also the layer a label layer belongs to.
+using DotSpatial.Data;
+
 namespace DotSpatial.Symbology
 {
-    public interface IFeatureLayer
+    public interface IFeatureLayer : ILayer
     {
+        IFeatureSet DataSet { get; }
+        IFeatureSymbolizer Symbolizer { get; set; }
     }
 }

@@ -11,6 +11,10 @@ namespace DotSpatial.Symbology
     public interface IPointSymbolizer : IFeatureSymbolizer
     {
         IList<ISymbol> Symbols { get; set; }
+        void SetFillColor(Color color);
+        Color GetFillColor();
+        void SetSize(Size2D size);
+        Size2D GetSize();
     }
 
     public interface ILineSymbolizer : IFeatureSymbolizer
