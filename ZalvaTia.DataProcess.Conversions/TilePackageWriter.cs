@@ -44,6 +44,12 @@ namespace ZalvaTia.DataProcess.Conversions
             return File.Exists(prj) ? File.ReadAllText(prj).Trim() : string.Empty;
         }
 
+        /// <summary>Loads SQLite's native library (reading its version).</summary>
+        public static void LoadSqlite()
+        {
+            string version = SQLiteConnection.SQLiteVersion;
+        }
+
         public void Write(string fileName, IProgressHandler progressHandler)
         {
             double originX = XMin - OffsetX * Resolution;

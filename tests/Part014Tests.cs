@@ -119,6 +119,20 @@ namespace Lorvatra.Tests
             }
             dataSet.Dispose();
             AssertEveryLevelHasTiles(package, 0, 1);
+
+            // A 16-pixel border trimmed off, the tile grid moved 8 start-level pixels left and up.
+            string trimmed = Path.Combine(folder, "trimmed.velritix");
+            TileCreator(source + "," + trimmed + ",key,photo,256,0,1,16,8,8,false,10");
+            dataSet = new SvDataProvider().Open(trimmed);
+            Assert.Equal(new[] { 1160.0, 1520, 1480, 1840 }, new[] { dataSet.Extent.MinX, dataSet.Extent.MinY, dataSet.Extent.MaxX, dataSet.Extent.MaxY });
+            MetadataInfo metadata = ((SvImageSet)dataSet).Velritix.MetadataInfo;
+            Assert.Equal(new[] { 1080.0, 1920 }, new[] { metadata.OriginX, metadata.OriginY });
+            using (Bitmap bitmap = dataSet.GetBitmap(new Extent(1160, 1520, 1480, 1840), new Size(32, 32)))
+            {
+                AssertColor(Color.Red, bitmap.GetPixel(8, 8));
+                AssertColor(Color.Yellow, bitmap.GetPixel(24, 24));
+            }
+            dataSet.Dispose();
         }
 
         [Fact]
