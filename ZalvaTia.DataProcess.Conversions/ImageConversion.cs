@@ -24,9 +24,9 @@ namespace ZalvaTia.DataProcess.Conversions
         public static void WriteTilesToVelritix(string fileName, string velritixPath, string baseKey, string name, int tileSize,
             int maxLevel, int leaveout, int minLevel, int offsetX, int offsetY, bool blCoordinate, double dpt, IProgressHandler progressHandler)
         {
-            // GDAL's library brings the system SQLite, whose symbols would take the place of
-            // SQLite3MC's if GDAL came first; so SQLite is loaded before the method that uses GDAL
-            // is compiled.
+            // GDAL's library brings the system SQLite: with GDAL loaded first, opening the
+            // package with SQLite3MC crashes (seen under Mono). So SQLite is loaded before the
+            // method that uses GDAL is compiled (compiling it loads GDAL).
             TilePackageWriter.LoadSqlite();
             WriteRaster(fileName, velritixPath, baseKey, name, tileSize, maxLevel, leaveout, minLevel, offsetX, offsetY, blCoordinate, dpt, progressHandler);
         }
