@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FirstFloor.ModernUI.Windows.Controls;
 using Lorvatra;
-using ZalvaTia.Login;
 
 namespace ZalvaTia.DataProcess.Controls
 {
