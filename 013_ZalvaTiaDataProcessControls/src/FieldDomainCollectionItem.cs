@@ -54,6 +54,7 @@ namespace ZalvaTia.DataProcess.Controls
             }
         }
         private bool DomainEditing { get; set; }
+        private ICollection<FieldDomain> _fieldDomains = null;
         private string _domainStr = null;
         public string DomainStr
         {
@@ -82,6 +83,12 @@ namespace ZalvaTia.DataProcess.Controls
                         {
                             FieldDomainItem fieldDomainItem = new FieldDomainItem(item, FieldConfig.FieldType);
                             FieldDomainItems.Add(fieldDomainItem);
+                        }
+                        // The typed text reaches the domains this row edits (the field's or the affected field's).
+                        if (DomainsToString(_fieldDomains) != DomainsToString(fieldDomains))
+                        {
+                            _fieldDomains.Clear();
+                            fieldDomains.ForEach(_fieldDomains.Add);
                         }
                         DomainEditing = false;
                     }
@@ -137,6 +144,7 @@ namespace ZalvaTia.DataProcess.Controls
         public FieldDomainCollectionItem(FieldConfig fieldConfig,IEnumerable<FieldDomain> fieldDomains)
         {
             _fieldConfig = fieldConfig;
+            _fieldDomains = (ICollection<FieldDomain>)fieldDomains;
             foreach (var item in fieldDomains)
             {
                 FieldDomainItem fieldDomainItem = new FieldDomainItem(item, fieldConfig.FieldType);
