@@ -253,11 +253,12 @@ namespace ZalvaTia.DataProcess.Controls
             if (SelectedAffectFieldItem != null)
             {
                 Window window = new FieldDomainSetupWindow(FieldConfigs, SelectedAffectFieldItem.FieldConfig) { Owner =Owner};
+                var before = FieldDomainCollectionItem.DomainsToString(SelectedAffectFieldItem.FieldConfig.FieldDomains);
                 window.ShowDialog();
-                // After the dialog closes, the config's domains are compared as JSON. Only on a
-                // change does DomainStr re-parse and rebuild the item's domain list.
+                // After the dialog closes, the config's domains are compared as JSON with those before
+                // it. Only on a change does DomainStr re-parse and rebuild the item's domain list.
                 var str = FieldDomainCollectionItem.DomainsToString(SelectedAffectFieldItem.FieldConfig.FieldDomains);
-                if (str != SelectedAffectFieldItem.DomainStr)
+                if (str != before)
                 {
                     SelectedAffectFieldItem.DomainStr = str;
                 }
