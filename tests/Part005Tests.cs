@@ -24,6 +24,7 @@ namespace Lorvatra.Tests
             public bool IsVisible { get; set; }
             public ISvVectorSet DataSet { get; }
             IFeatureSet IFeatureLayer.DataSet => DataSet;
+            public IFeatureSymbolizer Symbolizer { get; set; }
             public ICollection<IFeature> Selection { get; } = new List<IFeature>();
             public void Select(IFeature feature) => Selection.Add(feature);
             public void Invalidate() { }
