@@ -5,14 +5,14 @@ using DotSpatial.Symbology;
 
 namespace DotSpatial.Controls
 {
-    public interface IMapLabelLayer
+    public partial interface IMapLabelLayer
     {
         IFeatureLayer FeatureLayer { get; set; }
         ILabelSymbolizer Symbolizer { get; set; }
         void CreateLabels();
     }
 
-    public class MapLabelLayer : Descriptor, IMapLabelLayer
+    public partial class MapLabelLayer : Descriptor, IMapLabelLayer
     {
         [ShallowCopy]
         public IFeatureLayer FeatureLayer { get; set; }

@@ -2,7 +2,7 @@
 // text and symbolizer of one category.
 namespace DotSpatial.Symbology
 {
-    public abstract class FeatureCategory<TSymbolizer> : Descriptor, IFeatureCategory where TSymbolizer : IFeatureSymbolizer
+    public abstract partial class FeatureCategory<TSymbolizer> : Descriptor, IFeatureCategory where TSymbolizer : IFeatureSymbolizer
     {
         public string FilterExpression { get; set; }
         public string LegendText { get; set; }

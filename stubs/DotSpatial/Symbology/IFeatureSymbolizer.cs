@@ -8,12 +8,12 @@ namespace DotSpatial.Symbology
     {
     }
 
-    public interface IPointSymbolizer : IFeatureSymbolizer
+    public partial interface IPointSymbolizer : IFeatureSymbolizer
     {
         IList<ISymbol> Symbols { get; set; }
     }
 
-    public interface ILineSymbolizer : IFeatureSymbolizer
+    public partial interface ILineSymbolizer : IFeatureSymbolizer
     {
         void SetFillColor(Color color);
         Color GetFillColor();
@@ -21,7 +21,7 @@ namespace DotSpatial.Symbology
         double GetWidth();
     }
 
-    public interface IPolygonSymbolizer : IFeatureSymbolizer
+    public partial interface IPolygonSymbolizer : IFeatureSymbolizer
     {
         void SetFillColor(Color color);
         Color GetFillColor();

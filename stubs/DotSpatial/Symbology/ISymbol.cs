@@ -7,7 +7,7 @@ namespace DotSpatial.Symbology
         Picture
     }
 
-    public interface ISymbol
+    public partial interface ISymbol
     {
         SymbolType SymbolType { get; }
     }

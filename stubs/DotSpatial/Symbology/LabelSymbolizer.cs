@@ -2,12 +2,12 @@
 // how labels are written.
 namespace DotSpatial.Symbology
 {
-    public interface ILabelSymbolizer
+    public partial interface ILabelSymbolizer
     {
         float FontSize { get; set; }
     }
 
-    public class LabelSymbolizer : Descriptor, ILabelSymbolizer
+    public partial class LabelSymbolizer : Descriptor, ILabelSymbolizer
     {
         public float FontSize { get; set; } = 10;
     }

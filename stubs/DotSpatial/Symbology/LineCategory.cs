@@ -1,7 +1,7 @@
 // Stand-in for DotSpatial.Symbology.LineCategory (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class LineCategory : FeatureCategory<ILineSymbolizer>, ILineCategory
+    public partial class LineCategory : FeatureCategory<ILineSymbolizer>, ILineCategory
     {
         public LineCategory()
         {

@@ -1,7 +1,7 @@
 // Stand-in for DotSpatial.Symbology.LineScheme (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class LineScheme : FeatureScheme<ILineCategory>, ILineScheme
+    public partial class LineScheme : FeatureScheme<ILineCategory>, ILineScheme
     {
     }
 }

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 namespace DotSpatial.Symbology
 {
-    public class LineSymbolizer : Descriptor, ILineSymbolizer
+    public partial class LineSymbolizer : Descriptor, ILineSymbolizer
     {
         [JsonProperty]
         private Color _fillColor = Color.Black;

@@ -2,7 +2,7 @@
 // file name or as a Base64 string.
 namespace DotSpatial.Symbology
 {
-    public class PictureSymbol : Descriptor, ISymbol
+    public partial class PictureSymbol : Descriptor, ISymbol
     {
         public SymbolType SymbolType => SymbolType.Picture;
         public string ImageFilename { get; set; }

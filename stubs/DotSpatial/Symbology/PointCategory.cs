@@ -1,7 +1,7 @@
 // Stand-in for DotSpatial.Symbology.PointCategory (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class PointCategory : FeatureCategory<IPointSymbolizer>, IPointCategory
+    public partial class PointCategory : FeatureCategory<IPointSymbolizer>, IPointCategory
     {
         public PointCategory()
         {

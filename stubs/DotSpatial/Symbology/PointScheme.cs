@@ -1,7 +1,7 @@
 // Stand-in for DotSpatial.Symbology.PointScheme (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class PointScheme : FeatureScheme<IPointCategory>, IPointScheme
+    public partial class PointScheme : FeatureScheme<IPointCategory>, IPointScheme
     {
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace DotSpatial.Symbology
 {
-    public class PointSymbolizer : Descriptor, IPointSymbolizer
+    public partial class PointSymbolizer : Descriptor, IPointSymbolizer
     {
         public IList<ISymbol> Symbols { get; set; } = new List<ISymbol>();
     }

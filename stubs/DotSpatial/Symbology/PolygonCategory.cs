@@ -1,7 +1,7 @@
 // Stand-in for DotSpatial.Symbology.PolygonCategory (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class PolygonCategory : FeatureCategory<IPolygonSymbolizer>, IPolygonCategory
+    public partial class PolygonCategory : FeatureCategory<IPolygonSymbolizer>, IPolygonCategory
     {
         public PolygonCategory()
         {

@@ -1,7 +1,7 @@
 // Stand-in for DotSpatial.Symbology.PolygonScheme (DotSpatial is not served).
 namespace DotSpatial.Symbology
 {
-    public class PolygonScheme : FeatureScheme<IPolygonCategory>, IPolygonScheme
+    public partial class PolygonScheme : FeatureScheme<IPolygonCategory>, IPolygonScheme
     {
     }
 }

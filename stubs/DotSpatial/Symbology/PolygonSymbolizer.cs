@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 namespace DotSpatial.Symbology
 {
-    public class PolygonSymbolizer : Descriptor, IPolygonSymbolizer
+    public partial class PolygonSymbolizer : Descriptor, IPolygonSymbolizer
     {
         [JsonProperty]
         private Color _fillColor = Color.Gray;
