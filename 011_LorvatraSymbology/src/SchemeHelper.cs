@@ -10,6 +10,7 @@ using System.Drawing;
 using System.Linq;
 using System.Web.Script.Serialization;
 using Lorvatra.Velritix;
+using SymbolType = Lorvatra.Velritix.SymbolType;
 
 namespace Lorvatra.Symbology
 {
@@ -316,7 +317,7 @@ namespace Lorvatra.Symbology
                 System.Drawing.PointF[] crossPrimPts, crossSecondPts, rhombusPts;
                 switch (type)
                 {
-                    case PointShapeType.Circle:
+                    case PointShapeType.esriSMSCircle:
                         // Shapes are drawn from the origin at the plain size, so the extra outline
                         // margin lies to the right and below.
                         circularRect = new System.Drawing.RectangleF(pointOrigin.X, pointOrigin.Y, size, size);
@@ -327,7 +328,7 @@ namespace Lorvatra.Symbology
                             graphics.DrawEllipse(outLinePen, circularRect);
                         }
                         break;
-                    case PointShapeType.Cross:
+                    case PointShapeType.esriSMSCross:
                         // Each cross bar spans the middle seventh of the size, from 3/7 to 4/7.
                         // For size 14, that is a bar 2 px thick between 6 and 8.
                         crossPrimPts = new System.Drawing.PointF[] { new System.Drawing.PointF(pointOrigin.X,pointOrigin.Y+3f*size/7f), new System.Drawing.PointF(pointOrigin.X,pointOrigin.Y+4f*size/7f),new System.Drawing.PointF(pointOrigin.X+size,pointOrigin.Y+4f*size/7f),new System.Drawing.PointF(pointOrigin.X+size,pointOrigin.Y+3f*size/7f)};
@@ -341,7 +342,7 @@ namespace Lorvatra.Symbology
                             graphics.DrawPolygon(outLinePen, crossSecondPts);
                         }
                         break;
-                    case PointShapeType.Rhombus:
+                    case PointShapeType.esriSMSDiamond:
                         // The rhombus touches the midpoint of each side of the size-by-size
                         // square.
                         rhombusPts = new System.Drawing.PointF[] { new System.Drawing.PointF(pointOrigin.X,pointOrigin.Y+size/2), new System.Drawing.PointF(pointOrigin.X+size/2,pointOrigin.Y+size),new System.Drawing.PointF(pointOrigin.X+size,pointOrigin.Y+size/2),new System.Drawing.PointF(pointOrigin.X+size/2,pointOrigin.Y)};
@@ -389,8 +390,8 @@ namespace Lorvatra.Symbology
             }
             double symbol_angle = GetDoubleValue(symbolDic, "angle");
             string style = GetStringValue(symbolDic, "style");
-            PointShapeType pointShapeType = PointShapeType.Rhombus;
-            // Here too, an unparsable style replaces the Rhombus starting value with the enum's
+            PointShapeType pointShapeType = PointShapeType.esriSMSDiamond;
+            // Here too, an unparsable style replaces the esriSMSDiamond starting value with the enum's
             // zero value.
             Enum.TryParse<PointShapeType>(style, out pointShapeType);
             double symbol_size = GetDoubleValue(symbolDic, "size");
@@ -420,7 +421,7 @@ namespace Lorvatra.Symbology
             //处理渲染符号
             switch (symboltype)
             {
-                case SymbolType.SimpleMarkerSymbol: //简单符号
+                case SymbolType.esriSMS: //简单符号
                     Color outlineColor = Color.Transparent;
                     float outlineSize = 0f;
                     if (outline != null)
@@ -446,7 +447,7 @@ namespace Lorvatra.Symbology
                     pointCategory.SelectionSymbolizer.Symbols.Add(simpleSymbol2);
                     //构造选中符号
                     break;
-                case SymbolType.PictureMarkerSymbol: //图片符号
+                case SymbolType.esriPMS: //图片符号
                     // Scales the longer side down to 20 and keeps the aspect ratio. For example,
                     // 40 by 30 gives factor 2 and becomes 20 by 15. Images already 20 or smaller
                     // are left unchanged.
@@ -648,7 +649,7 @@ namespace Lorvatra.Symbology
         #region 面图层
         /// <summary>
         /// Builds a polygon category. It uses a picture fill when the type parses as
-        /// PictureFillSymbol and a solid fill otherwise.
+        /// esriPFS and a solid fill otherwise.
         /// </summary>
         private static IPolygonCategory DictionaryToPolygonCategory(Dictionary<string, object> symbolDic,string field = null)
         {
@@ -680,7 +681,7 @@ namespace Lorvatra.Symbology
             //判断fill类型,并渲染显示图形,符号类型
             switch (symboltype)
             {
-                case SymbolType.PictureFillSymbol:
+                case SymbolType.esriPFS:
                     string symbol_imageName = GetStringValue(symbolDic, "imageName");
                     string symbol_imageData = GetStringValue(symbolDic, "imageData");
                     double symbol_angle = 0;

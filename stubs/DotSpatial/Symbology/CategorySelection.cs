@@ -64,6 +64,27 @@ namespace DotSpatial.Symbology
         }
     }
 
+    public partial interface IPointScheme
+    {
+        IList<IPointCategory> Categories { get; set; }
+        void AddCategory(IPointCategory category);
+        void ClearCategories();
+    }
+
+    public partial interface ILineScheme
+    {
+        IList<ILineCategory> Categories { get; set; }
+        void AddCategory(ILineCategory category);
+        void ClearCategories();
+    }
+
+    public partial interface IPolygonScheme
+    {
+        IList<IPolygonCategory> Categories { get; set; }
+        void AddCategory(IPolygonCategory category);
+        void ClearCategories();
+    }
+
     public partial class PointScheme
     {
         public PointScheme()

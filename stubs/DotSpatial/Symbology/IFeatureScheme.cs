@@ -9,15 +9,15 @@ namespace DotSpatial.Symbology
         IEnumerable<IFeatureCategory> GetCategories();
     }
 
-    public interface IPointScheme : IFeatureScheme
+    public partial interface IPointScheme : IFeatureScheme
     {
     }
 
-    public interface ILineScheme : IFeatureScheme
+    public partial interface ILineScheme : IFeatureScheme
     {
     }
 
-    public interface IPolygonScheme : IFeatureScheme
+    public partial interface IPolygonScheme : IFeatureScheme
     {
     }
 }

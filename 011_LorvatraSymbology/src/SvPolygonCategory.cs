@@ -1,0 +1,12 @@
+using DotSpatial.Symbology;
+
+namespace Lorvatra.Symbology
+{
+  public class SvPolygonCategory : PolygonCategory
+  {
+    public SvPolygonCategory()
+    {
+      ContextMenuItems.Clear();
+    }
+  }
+}
