@@ -771,17 +771,17 @@ namespace Lorvatra.Symbology
                         //渲染信息
                         ArrayList ary = GetValue<ArrayList>(scheme_dic, "uniqueValueInfos");
 
-                        // Unlike points and lines, the default polygon category also gets the
-                        // field filter, built from the default symbol's own "value" entry.
-                        IPolygonCategory polygonCate_first = DictionaryToPolygonCategory(default_dic, field);
+                        // As with points and lines, the default polygon category carries no
+                        // filter, so it draws the values not listed below.
+                        IPolygonCategory polygonCate_first = DictionaryToPolygonCategory(default_dic);
                         polygonScheme.AddCategory(polygonCate_first);
                         //处理渲染规则
                         foreach (var item in ary)
                         {
                             var symbolDic = (Dictionary<string, object>)item;
                             IPolygonCategory polygonCategory = DictionaryToPolygonCategory(symbolDic, field);
-                            // An entry whose filter matches one already added, including the
-                            // default's, is skipped, so the first entry for each value wins.
+                            // An entry whose filter matches one already added is skipped, so
+                            // the first entry for each value wins.
                             if (!polygonScheme.Categories.Any(c => ((IFeatureCategory)c).FilterExpression == ((IFeatureCategory)polygonCategory).FilterExpression))
                             {
                                 polygonScheme.AddCategory(polygonCategory);
