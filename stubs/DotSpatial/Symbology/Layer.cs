@@ -44,8 +44,6 @@ namespace DotSpatial.Symbology
 
     public interface ILayer : IRenderableLegendItem, IDynamicVisibility, IDisposable
     {
-        Extent Extent { get; }
-        string LegendText { get; set; }
     }
 
     public abstract class Layer : ILayer
@@ -98,8 +96,6 @@ namespace DotSpatial.Symbology
             set { _progressHandler = value; }
         }
 
-        public bool IsDisposed { get; private set; }
-
         public ILegendItem GetParentItem()
         {
             return _parentItem;
@@ -133,7 +129,6 @@ namespace DotSpatial.Symbology
 
         protected virtual void Dispose(bool disposeManagedResources)
         {
-            IsDisposed = true;
         }
     }
 }

@@ -19,10 +19,6 @@ namespace DotSpatial.Symbology
 
     public class HatchPattern : Pattern
     {
-        public HatchPattern()
-        {
-        }
-
         public HatchPattern(HatchStyle hatchStyle, Color foreColor, Color backColor)
         {
             HatchStyle = hatchStyle;

@@ -3,10 +3,6 @@ namespace DotSpatial.Symbology
 {
     public class Size2D
     {
-        public Size2D()
-        {
-        }
-
         public Size2D(double width, double height)
         {
             Width = width;
