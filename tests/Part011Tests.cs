@@ -20,11 +20,7 @@ namespace Lorvatra.Tests
         /// <summary>A package of the type with the metadata given, and one geometry and attribute row per shape.</summary>
         static string Package(string name, string type, Dictionary<string, string> extra, params string[] shapes)
         {
-            var metadata = new Dictionary<string, string>
-            {
-                { "type", type }, { "xmin", "0" }, { "ymin", "0" }, { "xmax", "1024" }, { "ymax", "512" },
-                { "originx", "0" }, { "originy", "512" }, { "lods", "[[0,4,1]]" }, { "wkt", "GEOGCS[\"GCS_WGS_1984\"]" },
-            };
+            var metadata = Part007Tests.Metadata(type);
             foreach (var pair in extra) metadata[pair.Key] = pair.Value;
             string file = TestPackage.Create(Path.Combine(TestPackage.NewFolder(), name + ".velritix"), metadata);
             using (var connection = new SQLiteConnection(string.Format("Data Source = {0}", file)))
@@ -70,7 +66,7 @@ namespace Lorvatra.Tests
             Assert.IsType<SvImageSet>(image.DataSet);
             Assert.Equal("roads", image.LegendText);
             Assert.True(image.IsVisible);
-            Assert.Equal(new[] { 0.0, 0, 1024, 512 }, new[] { image.Extent.MinX, image.Extent.MinY, image.Extent.MaxX, image.Extent.MaxY });
+            Assert.Equal(new[] { 0.0, 0, 1024, 1024 }, new[] { image.Extent.MinX, image.Extent.MinY, image.Extent.MaxX, image.Extent.MaxY });
             Assert.Equal(new[] { "移除图层", "缩放至图层", "透明度", "数据" }, image.ContextMenuItems.Select(m => m.Name));
             Assert.Equal("导出数据", image.ContextMenuItems[3].MenuItems.Single().Name);
 
