@@ -7,6 +7,7 @@ using DotSpatial.Symbology;
 using Lorvatra.Controls;
 using Lorvatra.Data;
 using Lorvatra.Editor;
+using Lorvatra.Symbology;
 using NetTopologySuite.Geometries;
 using Xunit;
 using Extent = DotSpatial.Data.Extent;
@@ -16,22 +17,8 @@ namespace Lorvatra.Tests
 {
     public class Part005Tests
     {
-        /// <summary>A vector layer as a host puts it on the map and in the edit toolbar's list.</summary>
-        class EditLayer : IFeatureLayer, ISvMapVectorLayer
-        {
-            public EditLayer(ISvVectorSet set) { DataSet = set; }
-            public string LegendText { get; set; }
-            public bool IsVisible { get; set; }
-            public ISvVectorSet DataSet { get; }
-            IFeatureSet IFeatureLayer.DataSet => DataSet;
-            public IFeatureSymbolizer Symbolizer { get; set; }
-            public ICollection<IFeature> Selection { get; } = new List<IFeature>();
-            public void Select(IFeature feature) => Selection.Add(feature);
-            public void Invalidate() { }
-        }
-
         /// <summary>A map of 100 by 100 pixels showing the extent 0..size in both directions.</summary>
-        static SvMap Map(double size, params EditLayer[] layers)
+        static SvMap Map(double size, params SvVectorLayer[] layers)
         {
             var map = new SvMap { Width = 100, Height = 100, ViewExtents = new Extent(0, 0, size, size) };
             map.Layers.AddRange(layers);
@@ -53,7 +40,7 @@ namespace Lorvatra.Tests
         }
 
         /// <summary>The tool set up as EditTools' Edit button does.</summary>
-        static MoveVertexFunction EditTool(SvMap map, EditLayer layer, bool snap, List<EditFeatureInfo> log)
+        static MoveVertexFunction EditTool(SvMap map, SvVectorLayer layer, bool snap, List<EditFeatureInfo> log)
         {
             var func = new MoveVertexFunction(map) { Name = "MoveVertex", Layer = layer, DoSnapping = snap };
             func.ShapeFinished += (s, e) => { Assert.Same(layer, e.EditInfo.Layer); log.Add(e.EditInfo.FeatureInfos.Single()); };
@@ -66,13 +53,11 @@ namespace Lorvatra.Tests
         [Fact]
         public void MovingAVertexChangesTheGeometryAndSnapsOntoANearVertex()
         {
-            var parcels = new SvVectorSet { FeatureType = FeatureType.Polygon };
-            var square = new Polygon(new LinearRing(new[] { new Coordinate(0, 0), new Coordinate(0, 40), new Coordinate(40, 40), new Coordinate(40, 0), new Coordinate(0, 0) }));
-            parcels.Features.Add(new Feature(square));
-            var wells = new SvVectorSet { FeatureType = FeatureType.Point };
-            wells.Features.Add(new Feature(new Point(50, 50)));
-            var layer = new EditLayer(parcels);
-            SvMap map = Map(100, layer, new EditLayer(wells));
+            var parcels = (SvVectorSet)new SvDataProvider().Open(Part011Tests.Package("parcels", "vector", Part011Tests.Meta("shapetype", "polygon"), "{\"rings\":[[[0,0],[0,40],[40,40],[40,0],[0,0]]]}"));
+            var wells = (SvVectorSet)new SvDataProvider().Open(Part011Tests.Package("wells", "vector", Part011Tests.Meta("shapetype", "point"), "{\"x\":50,\"y\":50}"));
+            var square = (Polygon)parcels.Features[0].Geometry;
+            var layer = new SvPolygonLayer(parcels);
+            SvMap map = Map(100, layer, new SvPointLayer(wells));
             var log = new List<EditFeatureInfo>();
             MoveVertexFunction func = EditTool(map, layer, true, log);
 
@@ -106,7 +91,7 @@ namespace Lorvatra.Tests
         {
             // Wells a, b and c at (10, 10), (20, 20) and (500, 500) in the store.
             var set = (SvVectorSet)new SvDataProvider().Open(Part007Tests.VectorPackage("vector"));
-            var layer = new EditLayer(set);
+            var layer = new SvPointLayer(set);
             SvMap map = Map(1000, layer);
             var log = new List<EditFeatureInfo>();
             MoveVertexFunction func = EditTool(map, layer, false, log);

@@ -83,20 +83,20 @@ namespace Lorvatra.Tests
             var point = new PointConfig();
             var pointCategory = new PointCategory();
             pointCategory.Symbolizer.Symbols.Add(new PictureSymbol { ImageBase64String = "iVBORw0KGgo=" });
-            ((PointScheme)point.Symbology).AddCategory(pointCategory);
+            ((PointScheme)point.Symbology).Categories[0] = pointCategory;
             Fill(point, pointCategory);
 
             var line = new LineConfig();
             var lineCategory = new LineCategory();
             lineCategory.Symbolizer.SetFillColor(Color.FromArgb(255, 10, 20, 30));
             lineCategory.Symbolizer.SetWidth(3);
-            ((LineScheme)line.Symbology).AddCategory(lineCategory);
+            ((LineScheme)line.Symbology).Categories[0] = lineCategory;
             Fill(line, lineCategory);
 
             var polygon = new PolygonConfig();
             var polygonCategory = new PolygonCategory();
             polygonCategory.Symbolizer.SetFillColor(Color.FromArgb(255, 0, 128, 0));
-            ((PolygonScheme)polygon.Symbology).AddCategory(polygonCategory);
+            ((PolygonScheme)polygon.Symbology).Categories[0] = polygonCategory;
             Fill(polygon, polygonCategory);
 
             foreach (var (saved, fresh) in new (FeatureConfig, FeatureConfig)[] { (point, new PointConfig()), (line, new LineConfig()), (polygon, new PolygonConfig()) })
@@ -130,7 +130,7 @@ namespace Lorvatra.Tests
             point.SymbologyChanged += (s, e) => symbologyEvents++;
             SaveAndOpen(line, point, out _);
             Assert.Equal(0, symbologyEvents);
-            Assert.Empty(point.Symbology.GetCategories());
+            Assert.Single(point.Symbology.GetCategories());
 
             // Field settings saved under the older row name "FieldItems" are read too.
             var saved = new PointConfig { FieldConfigs = Fields(true) };
@@ -186,7 +186,7 @@ namespace Lorvatra.Tests
         {
             string file = Path.Combine(TestPackage.NewFolder(), "symbol.db");
             var scheme = new PolygonScheme();
-            scheme.AddCategory(new PolygonCategory { LegendText = "parks" });
+            scheme.Categories[0].LegendText = "parks";
             scheme.EditorSettings.FieldName = "landuse";
             SymbologyHelper.SaveSymbology(scheme, file);
 

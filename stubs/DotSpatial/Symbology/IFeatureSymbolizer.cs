@@ -8,7 +8,7 @@ namespace DotSpatial.Symbology
     {
     }
 
-    public interface IPointSymbolizer : IFeatureSymbolizer
+    public partial interface IPointSymbolizer : IFeatureSymbolizer
     {
         IList<ISymbol> Symbols { get; set; }
         void SetFillColor(Color color);
@@ -17,7 +17,7 @@ namespace DotSpatial.Symbology
         Size2D GetSize();
     }
 
-    public interface ILineSymbolizer : IFeatureSymbolizer
+    public partial interface ILineSymbolizer : IFeatureSymbolizer
     {
         void SetFillColor(Color color);
         Color GetFillColor();
@@ -25,7 +25,7 @@ namespace DotSpatial.Symbology
         double GetWidth();
     }
 
-    public interface IPolygonSymbolizer : IFeatureSymbolizer
+    public partial interface IPolygonSymbolizer : IFeatureSymbolizer
     {
         void SetFillColor(Color color);
         Color GetFillColor();

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace DotSpatial.Symbology
 {
-    public class PointSymbolizer : Descriptor, IPointSymbolizer
+    public partial class PointSymbolizer : Descriptor, IPointSymbolizer
     {
         public IList<ISymbol> Symbols { get; set; } = new List<ISymbol>();
 
@@ -16,7 +16,6 @@ namespace DotSpatial.Symbology
 
         public void SetFillColor(Color color) { _fillColor = color; }
         public Color GetFillColor() { return _fillColor; }
-        public void SetSize(Size2D size) { _size = size; }
         public Size2D GetSize() { return _size; }
     }
 }
