@@ -10,7 +10,7 @@ namespace DotSpatial.Symbology
         void CopyProperties(object other);
     }
 
-    public abstract class Descriptor : IDescriptor
+    public abstract partial class Descriptor : IDescriptor
     {
         public void CopyProperties(object other)
         {
@@ -25,6 +25,7 @@ namespace DotSpatial.Symbology
                     property.SetValue(this, source.GetValue(other, null), null);
                 }
             }
+            CopyStateFields(other);
         }
     }
 }

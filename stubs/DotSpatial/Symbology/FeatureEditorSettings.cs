@@ -2,7 +2,7 @@
 // a scheme editor keeps with a scheme.
 namespace DotSpatial.Symbology
 {
-    public class FeatureEditorSettings : Descriptor
+    public partial class FeatureEditorSettings : EditorSettings
     {
         public string FieldName { get; set; }
     }

@@ -15,7 +15,7 @@ namespace DotSpatial.Symbology
     {
     }
 
-    public abstract class FeatureLayer : Layer, IFeatureLayer
+    public abstract partial class FeatureLayer : Layer, IFeatureLayer
     {
         protected FeatureLayer(IFeatureSet featureSet)
             : this(featureSet, null, null)

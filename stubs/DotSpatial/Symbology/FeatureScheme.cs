@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace DotSpatial.Symbology
 {
-    public abstract class FeatureScheme<TCategory> : Descriptor, IFeatureScheme where TCategory : IFeatureCategory
+    public abstract partial class FeatureScheme<TCategory> : Descriptor, IFeatureScheme where TCategory : IFeatureCategory
     {
         public FeatureEditorSettings EditorSettings { get; set; } = new FeatureEditorSettings();
 

@@ -2,7 +2,7 @@
 // layer belongs to.
 namespace DotSpatial.Symbology
 {
-    public interface IFeatureLayer
+    public partial interface IFeatureLayer
     {
     }
 }

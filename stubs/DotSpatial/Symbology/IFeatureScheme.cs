@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace DotSpatial.Symbology
 {
-    public interface IFeatureScheme
+    public partial interface IFeatureScheme
     {
         FeatureEditorSettings EditorSettings { get; set; }
         IEnumerable<IFeatureCategory> GetCategories();

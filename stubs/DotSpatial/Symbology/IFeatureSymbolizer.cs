@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace DotSpatial.Symbology
 {
-    public interface IFeatureSymbolizer
+    public partial interface IFeatureSymbolizer
     {
     }
 

@@ -4,7 +4,9 @@ namespace DotSpatial.Symbology
     public enum SymbolType
     {
         Simple,
-        Picture
+        Picture,
+        Character,
+        Custom
     }
 
     public partial interface ISymbol

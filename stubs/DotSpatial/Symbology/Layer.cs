@@ -33,7 +33,7 @@ namespace DotSpatial.Symbology
     /// <summary>
     /// The map frame a layer is drawn in.
     /// </summary>
-    public interface IFrame
+    public partial interface IFrame
     {
     }
 

@@ -5,19 +5,19 @@ using System.Drawing.Drawing2D;
 
 namespace DotSpatial.Symbology
 {
-    public interface IPattern
+    public partial interface IPattern
     {
         ILineSymbolizer Outline { get; set; }
         bool UseOutline { get; set; }
     }
 
-    public abstract class Pattern : Descriptor, IPattern
+    public abstract partial class Pattern : Descriptor, IPattern
     {
         public ILineSymbolizer Outline { get; set; } = new LineSymbolizer();
         public bool UseOutline { get; set; } = true;
     }
 
-    public class HatchPattern : Pattern
+    public partial class HatchPattern : Pattern
     {
         public HatchPattern()
         {
@@ -35,7 +35,7 @@ namespace DotSpatial.Symbology
         public Color BackColor { get; set; }
     }
 
-    public class PicturePattern : Pattern
+    public partial class PicturePattern : Pattern
     {
         public string ImageBase64String { get; set; }
         public double Angle { get; set; }

@@ -1,0 +1,45 @@
+// Stand-in for DotSpatial.Symbology.Descriptor (DotSpatial is not served): the deep copy that
+// Copy() makes of schemes, symbolizers and label layers, and the private state (fields written as
+// [JsonProperty], e.g. a line's colour and width) that CopyProperties hands over with the
+// properties. The copy goes through the serializer stand-in; members marked [ShallowCopy] or left
+// out of it ([JsonIgnore]) are shared with the original, as a shallow copy would.
+using System;
+using System.Reflection;
+using DotSpatial.Serialization;
+using Newtonsoft.Json;
+
+namespace DotSpatial.Symbology
+{
+    public abstract partial class Descriptor : ICloneable
+    {
+        public virtual object Clone()
+        {
+            var json = JsonConvert.SerializeObject(this, SerializationSettings.Settings);
+            var copy = JsonConvert.DeserializeObject(json, SerializationSettings.Settings);
+            foreach (var property in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length > 0) continue;
+                if (property.GetCustomAttribute<ShallowCopy>(true) != null || property.GetCustomAttribute<JsonIgnoreAttribute>(true) != null)
+                {
+                    property.SetValue(copy, property.GetValue(this, null), null);
+                }
+            }
+            return copy;
+        }
+
+        private void CopyStateFields(object other)
+        {
+            for (var type = GetType(); type != null && type != typeof(Descriptor); type = type.BaseType)
+            {
+                if (!type.IsInstanceOfType(other)) continue;
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.GetCustomAttribute<JsonPropertyAttribute>() != null)
+                    {
+                        field.SetValue(this, field.GetValue(other));
+                    }
+                }
+            }
+        }
+    }
+}
