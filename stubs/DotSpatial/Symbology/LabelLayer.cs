@@ -44,9 +44,7 @@ namespace DotSpatial.Symbology
 
     public partial interface IFeatureLayer
     {
-        IFeatureSet DataSet { get; }
         IFeatureScheme Symbology { get; set; }
-        IFeatureSymbolizer Symbolizer { get; set; }
         ILabelLayer LabelLayer { get; set; }
         IFrame MapFrame { get; set; }
     }

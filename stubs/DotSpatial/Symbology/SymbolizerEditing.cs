@@ -18,9 +18,6 @@ namespace DotSpatial.Symbology
 
     public partial interface IPointSymbolizer
     {
-        Size2D GetSize();
-        Color GetFillColor();
-        void SetFillColor(Color color);
         bool Smoothing { get; set; }
         void Draw(Graphics g, double scaleSize);
     }
@@ -63,21 +60,6 @@ namespace DotSpatial.Symbology
 
         public ILegendItem GetParentItem() { return _parentItem; }
         public void SetParentItem(ILegendItem value) { _parentItem = value; }
-
-        public Size2D GetSize()
-        {
-            return new Size2D(Symbols.Select(s => s.Size.Width).DefaultIfEmpty(0).Max(), Symbols.Select(s => s.Size.Height).DefaultIfEmpty(0).Max());
-        }
-
-        public Color GetFillColor()
-        {
-            return Symbols.OfType<IColorable>().Select(s => s.Color).FirstOrDefault();
-        }
-
-        public void SetFillColor(Color color)
-        {
-            foreach (var symbol in Symbols.OfType<IColorable>()) symbol.Color = color;
-        }
 
         public void Draw(Graphics g, double scaleSize)
         {

@@ -15,11 +15,6 @@ namespace DotSpatial.Symbology
         Size2D Size { get; set; }
     }
 
-    public partial interface IPointSymbolizer
-    {
-        void SetSize(Size2D size);
-    }
-
     public partial interface ILineSymbolizer
     {
         void SetOutline(Color outlineColor, double width);
@@ -31,20 +26,6 @@ namespace DotSpatial.Symbology
         ILineSymbolizer OutlineSymbolizer { get; set; }
         void SetOutline(Color outlineColor, double width);
         void SetOutlineWidth(double width);
-    }
-
-    public partial class PointSymbolizer
-    {
-        /// <summary>
-        /// Gives every symbol of the symbolizer the size.
-        /// </summary>
-        public void SetSize(Size2D size)
-        {
-            foreach (var symbol in Symbols)
-            {
-                symbol.Size = new Size2D(size.Width, size.Height);
-            }
-        }
     }
 
     public partial class LineSymbolizer
