@@ -1,5 +1,6 @@
 using DotSpatial.Data;
 using DotSpatial.Projections;
+using DotSpatial.Serialization;
 using DotSpatial.Symbology;
 using FirstFloor.ModernUI.Windows.Controls;
 using ZalvaTia.Resources;
