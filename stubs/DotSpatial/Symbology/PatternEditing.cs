@@ -141,6 +141,10 @@ namespace DotSpatial.Symbology
 
     public partial class HatchPattern : IHatchPattern
     {
+        public HatchPattern()
+        {
+        }
+
         public override PatternType PatternType => PatternType.Hatch;
 
         public float ForeColorOpacity
