@@ -83,6 +83,7 @@ namespace Lorvatra.Tests
             var point = new PointConfig();
             var pointCategory = new PointCategory();
             pointCategory.Symbolizer.Symbols.Add(new PictureSymbol { ImageBase64String = "iVBORw0KGgo=" });
+            ((PointScheme)point.Symbology).ClearCategories(); // a new scheme holds a default category
             ((PointScheme)point.Symbology).AddCategory(pointCategory);
             Fill(point, pointCategory);
 
@@ -90,12 +91,14 @@ namespace Lorvatra.Tests
             var lineCategory = new LineCategory();
             lineCategory.Symbolizer.SetFillColor(Color.FromArgb(255, 10, 20, 30));
             lineCategory.Symbolizer.SetWidth(3);
+            ((LineScheme)line.Symbology).ClearCategories(); // a new scheme holds a default category
             ((LineScheme)line.Symbology).AddCategory(lineCategory);
             Fill(line, lineCategory);
 
             var polygon = new PolygonConfig();
             var polygonCategory = new PolygonCategory();
             polygonCategory.Symbolizer.SetFillColor(Color.FromArgb(255, 0, 128, 0));
+            ((PolygonScheme)polygon.Symbology).ClearCategories(); // a new scheme holds a default category
             ((PolygonScheme)polygon.Symbology).AddCategory(polygonCategory);
             Fill(polygon, polygonCategory);
 
@@ -130,7 +133,7 @@ namespace Lorvatra.Tests
             point.SymbologyChanged += (s, e) => symbologyEvents++;
             SaveAndOpen(line, point, out _);
             Assert.Equal(0, symbologyEvents);
-            Assert.Empty(point.Symbology.GetCategories());
+            Assert.Single(point.Symbology.GetCategories()); // a new scheme's own default category
 
             // Field settings saved under the older row name "FieldItems" are read too.
             var saved = new PointConfig { FieldConfigs = Fields(true) };
@@ -186,6 +189,7 @@ namespace Lorvatra.Tests
         {
             string file = Path.Combine(TestPackage.NewFolder(), "symbol.db");
             var scheme = new PolygonScheme();
+            scheme.ClearCategories(); // a new scheme holds a default category
             scheme.AddCategory(new PolygonCategory { LegendText = "parks" });
             scheme.EditorSettings.FieldName = "landuse";
             SymbologyHelper.SaveSymbology(scheme, file);
