@@ -22,7 +22,7 @@ namespace DotSpatial.Symbology
                     .FirstOrDefault(p => p.Name == property.Name && p.CanRead && property.PropertyType.IsAssignableFrom(p.PropertyType));
                 if (source != null)
                 {
-                    property.SetValue(this, source.GetValue(other, null), null);
+                    property.SetValue(this, CopyValue(property, source.GetValue(other, null), other), null);
                 }
             }
             CopyStateFields(other);

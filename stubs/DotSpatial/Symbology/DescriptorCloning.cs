@@ -1,9 +1,10 @@
 // Stand-in for DotSpatial.Symbology.Descriptor (DotSpatial is not served): the deep copy that
-// Copy() makes of schemes, symbolizers and label layers, and the private state (fields written as
-// [JsonProperty], e.g. a line's colour and width) that CopyProperties hands over with the
-// properties. The copy goes through the serializer stand-in; members marked [ShallowCopy] or left
-// out of it ([JsonIgnore]) are shared with the original, as a shallow copy would.
+// Copy() makes of schemes, symbolizers and label layers; and, for CopyProperties, copies of the
+// values it hands over plus the private state (fields written as [JsonProperty], e.g. a line's
+// colour and width). The copy goes through the serializer stand-in; members marked [ShallowCopy]
+// or left out of it ([JsonIgnore]) are shared with the original, as a shallow copy would.
 using System;
+using System.Collections;
 using System.Reflection;
 using DotSpatial.Serialization;
 using Newtonsoft.Json;
@@ -25,6 +26,22 @@ namespace DotSpatial.Symbology
                 }
             }
             return copy;
+        }
+
+        // The copied values are copies themselves (cloneable values cloned, lists rebuilt with
+        // copied items), so the two objects do not share categories, symbols or settings
+        // afterwards; [ShallowCopy] members and a copy from the object itself keep the references.
+        private object CopyValue(PropertyInfo property, object value, object other)
+        {
+            if (ReferenceEquals(other, this) || value == null || value is string || property.GetCustomAttribute<ShallowCopy>(true) != null) return value;
+            if (value is ICloneable cloneable) return cloneable.Clone();
+            if (value is IList list && !value.GetType().IsArray && value.GetType().GetConstructor(Type.EmptyTypes) != null)
+            {
+                var copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list) copy.Add(item is ICloneable element ? element.Clone() : item);
+                return copy;
+            }
+            return value;
         }
 
         private void CopyStateFields(object other)
