@@ -37,6 +37,11 @@ namespace ZalvaTia.DataProcess.Conversions
             }
             config.LayerPath = featureSet.Filename;
             config.Symbolizer = layer.Symbolizer;
+            // The layer draws and labels with the configuration's scheme and label layer, so what
+            // the symbology and label dialogs edit is what the configuration saves and opens.
+            layer.Symbology = config.Symbology;
+            layer.LabelLayer = config.MapLabelLayer;
+            config.MapLabelLayer.FeatureLayer = layer;
             Layer = layer;
             Config = config;
         }

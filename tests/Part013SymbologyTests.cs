@@ -6,6 +6,7 @@ using DotSpatial.Data;
 using DotSpatial.Symbology;
 using Xunit;
 using ZalvaTia.DataProcess.Controls;
+using ZalvaTia.DataProcess.Conversions;
 
 namespace Lorvatra.Tests
 {
@@ -92,6 +93,20 @@ namespace Lorvatra.Tests
             Assert.InRange(hsl.GetHue(), 0f, 120.5f);
             Assert.Equal(0, hsl.B);
             Assert.Equal(255, hsl.A);
+        }
+
+        [Fact]
+        public void AnOpenedFileDrawsAndLabelsWithTheSchemeAndLabelLayerOfItsConfig()
+        {
+            // The layer panel's symbol and label editors work on the layer; the config saves and
+            // opens the same scheme and label layer.
+            var wells = new FeatureSet(FeatureType.Point);
+            wells.DataTable.Columns.Add("name", typeof(string));
+            var conversion = new FeatureConversion(wells);
+            Assert.Same(conversion.Config.Symbology, conversion.Layer.Symbology);
+            Assert.Same(conversion.Config.Symbolizer, conversion.Layer.Symbolizer);
+            Assert.Same(conversion.Config.MapLabelLayer, conversion.Layer.LabelLayer);
+            Assert.Contains("name", conversion.Layer.LabelLayer.FeatureLayer.DataSet.GetColumns().Select(x => x.ColumnName));
         }
     }
 }

@@ -441,9 +441,12 @@ namespace ZalvaTia.DataProcess.Controls
                         else if (nOldIndex < DestOldIndex)
                         {
                             categories.Remove(item);
-                            categories.Add(item);
+                            categories.Insert(DestOldIndex, item);
                         }
                     }
+                    // The reordered list is written back, so the scheme follows the list.
+                    Symbology.ClearCategories();
+                    categories.ForEach(x => Symbology.AddCategory(x));
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     foreach (object item in e.OldItems)
@@ -599,7 +602,7 @@ namespace ZalvaTia.DataProcess.Controls
                             foreach (string categoryName in window.SelectedValues)
                             {
                                 //简单判断项的存在与否
-                                if (!CategoryItems.Any(x => x.Name == categoryName))
+                                if (!CategoryItems.Any(x => x.Text == categoryName))
                                 {
                                     // bString tells the helper whether the field holds strings.
                                     IFeatureCategory featureCategory = CategoryHelper.CreateRadomCategory(Symbology, bString, categoryName);

@@ -1,6 +1,8 @@
+using DotSpatial.Symbology;
 using Lorvatra;
 using System.IO;
 using System.Windows;
+using ZalvaTia.DataProcess.Configs;
 using ZalvaTia.DataProcess.Conversions;
 
 namespace ZalvaTia.DataProcess.Controls
@@ -79,6 +81,11 @@ namespace ZalvaTia.DataProcess.Controls
             }
             Conversion.Config.Open(configPath);
             Conversion.Config.ConfigPath = configPath;
+            // A feature layer draws with the symbolizer the opened configuration holds.
+            if (Conversion.Layer is IFeatureLayer layer && Conversion.Config is IFeatureConfig config)
+            {
+                layer.Symbolizer = config.Symbolizer;
+            }
             return true;
         }
     }
