@@ -42,6 +42,7 @@ namespace DotSpatial.Symbology
         public IFeatureSymbolizer Symbolizer { get; set; }
         public IFeatureSymbolizer SelectionSymbolizer { get; set; }
         public IFeatureScheme Symbology { get; set; }
+        public ICollection<IFeature> Selection { get; } = new List<IFeature>();
     }
 
     public class PointFeatureTypeException : ArgumentException
