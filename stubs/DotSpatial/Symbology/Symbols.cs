@@ -131,6 +131,7 @@ namespace DotSpatial.Symbology
             var width = (float)(Size.Width * scaleSize);
             var height = (float)(Size.Height * scaleSize);
             g.DrawImage(image, -width / 2, -height / 2, width, height);
+            if (image != Image) image.Dispose();
         }
     }
 }
