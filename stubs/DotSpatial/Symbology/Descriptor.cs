@@ -10,7 +10,7 @@ namespace DotSpatial.Symbology
         void CopyProperties(object other);
     }
 
-    public abstract class Descriptor : IDescriptor
+    public abstract partial class Descriptor : IDescriptor
     {
         public void CopyProperties(object other)
         {
@@ -22,9 +22,10 @@ namespace DotSpatial.Symbology
                     .FirstOrDefault(p => p.Name == property.Name && p.CanRead && property.PropertyType.IsAssignableFrom(p.PropertyType));
                 if (source != null)
                 {
-                    property.SetValue(this, source.GetValue(other, null), null);
+                    property.SetValue(this, CopyValue(property, source.GetValue(other, null), other), null);
                 }
             }
+            CopyStateFields(other);
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for DotSpatial.Symbology.FeatureLayer, the point and polygon layer interfaces and the
-// feature-type exceptions (DotSpatial is not served): a layer over a feature set with its scheme,
-// symbolizers and selection; the point, line and polygon layers. Nothing is drawn; disposing the
-// layer disposes the feature set.
+// feature-type exceptions (DotSpatial is not served): a layer over a feature set with its scheme
+// symbolizers and selection. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using DotSpatial.Data;
@@ -16,7 +15,7 @@ namespace DotSpatial.Symbology
     {
     }
 
-    public abstract class FeatureLayer : Layer, IFeatureLayer
+    public abstract partial class FeatureLayer : Layer, IFeatureLayer
     {
         protected FeatureLayer(IFeatureSet featureSet)
             : this(featureSet, null, null)
@@ -48,35 +47,6 @@ namespace DotSpatial.Symbology
         public void Select(IFeature feature)
         {
             Selection.Add(feature);
-        }
-
-        protected override void Dispose(bool disposeManagedResources)
-        {
-            if (disposeManagedResources) DataSet?.Dispose();
-        }
-    }
-
-    public class PointLayer : FeatureLayer
-    {
-        public PointLayer(IFeatureSet featureSet) : base(featureSet)
-        {
-            Symbolizer = new PointSymbolizer();
-        }
-    }
-
-    public class LineLayer : FeatureLayer
-    {
-        public LineLayer(IFeatureSet featureSet) : base(featureSet)
-        {
-            Symbolizer = new LineSymbolizer();
-        }
-    }
-
-    public class PolygonLayer : FeatureLayer
-    {
-        public PolygonLayer(IFeatureSet featureSet) : base(featureSet)
-        {
-            Symbolizer = new PolygonSymbolizer();
         }
     }
 

@@ -6,7 +6,7 @@ using DotSpatial.Data;
 
 namespace DotSpatial.Symbology
 {
-    public interface IFeatureLayer : ILayer
+    public partial interface IFeatureLayer : ILayer
     {
         IFeatureSet DataSet { get; }
         IFeatureSymbolizer Symbolizer { get; set; }

@@ -28,21 +28,6 @@ namespace DotSpatial.Symbology
         void SetOutlineWidth(double width);
     }
 
-    public partial class PointSymbolizer
-    {
-        /// <summary>
-        /// Gives the symbolizer and every symbol of it the size.
-        /// </summary>
-        public void SetSize(Size2D size)
-        {
-            _size = size;
-            foreach (var symbol in Symbols)
-            {
-                symbol.Size = new Size2D(size.Width, size.Height);
-            }
-        }
-    }
-
     public partial class LineSymbolizer
     {
         [JsonProperty]
