@@ -1,8 +1,20 @@
+using System;
+using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DotSpatial.Data;
+using DotSpatial.Symbology;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Teigha.GraphicsSystem;
+using Teigha.Runtime;
 using Xunit;
 using ZalvaTia.DataProcess.Configs;
 using ZalvaTia.DataProcess.Controls;
+using ZalvaTia.DataProcess.Conversions;
 
 namespace Lorvatra.Tests
 {
@@ -76,6 +88,175 @@ namespace Lorvatra.Tests
 
             var back = FieldDomainCollectionItem.DomainsFromString(typeof(string), FieldDomainCollectionItem.DomainsToString(new[] { water })).Single().AffectFilds.Single();
             Assert.Equal(("note", "水系需注明", "lake,river"), (back.FieldName, back.Error, string.Join(",", back.FieldDomains.Select(x => x.Name))));
+        }
+    }
+
+    // CategoryItem and the symbology view models cannot load under Mono (PreviewItem holds a WPF
+    // BitmapImage, BaseViewModel a Window), so the category rows are checked through what fills
+    // them: CategoryHelper's values, filters and legend texts, and the counts those filters give.
+    public class Part013SymbologyTests
+    {
+        static FeatureSet Roads()
+        {
+            var roads = new FeatureSet(FeatureType.Line);
+            roads.DataTable.Columns.Add("owner", typeof(string));
+            roads.DataTable.Columns.Add("lanes", typeof(int));
+            foreach (var (owner, lanes) in new (object, object)[] { ("O'Brien", 2), ("city", 10), (DBNull.Value, 2), ("", 1), ("O'Brien", 4) })
+            {
+                roads.DataTable.Rows.Add(owner, lanes);
+            }
+            return roads;
+        }
+
+        [Fact]
+        public void UniqueValuesPutOneNullEntryFirstThenTheSortedValues()
+        {
+            var table = Roads().DataTable;
+            Assert.Equal(new[] { "[NULL]", "city", "O'Brien" }, CategoryHelper.GetUniqueValues("owner", table).Select(x => x.Name));
+            // Numbers sort as numbers, not as text.
+            Assert.Equal(new[] { "1", "2", "4", "10" }, CategoryHelper.GetUniqueValues("lanes", table).Select(x => x.Name));
+        }
+
+        [Fact]
+        public void AValueCategoryFiltersTheRowsOfItsValueAndShowsTheValue()
+        {
+            var roads = Roads();
+            var scheme = new LineScheme();
+            scheme.EditorSettings.FieldName = "owner";
+            var owner = CategoryHelper.CreateRadomCategory(scheme, true, "O'Brien");
+            Assert.Equal(("[owner] = 'O''Brien'", "O'Brien"), (owner.FilterExpression, owner.LegendText));
+            Assert.Equal(2, roads.GetCounts(new[] { owner.FilterExpression }, null, scheme.EditorSettings.MaxSampleCount)[0]);
+
+            scheme.EditorSettings.FieldName = "lanes";
+            var lanes = CategoryHelper.CreateRadomCategory(scheme, false, "2");
+            Assert.Equal(("[lanes] = 2", "2"), (lanes.FilterExpression, lanes.LegendText));
+            Assert.Equal(2, roads.GetCounts(new[] { lanes.FilterExpression }, null, scheme.EditorSettings.MaxSampleCount)[0]);
+        }
+
+        [Fact]
+        public void ARandomCategoryTakesItsSizeFromTheTemplateSymbolizer()
+        {
+            Assert.Null(CategoryHelper.CreateRadomCategory(null));
+
+            var points = new PointScheme();
+            var template = new PointSymbolizer();
+            template.Symbols.Add(new SimpleSymbol { Size = new Size2D(3, 7) });
+            points.EditorSettings.TemplateSymbolizer = template;
+            var size = ((IPointSymbolizer)CategoryHelper.CreateRadomCategory(points).Symbolizer).GetSize();
+            Assert.Equal((7.0, 7.0), (size.Width, size.Height));
+
+            var lines = new LineScheme();
+            var line = new LineSymbolizer();
+            line.SetWidth(2.5);
+            lines.EditorSettings.TemplateSymbolizer = line;
+            Assert.Equal(2.5, ((ILineSymbolizer)CategoryHelper.CreateRadomCategory(lines).Symbolizer).GetWidth());
+            // Without a template a line category is 1 wide.
+            Assert.Equal(1.0, ((ILineSymbolizer)CategoryHelper.CreateRadomCategory(new LineScheme()).Symbolizer).GetWidth());
+        }
+
+        [Fact]
+        public void RandomColoursStayInTheEditorSettingsRange()
+        {
+            var settings = new FeatureEditorSettings
+            {
+                StartColor = Color.FromArgb(255, 50, 20, 30),
+                EndColor = Color.FromArgb(255, 10, 20, 90),
+            };
+            var rgb = CategoryHelper.CreateRandomColor(settings);
+            Assert.InRange(rgb.R, 10, 50);
+            Assert.InRange(rgb.B, 30, 90);
+            Assert.Equal((255, 20), (rgb.A, rgb.G));
+
+            settings.HueSatLight = true;
+            settings.StartColor = Color.FromArgb(255, 255, 0, 0);
+            settings.EndColor = Color.FromArgb(255, 0, 255, 0);
+            var hsl = CategoryHelper.CreateRandomColor(settings);
+            Assert.InRange(hsl.GetHue(), 0f, 120.5f);
+            Assert.Equal(0, hsl.B);
+            Assert.Equal(255, hsl.A);
+        }
+
+        [Fact]
+        public void AnOpenedFileDrawsAndLabelsWithTheSchemeAndLabelLayerOfItsConfig()
+        {
+            // The layer panel's symbol and label editors work on the layer; the config saves and
+            // opens the same scheme and label layer.
+            var wells = new FeatureSet(FeatureType.Point);
+            wells.DataTable.Columns.Add("name", typeof(string));
+            var conversion = new FeatureConversion(wells);
+            Assert.Same(conversion.Config.Symbology, conversion.Layer.Symbology);
+            Assert.Same(conversion.Config.Symbolizer, conversion.Layer.Symbolizer);
+            Assert.Same(conversion.Config.MapLabelLayer, conversion.Layer.LabelLayer);
+            Assert.Contains("name", conversion.Layer.LabelLayer.FeatureLayer.DataSet.GetColumns().Select(x => x.ColumnName));
+        }
+    }
+
+    public class Part013CadControlTests
+    {
+        class MouseCadControl : CadControl
+        {
+            public void Drag(MouseButtons button, int x0, int y0, int x1, int y1)
+            {
+                OnMouseDown(new MouseEventArgs(button, 1, x0, y0, 0));
+                OnMouseMove(new MouseEventArgs(button, 0, x1, y1, 0));
+                OnMouseUp(new MouseEventArgs(button, 1, x1, y1, 0));
+            }
+
+            public void Wheel(int x, int y, int delta) => OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, x, y, delta));
+        }
+
+        // CadControl works in whole pixels, so a point may be off by up to one pixel.
+        static void Near(double x, double y, Point3d point, double unitsPerPixel)
+        {
+            Assert.InRange(point.X, x - unitsPerPixel, x + unitsPerPixel);
+            Assert.InRange(point.Y, y - unitsPerPixel, y + unitsPerPixel);
+        }
+
+        [Fact]
+        public void TheViewerOpensADrawingAndZoomsAndPans()
+        {
+            string file = Path.Combine(TestPackage.NewFolder(), "plan.dwg");
+            File.WriteAllBytes(file, System.Text.Encoding.ASCII.GetBytes("AC1015\0\0\0\0\0\0"));
+            using (new Teigha.Runtime.Services())
+            using (var control = new MouseCadControl { Width = 192, Height = 144 })
+            {
+                // OpenDwg and the Database setter cannot be compiled under Mono: their error paths
+                // name WPF's MessageBoxButton. The drawing and its device are set up here the way
+                // they do it, through the Teigha stand-in.
+                var database = new Database(false, false);
+                database.ReadDwgFile(file, FileOpenMode.OpenForReadAndAllShare, false, "");
+                typeof(CadControl).GetField("_database", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, database);
+                using (var module = (GsModule)SystemObjects.DynamicLinker.LoadModule("WinOpenGL.txv", false, true))
+                    control._helperDevice = LayoutHelperDevice.SetupActiveLayoutViews(module.CreateDevice(), new ContextForDbDatabase(database));
+                control._helperDevice.OnSize(new Rectangle(0, 0, 192, 144));
+
+                // The empty drawing's limits, 12 x 9, fill the 192 x 144 panel: 1/16 unit a pixel.
+                control.ZoomToExtent();
+                Near(0, 9, control.PixelToWord(0, 0), 0.0625);
+                Near(6, 4.5, control.PixelToWord(96, 72), 0.0625);
+                Assert.InRange(control.ScaleFactor / (0.0625 * 96 / 0.0254), 0.99, 1.01);
+
+                control.ScaleFactor = 0.03125 * 96 / 0.0254;
+                Near(3, 6.75, control.PixelToWord(0, 0), 0.03125);
+
+                // A wheel notch zooms in about the cursor: the point under it stays.
+                control.Wheel(40, 30, 120);
+                Near(3 + 40 * 0.03125, 6.75 - 30 * 0.03125, control.PixelToWord(40, 30), 0.03125);
+                Assert.InRange(control.ScaleFactor / (0.025 * 96 / 0.0254), 0.99, 1.01);
+
+                // Dragging moves the drawing with the mouse, in Pan mode and with the middle button.
+                Point3d before = control.PixelToWord(100, 75);
+                control.MapOption = MapOptions.Pan;
+                control.Drag(MouseButtons.Left, 100, 75, 110, 70);
+                Near(before.X, before.Y, control.PixelToWord(110, 70), 0.025);
+                control.MapOption = MapOptions.None;
+                control.Drag(MouseButtons.Middle, 110, 70, 100, 75);
+                Near(before.X, before.Y, control.PixelToWord(100, 75), 0.025);
+                Assert.Equal(MapOptions.None, control.MapOption);
+
+                control.Close();
+                Assert.True(database.IsDisposed);
+            }
         }
     }
 }

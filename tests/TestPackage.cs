@@ -2,6 +2,11 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using Lorvatra.Safety;
+using Xunit;
+
+// The parts share process-wide state (SQLite's function bindings, the current directory, native
+// libraries), so the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Lorvatra.Tests
 {
