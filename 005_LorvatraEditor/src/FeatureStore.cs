@@ -1,4 +1,5 @@
-using System.Data;
+using System;
+using System.Data.SQLite;
 using DotSpatial.Data;
 using Lorvatra.Velritix.DotSpatialHelper;
 
@@ -19,8 +20,21 @@ namespace Lorvatra.Editor
             {
                 return -1;
             }
-            object spId = feature.DataRow["sp_id"];
-            return velritix.GetFeatures(new DataTable(), null, null).FindIndex(f => Equals(f.DataRow["sp_id"], spId));
+            velritix.OpenConnection();
+            try
+            {
+                using (SQLiteCommand command = velritix.Connection.CreateCommand())
+                {
+                    command.CommandText = "SELECT (SELECT COUNT(*) FROM geometry g WHERE g.rowid < t.rowid) FROM geometry t WHERE t.sp_id = @sp_id";
+                    command.Parameters.AddWithValue("sp_id", feature.DataRow["sp_id"]);
+                    object value = command.ExecuteScalar();
+                    return value == null ? -1 : Convert.ToInt32(value);
+                }
+            }
+            finally
+            {
+                velritix.CloseConnection();
+            }
         }
     }
 }
