@@ -1,5 +1,3 @@
-using DotSpatial.Projections;
-
 namespace ZalvaTia.DataProcess.Configs
 {
     /// <summary>
@@ -13,16 +11,11 @@ namespace ZalvaTia.DataProcess.Configs
         public string Wkt { get; private set; }
 
         /// <summary>
-        /// 由 WKT 解析的投影
-        /// </summary>
-        public ProjectionInfo ProjectionInfo { get; private set; }
-
-        /// <summary>
         /// 由 WKT（.prj 文件内容）得到投影
         /// </summary>
         public static ProjectionClass GetProjectionFromWkt(string wkt)
         {
-            return new ProjectionClass { Wkt = wkt, ProjectionInfo = ProjectionInfo.FromEsriString(wkt) };
+            return new ProjectionClass { Wkt = wkt };
         }
     }
 }
