@@ -45,7 +45,6 @@ namespace BruTile.Web
     public enum GoogleMapType
     {
         Normal,
-        Hybrid,
         GoogleTerrain,
         GoogleLabels
     }

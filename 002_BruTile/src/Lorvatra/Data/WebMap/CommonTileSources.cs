@@ -79,7 +79,7 @@ namespace Lorvatra.Data.WebMap
 
         /// <summary>
         /// Returns null for any type without a case in the switch below, even when the type has a
-        /// display entry, such as GoogleLabels and GoogleTerrain.
+        /// display entry, such as GoogleTerrain.
         /// </summary>
         public static ServiceProvider Create(CommonTileSourceType commonTileSourceType)
         {
@@ -117,7 +117,10 @@ namespace Lorvatra.Data.WebMap
                     tileSource = new MyGoogleTileSource(GoogleMapType.Normal);
                     break;
                 case CommonTileSourceType.GoogleSatellite:
-                    tileSource = new MyGoogleTileSource(GoogleMapType.Hybrid);
+                    tileSource = new MyGoogleTileSource(GoogleMapType.GoogleTerrain);
+                    break;
+                case CommonTileSourceType.GoogleLabels:
+                    tileSource = new MyGoogleTileSource(GoogleMapType.GoogleLabels);
                     break;
                 case CommonTileSourceType.MapWorldBoundary:
                     tileSource = new TianDiTuTileSource(TianDiTuMapType.Boundary);
