@@ -2,6 +2,7 @@
 // not served): simple, picture, gradient and hatch patterns with their colours and settings, the
 // outline a pattern takes over from another, and filling and outlining a path. Drawing is a plain
 // stand-in: one GDI+ brush per pattern.
+using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
@@ -174,8 +175,8 @@ namespace DotSpatial.Symbology
 
         protected override Brush CreateBrush()
         {
-            if (!File.Exists(PictureFilename)) return null;
-            using (var image = Image.FromFile(PictureFilename))
+            if (!File.Exists(PictureFilename) && string.IsNullOrEmpty(ImageBase64String)) return null;
+            using (var image = File.Exists(PictureFilename) ? Image.FromFile(PictureFilename) : Image.FromStream(new MemoryStream(Convert.FromBase64String(ImageBase64String))))
             {
                 var brush = new TextureBrush(image, WrapMode);
                 brush.ScaleTransform((float)Scale.X, (float)Scale.Y);

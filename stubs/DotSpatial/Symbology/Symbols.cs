@@ -126,7 +126,8 @@ namespace DotSpatial.Symbology
 
         public void Draw(Graphics g, double scaleSize)
         {
-            var image = Image ?? (File.Exists(ImageFilename) ? Image.FromFile(ImageFilename) : null);
+            var image = Image ?? (File.Exists(ImageFilename) ? Image.FromFile(ImageFilename)
+                : string.IsNullOrEmpty(ImageBase64String) ? null : Image.FromStream(new MemoryStream(Convert.FromBase64String(ImageBase64String))));
             if (image == null) return;
             var width = (float)(Size.Width * scaleSize);
             var height = (float)(Size.Height * scaleSize);
