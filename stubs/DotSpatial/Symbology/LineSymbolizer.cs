@@ -1,5 +1,7 @@
-// Stand-in for DotSpatial.Symbology.LineSymbolizer (DotSpatial is not served): a colour and a width.
+// Stand-in for DotSpatial.Symbology.LineSymbolizer (DotSpatial is not served): a colour and a width,
+// got and set through its strokes (the symbolizer's own without strokes).
 using System.Drawing;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace DotSpatial.Symbology
@@ -11,9 +13,9 @@ namespace DotSpatial.Symbology
         [JsonProperty]
         private double _width = 1;
 
-        public void SetFillColor(Color color) { _fillColor = color; }
-        public Color GetFillColor() { return _fillColor; }
-        public void SetWidth(double width) { _width = width; }
-        public double GetWidth() { return _width; }
+        public void SetFillColor(Color color) { _fillColor = color; foreach (var stroke in Strokes.OfType<ISimpleStroke>()) stroke.Color = color; }
+        public Color GetFillColor() { return Strokes.OfType<ISimpleStroke>().FirstOrDefault()?.Color ?? _fillColor; }
+        public void SetWidth(double width) { _width = width; foreach (var stroke in Strokes.OfType<ISimpleStroke>()) stroke.Width = width; }
+        public double GetWidth() { return Strokes.OfType<ISimpleStroke>().FirstOrDefault()?.Width ?? _width; }
     }
 }
