@@ -12,6 +12,7 @@ using Lorvatra.Safety;
 using Lorvatra.Symbology;
 using Lorvatra.Velritix.DotSpatialHelper;
 using Xunit;
+using ZalvaTia.DataProcess.Configs;
 
 namespace Lorvatra.Tests
 {
@@ -135,8 +136,19 @@ namespace Lorvatra.Tests
             using (var bitmap = new Bitmap(width, height))
             using (var stream = new MemoryStream())
             {
+                using (var graphics = Graphics.FromImage(bitmap)) graphics.Clear(Color.Blue);
                 bitmap.Save(stream, ImageFormat.Png);
                 return Convert.ToBase64String(stream.ToArray());
+            }
+        }
+
+        /// <summary>The pixel at the centre of the symbolizer drawn into 20 x 20 pixels, as the legend draws it.</summary>
+        static int Drawn(IFeatureSymbolizer symbolizer)
+        {
+            using (var bitmap = new Bitmap(20, 20))
+            {
+                using (var graphics = Graphics.FromImage(bitmap)) symbolizer.Draw(graphics, new Rectangle(0, 0, 20, 20));
+                return bitmap.GetPixel(10, 10).ToArgb();
             }
         }
 
@@ -172,6 +184,15 @@ namespace Lorvatra.Tests
             var outlined = (PictureSymbol)scheme.Categories[2].SelectionSymbolizer.Symbols.Single();
             Assert.True(outlined.UseOutline);
             Assert.Equal(Color.Cyan, outlined.OutlineColor);
+
+            // The point layer draws the picture, also after its configuration is saved and opened.
+            var layer = new SvPointLayer((ISvVectorSet)SvDataManager.DefaultDataManager.OpenVelritix(Package("wells", "vector", Meta("shapetype", "point", "editable", "1", "renderer", json)), null));
+            Assert.Equal(Color.Blue.ToArgb(), Drawn(layer.Symbology.Categories[2].Symbolizer));
+            string file = Path.Combine(TestPackage.NewFolder(), "wells.config");
+            new PointConfig { Symbology = layer.Symbology }.SaveAs(file);
+            var opened = new PointConfig();
+            opened.Open(file);
+            Assert.Equal(Color.Blue.ToArgb(), Drawn(((IPointScheme)opened.Symbology).Categories[2].Symbolizer));
         }
 
         [Fact]
@@ -205,6 +226,11 @@ namespace Lorvatra.Tests
             Assert.Equal(45, pattern.Angle);
             var hatch = (HatchPattern)polygons.Categories[2].SelectionSymbolizer.Patterns.Single();
             Assert.Equal(Color.Cyan, hatch.ForeColor);
+
+            // Drawn, the road is red and the polygon layer fills the park with its picture.
+            Assert.Equal(Color.FromArgb(128, 255, 0, 0).ToArgb(), Drawn(lines.Categories[1].Symbolizer));
+            var parcels = (ISvVectorSet)SvDataManager.DefaultDataManager.OpenVelritix(Package("parcels", "vector", Meta("shapetype", "polygon", "editable", "1", "renderer", polygonJson), Square), null);
+            Assert.Equal(Color.Blue.ToArgb(), Drawn(new SvPolygonLayer(parcels, null).Symbology.Categories[1].Symbolizer));
 
             // A simple renderer gives one category that matches all; a package that is not editable gets the default scheme.
             var simple = (ILineScheme)SchemeHelper.GetFeatureScheme(Vector("line", "{\"type\":\"simple\",\"symbol\":{\"color\":[9,9,9,255],\"width\":4}}"));
