@@ -123,9 +123,9 @@ namespace Lorvatra.Tests
         {
             MapManagement map = NewHistory().MapManagementCollection.AddMapManagement("/data/city.proj");
             SnapshotManagement snapshots = map.SnapshotManagement;
-            // AddSnapshot saves through libgdiplus, which does not map the "\\" joins under Mono.
-            string path = Path.Combine(snapshots.Directory, "first.jpg");
-            File.WriteAllBytes(path, new byte[] { 1 });
+            string path = snapshots.AddSnapshot(new Bitmap(4, 4), "first");
+            Assert.Equal(new[] { "first.jpg" }, snapshots.GetSnapshots().Select(Path.GetFileName));
+            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, File.ReadAllBytes(path).Take(3));
             string renamed = snapshots.Rename(path, "second");
             Assert.Equal(new[] { "second.jpg" }, snapshots.GetSnapshots().Select(Path.GetFileName));
             Assert.Throws<Exception>(() => snapshots.Rename(path, "third"));

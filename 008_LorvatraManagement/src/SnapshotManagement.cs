@@ -46,7 +46,7 @@ namespace Lorvatra.Management
         public string AddSnapshot(Bitmap bmp, string name)
         {
             string outputFile = string.Format("{0}\\{1}.jpg", this.Directory, name);
-            bmp.Save(outputFile, ImageFormat.Jpeg);
+            using (FileStream stream = File.Create(outputFile)) bmp.Save(stream, ImageFormat.Jpeg);
             return outputFile;
         }
         /// <summary>
