@@ -273,6 +273,7 @@ namespace Lorvatra.Tests
             W.Paragraph owner = tables[0].Descendants<W.Paragraph>().First();
             Assert.Equal((true, W.JustificationValues.Center), (owner.Descendants<W.Bold>().Any(), owner.ParagraphProperties.Justification.Val.Value));
             Assert.All(new[] { 1, 3, 5 }, i => Assert.Single(tables[i].Descendants<W.Drawing>()));
+            Assert.Equal(3, tables.SelectMany(x => x.Descendants<DocumentFormat.OpenXml.Drawing.Wordprocessing.DocProperties>()).Select(x => x.Id.Value).Distinct().Count());
 
             // Cancelling stops before the next feature.
             var cancel = new CancellationTokenSource();

@@ -128,6 +128,12 @@ namespace Novacode
 
         private byte[] ToBytes()
         {
+            // Each drawing of the document gets its own id (docPr), whichever copy it came from.
+            uint id = 0;
+            foreach (var properties in Body.Descendants<DocumentFormat.OpenXml.Drawing.Wordprocessing.DocProperties>())
+            {
+                properties.Id = ++id;
+            }
             MainPart.Document.Save();
             using (MemoryStream ms = new MemoryStream())
             {

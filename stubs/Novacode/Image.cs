@@ -52,7 +52,7 @@ namespace Novacode
             return new W.Drawing(
                 new DW.Inline(
                     new DW.Extent { Cx = cx, Cy = cy },
-                    new DW.DocProperties { Id = 1U, Name = _image.RelationshipId },
+                    new DW.DocProperties { Id = 1U /* numbered by DocX when saved */, Name = _image.RelationshipId },
                     new A.Graphic(
                         new A.GraphicData(
                             new PIC.Picture(
