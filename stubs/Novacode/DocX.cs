@@ -120,12 +120,6 @@ namespace Novacode
             _saveTarget.Flush();
         }
 
-        public void SaveAs(Stream stream)
-        {
-            _saveTarget = stream;
-            Save();
-        }
-
         private byte[] ToBytes()
         {
             // Each drawing of the document gets its own id (docPr), whichever copy it came from.

@@ -33,11 +33,6 @@ namespace Novacode
         {
         }
 
-        public string Text
-        {
-            get { return string.Concat(Xml.Descendants<W.Text>().Select(x => x.Text)); }
-        }
-
         /// <summary>The runs that hold text, each with its formatting.</summary>
         public List<FormattedText> MagicText
         {
