@@ -123,9 +123,9 @@ namespace Lorvatra.Tests
         {
             MapManagement map = NewHistory().MapManagementCollection.AddMapManagement("/data/city.proj");
             SnapshotManagement snapshots = map.SnapshotManagement;
-            // AddSnapshot saves through libgdiplus, which does not map the "\\" joins under Mono.
-            string path = Path.Combine(snapshots.Directory, "first.jpg");
-            File.WriteAllBytes(path, new byte[] { 1 });
+            string path = snapshots.AddSnapshot(new Bitmap(4, 4), "first");
+            Assert.Equal(new[] { "first.jpg" }, snapshots.GetSnapshots().Select(Path.GetFileName));
+            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, File.ReadAllBytes(path).Take(3));
             string renamed = snapshots.Rename(path, "second");
             Assert.Equal(new[] { "second.jpg" }, snapshots.GetSnapshots().Select(Path.GetFileName));
             Assert.Throws<Exception>(() => snapshots.Rename(path, "third"));
@@ -273,6 +273,7 @@ namespace Lorvatra.Tests
             W.Paragraph owner = tables[0].Descendants<W.Paragraph>().First();
             Assert.Equal((true, W.JustificationValues.Center), (owner.Descendants<W.Bold>().Any(), owner.ParagraphProperties.Justification.Val.Value));
             Assert.All(new[] { 1, 3, 5 }, i => Assert.Single(tables[i].Descendants<W.Drawing>()));
+            Assert.Equal(3, tables.SelectMany(x => x.Descendants<DocumentFormat.OpenXml.Drawing.Wordprocessing.DocProperties>()).Select(x => x.Id.Value).Distinct().Count());
 
             // Cancelling stops before the next feature.
             var cancel = new CancellationTokenSource();

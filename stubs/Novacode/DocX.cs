@@ -120,14 +120,14 @@ namespace Novacode
             _saveTarget.Flush();
         }
 
-        public void SaveAs(Stream stream)
-        {
-            _saveTarget = stream;
-            Save();
-        }
-
         private byte[] ToBytes()
         {
+            // Each drawing of the document gets its own id (docPr), whichever copy it came from.
+            uint id = 0;
+            foreach (var properties in Body.Descendants<DocumentFormat.OpenXml.Drawing.Wordprocessing.DocProperties>())
+            {
+                properties.Id = ++id;
+            }
             MainPart.Document.Save();
             using (MemoryStream ms = new MemoryStream())
             {
