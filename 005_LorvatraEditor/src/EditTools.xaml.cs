@@ -205,6 +205,18 @@ namespace Lorvatra.Editor
             // 选择编辑的图层
             _activeLayer = layersCBox.SelectedItem as IFeatureLayer;
 
+            // The active tool works on the old layer: it is detached from the map, so the next
+            // Edit or Add makes its tool on the picked layer.
+            if (_activeFunction != null)
+            {
+                _activeFunction.Deactivate();
+                if (_map.MapFunctions.Contains(_activeFunction))
+                {
+                    _map.MapFunctions.Remove(_activeFunction);
+                }
+                _activeFunction = null;
+            }
+
             if (_activeLayer != null)
             {
                 toolsPanel.IsEnabled = true;
@@ -307,22 +319,11 @@ namespace Lorvatra.Editor
             }
             else
             {
-                // Clearing the selection first also disables the tools and clears every layer's
-                // selection through the SelectionChanged handler. A second Close press then sees
-                // index -1 and closes without asking again.
+                // Clearing the selection first also disables the tools, detaches the active tool
+                // from the map and clears every layer's selection through the SelectionChanged
+                // handler, so no further edits arrive while the records are written or rolled
+                // back. A second Close press then sees index -1 and closes without asking again.
                 layersCBox.SelectedIndex = -1;
-
-                // The active tool is detached from the map before the save or discard prompt, so
-                // no further edits arrive while the records are written or rolled back.
-                if (_activeFunction != null)
-                {
-                    _activeFunction.Deactivate();
-                    if (_map.MapFunctions.Contains(_activeFunction))
-                    {
-                        _map.MapFunctions.Remove(_activeFunction);
-                    }
-                    _activeFunction = null;
-                }
 
                 _map.FunctionMode = FunctionMode.Pan;
                 if (MessageBox.Show("是否保存编辑？", "掌图桌面端", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
