@@ -3,7 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DotSpatial.Data;
 using DotSpatial.Symbology;
@@ -213,22 +212,28 @@ namespace Lorvatra.Tests
         }
 
         [Fact]
-        public void TheViewerOpensADrawingAndZoomsAndPans()
+        public void TheViewerOpensDrawingsOneAfterTheOtherAndZoomsAndPans()
         {
-            string file = Path.Combine(TestPackage.NewFolder(), "plan.dwg");
-            File.WriteAllBytes(file, System.Text.Encoding.ASCII.GetBytes("AC1015\0\0\0\0\0\0"));
+            string folder = TestPackage.NewFolder();
+            string plan = Path.Combine(folder, "plan.dwg"), site = Path.Combine(folder, "site.dwg"), notes = Path.Combine(folder, "notes.dwg");
+            File.WriteAllBytes(plan, System.Text.Encoding.ASCII.GetBytes("AC1015\0\0\0\0\0\0"));
+            File.WriteAllBytes(site, System.Text.Encoding.ASCII.GetBytes("AC1018\0\0\0\0\0\0"));
+            File.WriteAllText(notes, "not a drawing");
             using (new Teigha.Runtime.Services())
+            using (var form = new Form())
             using (var control = new MouseCadControl { Width = 192, Height = 144 })
             {
-                // OpenDwg and the Database setter cannot be compiled under Mono: their error paths
-                // name WPF's MessageBoxButton. The drawing and its device are set up here the way
-                // they do it, through the Teigha stand-in.
-                var database = new Database(false, false);
-                database.ReadDwgFile(file, FileOpenMode.OpenForReadAndAllShare, false, "");
-                typeof(CadControl).GetField("_database", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, database);
-                using (var module = (GsModule)SystemObjects.DynamicLinker.LoadModule("WinOpenGL.txv", false, true))
-                    control._helperDevice = LayoutHelperDevice.SetupActiveLayoutViews(module.CreateDevice(), new ContextForDbDatabase(database));
-                control._helperDevice.OnSize(new Rectangle(0, 0, 192, 144));
+                form.Controls.Add(control);
+                form.Show();
+                control.OpenDwg(plan);
+                control.OpenDwg(site);
+                Assert.Equal(site, control.Database.Filename);
+
+                // The text file is refused with a message; WPF's message box cannot load under
+                // Mono, so the refusal comes out as PresentationFramework not found.
+                Assert.Contains("PresentationFramework", Assert.Throws<FileNotFoundException>(() => control.OpenDwg(notes)).Message);
+                Assert.Equal(site, control.Database.Filename);
+                var database = control.Database;
 
                 // The empty drawing's limits, 12 x 9, fill the 192 x 144 panel: 1/16 unit a pixel.
                 control.ZoomToExtent();

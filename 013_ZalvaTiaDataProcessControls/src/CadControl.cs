@@ -3,6 +3,7 @@ namespace ZalvaTia.DataProcess.Controls
     #region using
     using System;
     using System.Drawing;
+    using System.Runtime.CompilerServices;
     using System.Windows.Forms;
     using ZalvaTia.DataProcess.Conversions;
     using Teigha.DatabaseServices;
@@ -106,8 +107,9 @@ namespace ZalvaTia.DataProcess.Controls
                 }
                 if (_panelGraphics != null)
                 {
-                    // This Graphics lent its HDC to the device, so it is released together with
-                    // the device.
+                    // This Graphics lent its HDC to the device, so the HDC is taken back and the
+                    // Graphics released together with the device.
+                    _panelGraphics.ReleaseHdc();
                     _panelGraphics.Dispose();
                     _panelGraphics = null;
                 }
@@ -514,7 +516,7 @@ namespace ZalvaTia.DataProcess.Controls
             catch (System.Exception ex)
             {
 
-                ModernDialog.ShowMessage(ex.Message, "系统异常", System.Windows.MessageBoxButton.OK);
+                ShowMessage(ex.Message, "系统异常");
             }
         }
 
@@ -533,6 +535,19 @@ namespace ZalvaTia.DataProcess.Controls
                 _helperDevice = null;
             }
             InitializeGraphics();
+        }
+
+        /// <summary>
+        /// 提示信息
+        /// </summary>
+        /// <param name="text">内容</param>
+        /// <param name="title">标题</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ShowMessage(string text, string title)
+        {
+            // The WPF message box is named only here, so Mono, which has no WPF, compiles the
+            // methods that call this one and fails only when a message is shown.
+            ModernDialog.ShowMessage(text, title, System.Windows.MessageBoxButton.OK);
         }
 
         #endregion
@@ -555,7 +570,7 @@ namespace ZalvaTia.DataProcess.Controls
             }
             catch (System.Exception ex)
             {
-                ModernDialog.ShowMessage(ex.Message, "系统异常", System.Windows.MessageBoxButton.OK);
+                ShowMessage(ex.Message, "系统异常");
                 isRead = false;
             }
             // A file that fails to read never replaces the current drawing.
@@ -597,6 +612,7 @@ namespace ZalvaTia.DataProcess.Controls
             // and the working database are left unchanged.
             if (_panelGraphics != null)
             {
+                _panelGraphics.ReleaseHdc();
                 _panelGraphics.Dispose();
                 _panelGraphics = null;
             }
@@ -638,7 +654,7 @@ namespace ZalvaTia.DataProcess.Controls
             if (_database == null || _helperDevice == null)
             {
                 // A refresh needs both a loaded database and a built device.
-                ModernDialog.ShowMessage("请添加数据", "提示              ", System.Windows.MessageBoxButton.OK);
+                ShowMessage("请添加数据", "提示              ");
                 return;
             }
             if (_database.TileMode)
@@ -662,13 +678,13 @@ namespace ZalvaTia.DataProcess.Controls
                 }
                 catch (System.Runtime.InteropServices.SEHException ex)
                 {
-                    ModernDialog.ShowMessage(string.Format("刷新失败，请重试！，错误信息：{0}", ex.ToString()), "系统异常", System.Windows.MessageBoxButton.OK);
+                    ShowMessage(string.Format("刷新失败，请重试！，错误信息：{0}", ex.ToString()), "系统异常");
                 }
 
             }
             else
             {
-                ModernDialog.ShowMessage("请设置图纸为‘Model’模式！", "系统异常", System.Windows.MessageBoxButton.OK);
+                ShowMessage("请设置图纸为‘Model’模式！", "系统异常");
             }
         }
 
