@@ -64,11 +64,8 @@ namespace Teigha.GraphicsSystem
 
     public class GsModel
     {
-        public int InvalidateCount { get; private set; }
-
         public void Invalidate(InvalidationHint hint)
         {
-            InvalidateCount++;
         }
     }
 
@@ -130,11 +127,6 @@ namespace Teigha.GraphicsSystem
         public double FieldWidth
         {
             get { return UnitsPerPixel * Math.Max(_device.Width, 1); }
-        }
-
-        public double FieldHeight
-        {
-            get { return UnitsPerPixel * Math.Max(_device.Height, 1); }
         }
 
         /// <summary>World to device pixels: device Y runs downward, the centre maps to the middle.</summary>
