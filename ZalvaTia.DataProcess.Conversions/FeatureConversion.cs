@@ -36,6 +36,9 @@ namespace ZalvaTia.DataProcess.Conversions
                     break;
             }
             config.LayerPath = featureSet.Filename;
+            // One field per column; its caption starts as its name (a field needs one to be saved and shown).
+            foreach (System.Data.DataColumn column in featureSet.DataTable.Columns)
+                config.FieldConfigs.Add(new FieldConfig { Name = column.ColumnName, Caption = column.ColumnName, FieldType = column.DataType });
             config.Symbolizer = layer.Symbolizer;
             // The layer draws and labels with the configuration's scheme and label layer, so what
             // the symbology and label dialogs edit is what the configuration saves and opens.

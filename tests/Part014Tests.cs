@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using DotSpatial.Data;
 using DotSpatial.Symbology;
 using Lorvatra.Data;
@@ -188,6 +189,19 @@ namespace Lorvatra.Tests
             Assert.IsAssignableFrom<IPointSymbolizer>(conversion.Layer.Symbolizer);
 
             Assert.Null(LayerConversion.OpenFile(Path.ChangeExtension(points, ".dbf"), null));
+
+            // The configuration lists the file's fields; a caption and a domain set on one come back
+            // into a fresh conversion of the same file.
+            string lots = Path.Combine(folder, "lots.shp");
+            NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(new[] { new Feature(Box(0, 0, 1, 1), new AttributesTable { { "kind", "road" }, { "owner", "city" }, { "area", 1.5 } }) }, lots, Utm);
+            var config = ((IFeatureConversion)LayerConversion.OpenFile(lots, null)).Config;
+            Assert.Equal(new[] { "kind String", "owner String", "area Double" }, config.FieldConfigs.Select(x => x.Name + " " + x.FieldType.Name));
+            config.FieldConfigs[0].Caption = "类型";
+            config.FieldConfigs[0].FieldDomains.Add(new FieldDomain { Name = "road" });
+            config.SaveAs(Path.Combine(folder, "lots.config"));
+            config = ((IFeatureConversion)LayerConversion.OpenFile(lots, null)).Config;
+            config.Open(Path.Combine(folder, "lots.config"));
+            Assert.Equal(("类型", "road"), (config.FieldConfigs[0].Caption, config.FieldConfigs[0].FieldDomains.Single().Name));
         }
     }
 }
