@@ -65,6 +65,10 @@ namespace ZalvaTia.DataProcess.Conversions
                     int y0 = (int)Math.Max(Math.Floor((tileTop - top) / pixelHeight), source.Top);
                     int y1 = (int)Math.Min(Math.Ceiling((tileTop - tileSize * resolution - top) / pixelHeight), source.Bottom);
                     if (x1 <= x0 || y1 <= y0) return;
+                    // One source pixel more on each side where the raster goes on, drawn outside the
+                    // tile: the scaling fades a window's edge pixels, so the tile's edge stays opaque.
+                    x0 = (int)Math.Max(x0 - 1, source.Left); x1 = (int)Math.Min(x1 + 1, source.Right);
+                    y0 = (int)Math.Max(y0 - 1, source.Top); y1 = (int)Math.Min(y1 + 1, source.Bottom);
                     var target = new RectangleF(
                         (float)((left + x0 * pixelWidth - tileLeft) / resolution), (float)((tileTop - (top + y0 * pixelHeight)) / resolution),
                         (float)((x1 - x0) * pixelWidth / resolution), (float)((y1 - y0) * -pixelHeight / resolution));

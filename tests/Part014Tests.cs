@@ -134,6 +134,25 @@ namespace Lorvatra.Tests
                 AssertColor(Color.Yellow, bitmap.GetPixel(24, 24));
             }
             dataSet.Dispose();
+
+            // 16-pixel tiles from 23 down to 5.75 map units per pixel: every tile pixel the raster
+            // covers is opaque, also along the tiles' inner edges (the raster's own outer edge,
+            // one pixel wide, fades: Mono's scaling takes in the transparent pixels beyond it).
+            string small = Path.Combine(folder, "small.velritix");
+            TileCreator(source + "," + small + ",key,photo,16,0,2,0,0,0,false,23");
+            bool Inside(int pixel, int level) => pixel > 0 && (pixel + 2) * 23 <= 640 << level;
+            using (var velritix = new BaseVelritix(small))
+            {
+                velritix.OpenConnection();
+                for (int level = 0; level <= 2; level++)
+                    foreach (Tile tile in new TileCollection(velritix.Connection, level, 0, 0, 1000, 1000))
+                        using (var bitmap = new Bitmap(new MemoryStream(tile.buffer)))
+                            for (int x = 0; x < 16; x++)
+                                for (int y = 0; y < 16; y++)
+                                    if (Inside(tile.col * 16 + x, level) && Inside(tile.row * 16 + y, level))
+                                        Assert.True(bitmap.GetPixel(x, y).A == 255, level + "/" + tile.col + "/" + tile.row + " " + x + "," + y + ": " + bitmap.GetPixel(x, y).A);
+                velritix.CloseConnection();
+            }
         }
 
         [Fact]
