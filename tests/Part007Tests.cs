@@ -81,6 +81,9 @@ namespace Lorvatra.Tests
             Assert.Null(set.Velritix);
         }
 
+        /// <summary>The messages a progress bar would show.</summary>
+        class Messages : List<string>, IProgressHandler { public void Progress(string key, int percent, string message) => Add(message); }
+
         [Fact]
         public void AnOnlinePackageOpensThroughTheDataManager()
         {
@@ -89,7 +92,9 @@ namespace Lorvatra.Tests
             Directory.CreateDirectory(folder);
             string file = TestPackage.Create(Path.Combine(folder, "online.velritix"), Metadata("online"), (1, 0, 0, Tile(Color.Red)));
 
-            var set = Assert.IsType<SvOnlineSet>(SvDataManager.DefaultDataManager.OpenVelritix(file, null));
+            var messages = new Messages();
+            var set = Assert.IsType<SvOnlineSet>(SvDataManager.DefaultDataManager.OpenVelritix(file, messages));
+            Assert.Equal(new[] { "读取 online...", "" }, messages);
             Assert.Null(set.ProjectName);
             Assert.Equal(1024, set.Extent.MaxY);
             // 512 units over 256 pixels is level 1, whose tile (0, 0) covers the whole extent.

@@ -18,16 +18,13 @@ namespace Lorvatra.Data
     public IProgressHandler ProgressHandler { get; set; }
 
     /// <summary>
-    /// Opens the package the way SvDataProvider.Open does (null for a type it does not know) and
-    /// hands the progress handler on to the data set.
+    /// Opens the package the way SvDataProvider.Open does (null for a type it does not know); the
+    /// provider hands the progress handler to the data set before the set opens.
     /// </summary>
     public ISvDataSet OpenVelritix(string fileName, IProgressHandler progressHandler)
     {
       var provider = new SvDataProvider { ProgressHandler = progressHandler };
-      ISvDataSet dataSet = provider.Open(fileName);
-      if (dataSet != null)
-        dataSet.ProgressHandler = progressHandler;
-      return dataSet;
+      return provider.Open(fileName);
     }
 
     public ISvDataSet CreateVelritix(string fileName)

@@ -75,10 +75,10 @@ namespace Lorvatra.Data
       switch (type)
       {
         case VelritixType.image:
-          dataSet = new SvImageSet(fileName);
+          dataSet = new SvImageSet(fileName, ProgressHandler);
           break;
         case VelritixType.online:
-          dataSet = new SvOnlineSet(fileName);
+          dataSet = new SvOnlineSet(fileName, ProgressHandler);
           break;
         // All vector-like types, including database-backed graphics, share SvVectorSet.
         case VelritixType.vector:
@@ -87,7 +87,7 @@ namespace Lorvatra.Data
         case VelritixType.graphic:
         case VelritixType.graphicbytes:
         case VelritixType.graphicbytesfts5:
-          dataSet = new SvVectorSet(fileName);
+          dataSet = new SvVectorSet(fileName, ProgressHandler);
           break;
       }
       return dataSet;

@@ -38,9 +38,10 @@ namespace Lorvatra.Data
     /// <summary>
     /// 构造函数
     /// </summary>
-    public SvImageSet(string fileName)
+    public SvImageSet(string fileName, IProgressHandler progressHandler = null)
     {
       Filename = fileName;
+      ProgressHandler = progressHandler;
       Open();
     }
 

@@ -37,9 +37,10 @@ namespace Lorvatra.Data
     /// <summary>
     /// 构造函数
     /// </summary>
-    public SvOnlineSet(string fileName)
+    public SvOnlineSet(string fileName, IProgressHandler progressHandler = null)
     {
       Filename = fileName;
+      ProgressHandler = progressHandler;
       Open();
     }
 

@@ -52,9 +52,10 @@ namespace Lorvatra.Data
     /// <summary>
     /// 构造函数
     /// </summary>
-    public SvVectorSet(string fileName)
+    public SvVectorSet(string fileName, IProgressHandler progressHandler = null)
     {
       Filename = fileName;
+      ProgressHandler = progressHandler;
       Open();
     }
 
