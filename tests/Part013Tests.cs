@@ -57,13 +57,17 @@ namespace Lorvatra.Tests
         [Fact]
         public void FieldRowsReportABlankCaptionAndDomainTextThatGivesNoDomains()
         {
-            var item = new FieldConfigItem(new FieldConfig { Name = "kind", Caption = "kind" });
+            var item = new FieldConfigItem(new FieldConfig { Name = "kind", Caption = "kind", FieldDomains = { new FieldDomain { Name = "road" } } });
             item.Text = "  ";
             Assert.Equal("别名不能为空", item["Text"]);
 
+            // Mistyped text keeps the field's domains; emptied text clears them.
             item.DomainStr = "{road";
             Assert.Equal("错误的字符串", item["DomainStr"]);
             Assert.Empty(item.FieldDomainItems);
+            Assert.Equal("road", item.FieldConfig.FieldDomains.Single().Name);
+            item.DomainStr = "";
+            Assert.Empty(item.FieldConfig.FieldDomains);
 
             var number = new FieldConfig { Name = "lanes", FieldType = typeof(int) };
             Assert.Equal(new[] { "2" }, FieldDomainCollectionItem.DomainsFromString(number.FieldType, "{\"2\":null,\"a\":null,\"3\":{\"b\":null}}").Select(x => x.Name));

@@ -84,8 +84,9 @@ namespace ZalvaTia.DataProcess.Controls
                             FieldDomainItem fieldDomainItem = new FieldDomainItem(item, FieldConfig.FieldType);
                             FieldDomainItems.Add(fieldDomainItem);
                         }
-                        // The typed text reaches the domains this row edits (the field's or the affected field's).
-                        if (DomainsToString(_fieldDomains) != DomainsToString(fieldDomains))
+                        // The typed text reaches the domains this row edits (the field's or the affected field's);
+                        // text that gives no domains (错误的字符串) leaves them as they were, an emptied text clears them.
+                        if ((fieldDomains.Count > 0 || string.IsNullOrEmpty(_domainStr)) && DomainsToString(_fieldDomains) != DomainsToString(fieldDomains))
                         {
                             _fieldDomains.Clear();
                             fieldDomains.ForEach(_fieldDomains.Add);
