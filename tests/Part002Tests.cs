@@ -75,14 +75,14 @@ namespace Lorvatra.Tests
             Assert.Equal(3, scImage.GetBestFitZoomLevel(view, new Rectangle(0, 0, 1, 1)));
 
             Assert.Null(CommonTileSources.Create("no such map"));
-            // Google imagery and labels fetch their lyrs tiles, here over a loopback proxy.
+            // Google road map, imagery and labels fetch their lyrs tiles, here over a loopback proxy.
             byte[] png = Png(Color.Blue);
             var proxy = new TcpListener(IPAddress.Loopback, 0);
             proxy.Start();
             var asked = new List<string>();
             Task.Run(() =>
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 3; i++)
                     using (var client = proxy.AcceptTcpClient())
                     using (var stream = client.GetStream())
                     {
@@ -98,11 +98,11 @@ namespace Lorvatra.Tests
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)proxy.LocalEndpoint).Port);
             try
             {
-                foreach (var name in new[] { "谷歌影像", "谷歌标注" })
+                foreach (var name in new[] { "谷歌地图", "谷歌影像", "谷歌标注" })
                     Assert.Equal(png, ((BrutileServiceProvider)CommonTileSources.Create(name)).TileSource.Provider.GetTile(Tile(5, 6, 4)));
             }
             finally { WebRequest.DefaultWebProxy = systemProxy; proxy.Stop(); }
-            Assert.Equal(new[] { "GET http://mt1.google.cn/maps/vt?lyrs=s%40692&hl=zh-Hans-CN&gl=CN&&x=5&y=6&z=4 HTTP/1.1", "GET http://mt1.google.cn/vt/lyrs=h&hl=zh-CN&gl=cn&x=5&y=6&z=4 HTTP/1.1" }, asked);
+            Assert.Equal(new[] { "GET http://mt1.google.cn/vt/lyrs=m&hl=zh-CN&gl=cn&x=5&y=6&z=4 HTTP/1.1", "GET http://mt1.google.cn/maps/vt?lyrs=s%40692&hl=zh-Hans-CN&gl=CN&&x=5&y=6&z=4 HTTP/1.1", "GET http://mt1.google.cn/vt/lyrs=h&hl=zh-CN&gl=cn&x=5&y=6&z=4 HTTP/1.1" }, asked);
             Assert.Equal(21, CommonTileSources.TileSourcePairs.Count);
         }
 

@@ -22,6 +22,9 @@ namespace BruTile.Web
                 _mapType = value;
                 switch (MapType)
                 {
+                    case GoogleMapType.Normal:
+                        _urlFormatter = "http://mt{0}.google.cn/vt/lyrs=m&hl=zh-CN&gl=cn&x={2}&y={3}&z={1}";
+                        break;
                     case GoogleMapType.GoogleTerrain:
                         _urlFormatter = "http://mt{0}.google.cn/maps/vt?lyrs=s%40692&hl=zh-Hans-CN&gl=CN&&x={2}&y={3}&z={1}";
                         break;
