@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Reflection;
+using System.Linq;
+using System.Net.NetworkInformation;
 using System.Text;
 using System.Threading;
 using System.Web.Script.Serialization;
@@ -14,15 +15,19 @@ namespace Lorvatra.Tests
 {
     public class Part001Tests
     {
-        // The login service as LoginWindow starts it, on 127.0.0.1 through the address setting.
-        static Login StartLogin(EventHandler loginSuccess)
+        // The login service as LoginWindow starts it, on 127.0.0.1 through the address setting, and the
+        // URL its QR code carries: that address with the port the service began to listen on.
+        static Login StartLogin(EventHandler loginSuccess, out string url)
         {
             IpHelper.IPAddress = "127.0.0.1";
-            return new Login("FT:1234", loginSuccess);
+            var listening = Listening();
+            var login = new Login("FT:1234", loginSuccess);
+            url = "http://" + Listening().Except(listening).Single() + "/";
+            return login;
         }
 
-        // The URL the QR code carries.
-        static string Url(Login login) => (string)typeof(Login).GetField("_uriPrefix", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login);
+        static IPEndPoint[] Listening() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+            .Where(connection => connection.State == TcpState.Listen).Select(connection => connection.LocalEndPoint).ToArray();
 
         static string Post(string url, string json)
         {
@@ -41,10 +46,9 @@ namespace Lorvatra.Tests
         public void APhonePostingTheAppNameAndAUserLogsIn()
         {
             var loggedIn = new ManualResetEventSlim();
-            var login = StartLogin((sender, e) => loggedIn.Set());
+            var login = StartLogin((sender, e) => loggedIn.Set(), out string url);
             try
             {
-                string url = Url(login);
                 Assert.StartsWith("http://127.0.0.1:", url);
                 Assert.Equal("ok", Post(url, "{\"app\":\"FT:1234\",\"method\":\"login\",\"user\":\"李明\"}"));
                 Assert.True(loggedIn.Wait(5000));
@@ -57,10 +61,9 @@ namespace Lorvatra.Tests
         public void APostWithoutAUserOrForAnotherAppIsNoLoginAndTheServiceListensOn()
         {
             int logins = 0;
-            var login = StartLogin((sender, e) => Interlocked.Increment(ref logins));
+            var login = StartLogin((sender, e) => Interlocked.Increment(ref logins), out string url);
             try
             {
-                string url = Url(login);
                 Assert.Equal("user为空", Post(url, "{\"app\":\"FT:1234\",\"method\":\"login\"}"));
                 Assert.Equal("user为空", Post(url, "{\"app\":\"FT:4321\",\"method\":\"login\",\"user\":\"li\"}"));
                 Assert.Equal("user为空", Post(url, "{\"app\":\"FT:1234\",\"method\":\"logout\",\"user\":\"li\"}"));
@@ -74,11 +77,10 @@ namespace Lorvatra.Tests
         [Fact]
         public void StopFreesThePortForTheNextService()
         {
-            var first = StartLogin(null);
-            string url = Url(first);
+            var first = StartLogin(null, out string url);
             first.Stop();
-            var second = StartLogin(null);
-            try { Assert.Equal(url, Url(second)); }
+            var second = StartLogin(null, out string secondUrl);
+            try { Assert.Equal(url, secondUrl); }
             finally { second.Stop(); }
         }
     }
