@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -24,18 +23,6 @@ namespace Lorvatra.Tests
         static TileInfo Tile(int col, int row, int level) => new TileInfo { Index = new TileIndex(col, row, level.ToString()) };
 
         static string Url(IRequest request, int col, int row, int level) => request.GetUri(Tile(col, row, level)).AbsoluteUri;
-
-        static byte[] Png(Color color)
-        {
-            using (var bmp = new Bitmap(256, 256))
-            using (var g = Graphics.FromImage(bmp))
-            using (var ms = new MemoryStream())
-            {
-                g.Clear(color);
-                bmp.Save(ms, ImageFormat.Png);
-                return ms.ToArray();
-            }
-        }
 
         [Fact]
         public void EachRequestBuildsItsProvidersTileUrl()
@@ -76,7 +63,7 @@ namespace Lorvatra.Tests
 
             Assert.Null(CommonTileSources.Create("no such map"));
             // Google road map, imagery and labels fetch their lyrs tiles, here over a loopback proxy.
-            byte[] png = Png(Color.Blue);
+            byte[] png = TestPackage.Png(Color.Blue);
             var proxy = new TcpListener(IPAddress.Loopback, 0);
             proxy.Start();
             var asked = new List<string>();
@@ -116,7 +103,7 @@ namespace Lorvatra.Tests
             var tiles = new Dictionary<string, byte[]>();
             for (int c = 0; c < 4; c++)
                 for (int r = 0; r < 2; r++)
-                    tiles["x=" + (col0 + c) + "&y=" + (row0 + r) + "&z=16"] = Png(Color.FromArgb(255, 10 + 40 * c, 10 + 40 * r, 200));
+                    tiles["x=" + (col0 + c) + "&y=" + (row0 + r) + "&z=16"] = TestPackage.Png(Color.FromArgb(255, 10 + 40 * c, 10 + 40 * r, 200));
             var asked = new ConcurrentBag<string>();
             Func<Uri, byte[]> fetch = uri =>
             {
@@ -170,7 +157,7 @@ namespace Lorvatra.Tests
         {
             string folder = TestPackage.NewFolder();
             int fetched = 0;
-            byte[] png = Png(Color.Red);
+            byte[] png = TestPackage.Png(Color.Red);
             var source = new TencentTileSource(new TencentRequest(TencentMapType.Map), new NullCache(), uri => { fetched++; return png; });
             var provider = new BrutileServiceProvider("tencent", source, new FileCache(folder, "", TimeSpan.FromDays(30)));
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using DotSpatial.Data;
@@ -23,18 +22,6 @@ namespace Lorvatra.Tests
             { "originx", "0" }, { "originy", "1024" }, { "lods", "[[0,4,1],[1,2,1],[2,1,1]]" }, { "wkt", Wkt },
             { "shapetype", "point" },
         };
-
-        static byte[] Tile(Color color)
-        {
-            using (var bitmap = new Bitmap(256, 256))
-            using (var graphics = Graphics.FromImage(bitmap))
-            using (var stream = new MemoryStream())
-            {
-                graphics.Clear(color);
-                bitmap.Save(stream, ImageFormat.Png);
-                return stream.ToArray();
-            }
-        }
 
         /// <summary>A vector package with three points in the geometry table and their names in the attribute table.</summary>
         internal static string VectorPackage(string type)
@@ -61,7 +48,7 @@ namespace Lorvatra.Tests
         {
             string file = Path.Combine(TestPackage.NewFolder(), "roads@city.velritix");
             // Level 2 is 1 unit per pixel; rows count down from originy, so row 0 is the top one.
-            TestPackage.Create(file, Metadata("image"), (2, 0, 0, Tile(Color.Red)), (2, 1, 0, Tile(Color.Lime)), (2, 0, 1, Tile(Color.Blue)), (2, 1, 1, Tile(Color.Yellow)));
+            TestPackage.Create(file, Metadata("image"), (2, 0, 0, TestPackage.Png(Color.Red)), (2, 1, 0, TestPackage.Png(Color.Lime)), (2, 0, 1, TestPackage.Png(Color.Blue)), (2, 1, 1, TestPackage.Png(Color.Yellow)));
 
             var set = Assert.IsType<SvImageSet>(new SvDataProvider().Open(file));
             Assert.Equal("roads", set.Name);
@@ -90,7 +77,7 @@ namespace Lorvatra.Tests
             // An '@' in the folder name neither splits the name nor fails.
             string folder = Path.Combine(TestPackage.NewFolder(), "maps@2024");
             Directory.CreateDirectory(folder);
-            string file = TestPackage.Create(Path.Combine(folder, "online.velritix"), Metadata("online"), (1, 0, 0, Tile(Color.Red)));
+            string file = TestPackage.Create(Path.Combine(folder, "online.velritix"), Metadata("online"), (1, 0, 0, TestPackage.Png(Color.Red)));
 
             var messages = new Messages();
             var set = Assert.IsType<SvOnlineSet>(SvDataManager.DefaultDataManager.OpenVelritix(file, messages));

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using Lorvatra.Safety;
 using Xunit;
@@ -41,6 +43,19 @@ namespace Lorvatra.Tests
                 }
             }
             return file;
+        }
+
+        /// <summary>A 256 by 256 tile of one colour, as PNG bytes.</summary>
+        public static byte[] Png(Color color)
+        {
+            using (var bitmap = new Bitmap(256, 256))
+            using (var graphics = Graphics.FromImage(bitmap))
+            using (var stream = new MemoryStream())
+            {
+                graphics.Clear(color);
+                bitmap.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
+            }
         }
 
         public static void Execute(SQLiteConnection connection, string sql, params object[] values)
