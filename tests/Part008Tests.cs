@@ -79,7 +79,11 @@ namespace Lorvatra.Tests
             db.BookMarkTable.Remove("h", "home");
             Assert.Single(db.BookMarkTable.GetBookmarkRecords());
 
+            // A rejected insert closes the shared connection, so the tables still read.
             Assert.Throws<SQLiteException>(() => db.BookMarkTable.AddBookmarkRecord(new BookmarkRecord { Name = "home", GroupName = "g" }));
+            Assert.Single(db.BookMarkTable.GetBookmarkRecords());
+            Assert.Throws<SQLiteException>(() => db.LookUpTable.AddLookUpRecord(new LookUpRecord { LayerName = "roads", FieldName = "kind", Key = "main" }));
+            Assert.Equal(2, db.LookUpTable.GetLookUpRecords().Count);
         }
 
         [Fact]
@@ -112,6 +116,8 @@ namespace Lorvatra.Tests
             DataTable some = result.GetTable("result", new[] { "name", "area" });
             Assert.Equal(new[] { "name", "area" }, some.Columns.Cast<DataColumn>().Select(x => x.ColumnName));
             Assert.Equal(4.0, some.Rows[1]["area"]);
+            Assert.Throws<SQLiteException>(() => result.GetTable("none"));
+            Assert.Equal(2, result.GetTable("result").Rows.Count);
             result.Dispose();
             results.Remove("buffer");
             Assert.Empty(results.GetAnalysisResults());
@@ -161,6 +167,9 @@ namespace Lorvatra.Tests
             Assert.Equal(("owner", 1, 2, "OWNER", SnapshotConfigInfoType.Text), (text.Name, text.RowIndex, text.CellIndex, text.Filed, text.SnapshotConfigInfoType));
             Assert.Equal(new[] { "parcels", "roads" }, ((SnapshotConfigImageInfo)read.SnapshotConfigInfos[1]).Layers);
             Assert.Equal("map", ((SnapshotConfigScaleInfo)read.SnapshotConfigInfos[2]).PictureName);
+
+            db.SnapshotConfigTable.UpdateMapRecord(new SnapshotConfigRecord());
+            Assert.Null(db.SnapshotConfigTable.GetSnapshotConfigRecord().WordBuffer);
 
             Assert.Null(configs.GetSnapshotConfigDatabase("none"));
             Assert.Throws<Exception>(() => configs.RemoveSnapshotConfigDatabase(Path.Combine(configs.Directory, "x.db")));

@@ -32,7 +32,7 @@ namespace Lorvatra.Management
                 try
                 {
                     // The connection is opened only for this read and closed once the fill is
-                    // done.
+                    // done or has failed.
                     this.Connection.Open();
                     using (SQLiteCommand command = this.Connection.CreateCommand())
                     {
@@ -68,11 +68,14 @@ namespace Lorvatra.Management
                             }
                         }
                     }
-                    this.Connection.Close();
                 }
                 catch (SQLiteException e)
                 {
                     throw e;
+                }
+                finally
+                {
+                    this.Connection.Close();
                 }
             }
             return dt;

@@ -38,9 +38,15 @@ namespace Lorvatra.Management
             row["selectedFeatures"] = _js.Serialize(bookMarkRecord.SelectedFeatures);
             row["layersVisibility"] = _js.Serialize(bookMarkRecord.LayersVisibility);
             // The unique index on (name, groupName) makes a second bookmark with the same pair
-            // fail.
-            this.AddRow(row);
-            this.Connection.Close();
+            // fail; the connection is closed either way.
+            try
+            {
+                this.AddRow(row);
+            }
+            finally
+            {
+                this.Connection.Close();
+            }
         }
         /// <summary>
         /// 更新书签记录；

@@ -30,9 +30,15 @@ namespace Lorvatra.Management
             row["fieldName"] = lookUpRecord.FieldName;
             row["key"] = lookUpRecord.Key;
             // A duplicate layer, field and key triple is rejected by the unique index. A null
-            // layer or field name breaks NOT NULL.
-            this.AddRow(row);
-            this.Connection.Close();
+            // layer or field name breaks NOT NULL; the connection is closed either way.
+            try
+            {
+                this.AddRow(row);
+            }
+            finally
+            {
+                this.Connection.Close();
+            }
         }
         /// <summary>
         /// 获取查找记录集合

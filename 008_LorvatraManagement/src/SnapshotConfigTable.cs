@@ -31,24 +31,31 @@ namespace Lorvatra.Management
         /// <returns>快照配置记录</returns>
         public SnapshotConfigRecord GetSnapshotConfigRecord()
         {
-            // The connection is opened and closed here; an exception in between leaves it open.
+            // The connection is opened and closed here, also when reading throws.
             this.Connection.Open();
             SnapshotConfigRecord record = null;
-            DataTable dt = base.GetDatas();
-            // Only the first row is used; an empty table returns null.
-            if (dt.Rows.Count > 0)
+            try
             {
-                DataRow dataRow = dt.Rows[0];
-                record = new SnapshotConfigRecord()
+                DataTable dt = base.GetDatas();
+                // Only the first row is used; an empty table returns null.
+                if (dt.Rows.Count > 0)
                 {
-                    LayerLegendText = (!dt.Columns.Contains("layer") || dataRow["layer"] == null)
-                        ? string.Empty
-                        : dataRow["layer"].ToString(),
-                    WordBuffer = (byte[])dataRow["word"],
-                    SnapshotConfigInfos = DeSerializeToSnapshotConfigInfos((byte[])dataRow["config"]),
-                };
+                    DataRow dataRow = dt.Rows[0];
+                    record = new SnapshotConfigRecord()
+                    {
+                        LayerLegendText = (!dt.Columns.Contains("layer") || dataRow["layer"] == null)
+                            ? string.Empty
+                            : dataRow["layer"].ToString(),
+                        // A record saved without document bytes reads back as null.
+                        WordBuffer = dataRow["word"] as byte[],
+                        SnapshotConfigInfos = DeSerializeToSnapshotConfigInfos((byte[])dataRow["config"]),
+                    };
+                }
             }
-            this.Connection.Close();
+            finally
+            {
+                this.Connection.Close();
+            }
             return record;
         }
         /// <summary>
