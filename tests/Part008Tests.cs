@@ -141,6 +141,8 @@ namespace Lorvatra.Tests
             map.PictureManagement.AddPicture(new MemoryStream(new byte[] { 1, 2, 3 }), "p");
             map.PictureManagement.AddPicture(new MemoryStream(new byte[] { 4 }), "p");
             Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(map.PictureManagement.GetPicture("p")));
+            map.PictureManagement.AddPicture(new ShortReads(new byte[] { 1, 2, 3, 4, 5 }), "p");
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, File.ReadAllBytes(map.PictureManagement.GetPicture("p")));
             Assert.Single(map.PictureManagement.GetPictures());
             map.DocumentManagement.AddDocument(new MemoryStream(new byte[] { 5, 6 }), "d");
             Assert.Equal(new byte[] { 5, 6 }, File.ReadAllBytes(map.DocumentManagement.GetDocuments().Single()));
@@ -177,6 +179,13 @@ namespace Lorvatra.Tests
             Assert.Empty(configs.GetSnapshotConfigDatabases());
         }
     
+        /// <summary>An upload stream that hands out at most two bytes per read.</summary>
+        class ShortReads : MemoryStream
+        {
+            public ShortReads(byte[] buffer) : base(buffer) { }
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 2));
+        }
+
         class ParcelLayer : ISvMapVectorLayer
         {
             public ParcelLayer(ISvVectorSet set) { DataSet = set; }

@@ -33,12 +33,10 @@ namespace Lorvatra.Management
            // File.Create overwrites an existing document of the same name.
            using (FileStream fStream = File.Create(destName))
            {
-               byte[] buffer = new byte[stream.Length];
-               // The whole stream is copied from its start, so it must be seekable and report its
-               // Length.
+               // The whole stream is copied from its start, however few bytes each read returns,
+               // so it must be seekable.
                stream.Seek(0, SeekOrigin.Begin);
-               stream.Read(buffer, 0, buffer.Length);
-               fStream.Write(buffer, 0, buffer.Length);
+               stream.CopyTo(fStream);
            }
    
        }

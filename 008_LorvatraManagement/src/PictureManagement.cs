@@ -31,12 +31,10 @@ namespace Lorvatra.Management
            // A picture with the same name is overwritten.
            using (FileStream fStream = File.Create(destName))
            {
-               byte[] buffer = new byte[stream.Length];
-               // The stream is copied from its start, so it must be seekable and report its
-               // Length.
+               // The stream is copied from its start to its end, however few bytes each read
+               // returns, so it must be seekable.
                stream.Seek(0, SeekOrigin.Begin);
-               stream.Read(buffer, 0, buffer.Length);
-               fStream.Write(buffer, 0, buffer.Length);
+               stream.CopyTo(fStream);
            }
    
        }
