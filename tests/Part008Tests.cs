@@ -49,6 +49,10 @@ namespace Lorvatra.Tests
             maps.RemoveProjectManagement("town");
             Assert.Null(maps.GetMapManagement("town"));
             Assert.Single(maps.GetMapManagements());
+
+            // A solution of the same file name from another folder keeps the first map's record.
+            maps.AddMapManagement("/other/farm.proj");
+            Assert.Equal(new[] { "/data/farm.proj", "/other/farm.proj" }, maps.GetMapManagements().Select(x => x.MapConfigDatabase.MapTable.GetProjectRecord().ProjectPath).OrderBy(x => x));
         }
 
         [Fact]

@@ -45,12 +45,16 @@ namespace Lorvatra.Management
         public MapManagement AddMapManagement(string soluPath)
         {
             MapManagement manager = null;
-            // A path ending in "city.proj" gives the folder "city", so two solutions with the same
-            // file name share one folder.
+            // A path ending in "city.proj" gives the folder "city"; when that folder holds the map
+            // of another solution with the same file name, "city(1)", "city(2)"... is used.
             string soluName = Path.GetFileNameWithoutExtension(soluPath);
 
             string mapDirectory = string.Format("{0}\\{1}", this.Directory, soluName);
-            // Create rewrites config.db even when the folder already exists.
+            for (int i = 1; File.Exists(string.Format("{0}\\config.db", mapDirectory)) && new MapConfigDatabase(string.Format("{0}\\config.db", mapDirectory)).MapTable.GetProjectRecord()?.ProjectPath != soluPath; i++)
+            {
+                mapDirectory = string.Format("{0}\\{1}({2})", this.Directory, soluName, i);
+            }
+            // Create rewrites config.db when the folder already holds this solution's map.
             manager = MapManagement.Create(mapDirectory, soluPath);
 
             return manager;
