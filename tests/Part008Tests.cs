@@ -286,6 +286,15 @@ namespace Lorvatra.Tests
                 helper.CaculateSuitableExtent(extent, ref rect, out double scale);
                 Assert.Equal(2000, scale);
                 Assert.Equal(200 * 2000 * 0.0254 / 96, extent.Width, 6);
+                // A horizontal line and a point: an extent with no height or no size at all.
+                extent = new Extent(0, 0, 100, 0);
+                helper.CaculateSuitableExtent(extent, ref rect, out scale);
+                Assert.Equal(2000, scale);
+                Assert.Equal(100 * 2000 * 0.0254 / 96, extent.Height, 6);
+                extent = new Extent(5, 5, 5, 5);
+                helper.CaculateSuitableExtent(extent, ref rect, out scale);
+                Assert.Equal(500, scale);
+                Assert.Equal(5 - 100 * 500 * 0.0254 / 96, extent.MinX, 6);
             }
             Assert.Equal(new[] { 33, 66, 100 }, progress);
             Assert.Empty(layer.Selection);

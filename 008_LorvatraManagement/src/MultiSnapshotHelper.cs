@@ -179,12 +179,13 @@ namespace Lorvatra.Management
             }
 
             // Extra margin needed on each side so the extent fills the whole rectangle at f units
-            // per pixel; negative values are clamped to zero.
-            double widthRate = (srcRect.Width * f - srcExtent.Width) / (srcExtent.Width * 2);
+            // per pixel, also when the extent has no width or height; negative values are clamped
+            // to zero.
+            double widthRate = (srcRect.Width * f - srcExtent.Width) / 2;
             widthRate = widthRate > 0 ? widthRate : 0;
-            double heightRate = (srcRect.Height * f - srcExtent.Height) / (srcExtent.Height * 2);
+            double heightRate = (srcRect.Height * f - srcExtent.Height) / 2;
             heightRate = heightRate > 0 ? heightRate : 0;
-            srcExtent.ExpandBy(srcExtent.Width * widthRate, srcExtent.Height * heightRate);
+            srcExtent.ExpandBy(widthRate, heightRate);
 
             //f是每个像素对应多少米,_dpi是每英寸多少点
             scaleFactor = (f * _dpi) / 0.0254;
@@ -195,11 +196,10 @@ namespace Lorvatra.Management
             // Map units per pixel at the rounded scale; since the scale only grows, this is at
             // least f.
             double cmPerPixle = scaleFactor * 0.0254 / _dpi;
-            double oldLength2NewLength = f / cmPerPixle;
 
             // Widens the extent further so that it is drawn at the rounded scale in the same
-            // rectangle.
-            srcExtent.ExpandBy((srcExtent.Width / oldLength2NewLength - srcExtent.Width) / 2, (srcExtent.Height / oldLength2NewLength - srcExtent.Height) / 2);
+            // rectangle; a point (f is 0) gets the rectangle at 1:500.
+            srcExtent.ExpandBy((srcRect.Width * cmPerPixle - srcExtent.Width) / 2, (srcRect.Height * cmPerPixle - srcExtent.Height) / 2);
         }
 
         /// <summary>
