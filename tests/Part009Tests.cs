@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
+using Lorvatra.Safety;
 using Lorvatra.Velritix;
 using Xunit;
 
@@ -21,6 +23,13 @@ namespace Lorvatra.Tests
         {
             string file = Path.Combine(TestPackage.NewFolder(), "image.velritix");
             TestPackage.Create(file, ImageMetadata(), (1, 0, 0, new byte[] { 1 }), (1, 1, 1, new byte[] { 2 }), (2, 0, 0, new byte[] { 3 }));
+            using (var connection = new SQLiteConnection(string.Format("Data Source = {0}", file)))
+            {
+                connection.SetPassword(VelritixManagement.GetPassWords(file));
+                connection.Open();
+                TestPackage.Execute(connection, "CREATE TABLE images (name TEXT, data BLOB); INSERT INTO images VALUES ('a.png', x'01')");
+                TestPackage.Execute(connection, "CREATE TABLE map (name TEXT, renderer TEXT); INSERT INTO map VALUES ('test', '{}')");
+            }
 
             Assert.Equal(VelritixType.image, BaseVelritix.GetVelritixType(file));
             using (var package = new BaseVelritix(file))
@@ -40,9 +49,18 @@ namespace Lorvatra.Tests
 
                 package.OpenConnection();
                 var tiles = new TileCollection(package.Connection, fixedInfo.level, 0, 0, 1, 1);
+                Assert.Equal(1, package.ImagesTable.GetCount(null));
+                Assert.Equal("test", package.MapTable.GetDatas().Rows[0]["name"]);
                 package.CloseConnection();
                 Assert.Equal(2, tiles.Count);
                 Assert.Equal(new byte[] { 2 }, tiles.Find(t => t.col == 1).buffer);
+            }
+            using (var package = new BaseVelritix_bak(file))
+            {
+                package.OpenConnection();
+                Assert.Equal(1, package.ImagesTable.GetCount(null));
+                Assert.Equal("test", package.MapTable.GetDatas().Rows[0]["name"]);
+                package.CloseConnection();
             }
         }
 

@@ -161,6 +161,8 @@ namespace Lorvatra.Velritix
             AttributePlusTable = new AttributePlusTable(Connection);
             CardTable = new CardTable(Connection);
             GeometryTable = new GeometryTable(Connection);
+            ImagesTable = new ImagesTable(Connection);
+            MapTable = new MapTable(Connection);
             MetadataTable = new MetadataTable(Connection);
             TilesViewTable = new TilesViewTable(Connection);
             PictureTable = new PictureTable(Connection);

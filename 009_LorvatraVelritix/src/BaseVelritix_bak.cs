@@ -222,6 +222,8 @@ namespace Lorvatra.Velritix
             this.AttributePlusTable = new AttributePlusTable(this.Connection);
             this.CardTable = new CardTable(this.Connection);
             this.GeometryTable = new GeometryTable(this.Connection);
+            this.ImagesTable = new ImagesTable(this.Connection);
+            this.MapTable = new MapTable(this.Connection);
             this.MetadataTable = new MetadataTable(this.Connection);
             this.TilesViewTable = new TilesViewTable(this.Connection);
             this.PictureTable = new PictureTable(this.Connection);
