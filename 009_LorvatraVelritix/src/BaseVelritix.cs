@@ -183,8 +183,10 @@ namespace Lorvatra.Velritix
             }
             catch (Exception e)
             {
-                // Every failure while opening, including the one above, is rethrown as a new
-                // Exception carrying the file name and the inner message.
+                // Every failure while opening, including the one above, releases the use taken by
+                // OpenConnection and is rethrown as a new Exception carrying the file name and the
+                // inner message.
+                CloseConnection();
                 throw (new Exception(string.Format("打开‘{0}’失败！错误信息：{1}", fileName,e.Message)));
             }
             

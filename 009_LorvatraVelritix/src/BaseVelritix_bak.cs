@@ -243,6 +243,9 @@ namespace Lorvatra.Velritix
             }
             catch (Exception e)
             {
+                // The use taken by OpenConnection is released, so a failed read leaves the file
+                // closed.
+                this.CloseConnection();
                 throw new Exception(string.Format("打开‘{0}’失败！错误信息：{1}", fileName, e.Message));
             }
         }

@@ -120,6 +120,7 @@ namespace Lorvatra.Velritix
             set
             {
                 this._editable = value;
+                this.OnPropertyChanged("Editable");
             }
         }
 

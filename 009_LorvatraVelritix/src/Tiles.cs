@@ -43,7 +43,7 @@ namespace Lorvatra.Velritix
                 {
                     if (reader.Read())
                     {
-                        buffer = (byte[])reader["tile_data"];
+                        buffer = reader["tile_data"] != DBNull.Value ? (byte[])reader["tile_data"] : null;
                     }
                     reader.Close();
                 }
