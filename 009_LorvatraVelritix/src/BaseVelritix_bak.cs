@@ -222,6 +222,8 @@ namespace Lorvatra.Velritix
             this.AttributePlusTable = new AttributePlusTable(this.Connection);
             this.CardTable = new CardTable(this.Connection);
             this.GeometryTable = new GeometryTable(this.Connection);
+            this.ImagesTable = new ImagesTable(this.Connection);
+            this.MapTable = new MapTable(this.Connection);
             this.MetadataTable = new MetadataTable(this.Connection);
             this.TilesViewTable = new TilesViewTable(this.Connection);
             this.PictureTable = new PictureTable(this.Connection);
@@ -241,6 +243,9 @@ namespace Lorvatra.Velritix
             }
             catch (Exception e)
             {
+                // The use taken by OpenConnection is released, so a failed read leaves the file
+                // closed.
+                this.CloseConnection();
                 throw new Exception(string.Format("打开‘{0}’失败！错误信息：{1}", fileName, e.Message));
             }
         }
