@@ -252,12 +252,16 @@ namespace ZalvaTia.DataProcess.Controls
         {
             if (SelectedAffectFieldItem != null)
             {
-                Window window = new FieldDomainSetupWindow(FieldConfigs, SelectedAffectFieldItem.FieldConfig) { Owner =Owner};
-                var before = FieldDomainCollectionItem.DomainsToString(SelectedAffectFieldItem.FieldConfig.FieldDomains);
+                // The dialog edits a config that holds the affected field's own (cloned) domains, so
+                // the source field's domains stay as they are.
+                var fieldConfig = new FieldConfig { Name = SelectedAffectFieldItem.Name, FieldType = SelectedAffectFieldItem.FieldConfig.FieldType };
+                fieldConfig.FieldDomains.AddRange(SelectedAffectFieldItem.AffectFild.FieldDomains);
+                Window window = new FieldDomainSetupWindow(FieldConfigs, fieldConfig) { Owner =Owner};
+                var before = FieldDomainCollectionItem.DomainsToString(fieldConfig.FieldDomains);
                 window.ShowDialog();
                 // After the dialog closes, the config's domains are compared as JSON with those before
                 // it. Only on a change does DomainStr re-parse and rebuild the item's domain list.
-                var str = FieldDomainCollectionItem.DomainsToString(SelectedAffectFieldItem.FieldConfig.FieldDomains);
+                var str = FieldDomainCollectionItem.DomainsToString(fieldConfig.FieldDomains);
                 if (str != before)
                 {
                     SelectedAffectFieldItem.DomainStr = str;
