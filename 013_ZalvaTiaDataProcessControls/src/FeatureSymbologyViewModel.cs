@@ -337,9 +337,9 @@ namespace ZalvaTia.DataProcess.Controls
                 DataColumn c = _featureSet.GetColumns().FirstOrDefault(x => x.ColumnName == Field.Text);
                 if (c != null)
                 {
-                    // Type.Name is lowercased, so Int32 gives "int32", Double "double" and Single
-                    // "single". Any other type returns early, leaving the list and the catch-all
-                    // count as they are.
+                    // Type.Name is lowercased, so Int32 gives "int32", Int64 "int64", Double
+                    // "double" and Single "single". Any other type returns early, leaving the list
+                    // and the catch-all count as they are.
                     switch (c.DataType.Name.ToLower())
                     {
                         case "int32":
@@ -347,6 +347,7 @@ namespace ZalvaTia.DataProcess.Controls
                         case "double":
                         case "single":
                         case "long":
+                        case "int64":
                             // This is written straight to EditorSettings, so the
                             // ClassificationType setter, which calls this method, is not entered
                             // again.
@@ -488,7 +489,7 @@ namespace ZalvaTia.DataProcess.Controls
             if (SelectedCategoryItem != null)
             {
                 int index = CategoryItems.IndexOf(SelectedCategoryItem);
-                if (index < CategoryItems.Count - 1)//最后一项不能下移
+                if (index < CategoryItems.Count - 2)//最后一项（其他）不能下移，也不能有项移到它下面
                 {
                     CategoryItems.Move(index, index + 1);
                 }
@@ -504,7 +505,7 @@ namespace ZalvaTia.DataProcess.Controls
             if (SelectedCategoryItem != null)
             {
                 int index = CategoryItems.IndexOf(SelectedCategoryItem);
-                if (index > 0)//第一项不能上移
+                if (index > 0 && index < CategoryItems.Count - 1)//第一项与最后一项（其他）不能上移
                 {
                     CategoryItems.Move(index, index - 1);
                 }
