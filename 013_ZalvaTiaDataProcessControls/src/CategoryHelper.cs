@@ -16,6 +16,10 @@ namespace ZalvaTia.DataProcess.Controls
 {
     public static class CategoryHelper
     {
+        // One generator for all calls, so categories made within the same millisecond still get
+        // different colours.
+        private static readonly Random _random = new Random();
+
         /// <summary>
         ///     查询表中指定字段的去重后的值。如果有空值则排在最前面。
         /// </summary>
@@ -117,9 +121,7 @@ namespace ZalvaTia.DataProcess.Controls
 
         public static System.Drawing.Color CreateRandomColor(EditorSettings editorSettings)
         {
-            // Seeded from the current millisecond, so two calls within the same millisecond yield
-            // the same colour.
-            var rnd = new Random(DateTime.Now.Millisecond);
+            var rnd = _random;
             var minColor = editorSettings.StartColor;
             var maxColor = editorSettings.EndColor;
 

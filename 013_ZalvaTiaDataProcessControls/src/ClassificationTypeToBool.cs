@@ -46,10 +46,10 @@ namespace ZalvaTia.DataProcess.Controls
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Unchecking returns null so only the newly checked option writes back to the source.
+            // Unchecking writes nothing, so only the newly checked option writes back to the source.
             if (!((bool)value))
             {
-                return null;
+                return Binding.DoNothing;
             }
             // An unknown parameter falls back to Custom.
             ClassificationType classificationType = ClassificationType.Custom;

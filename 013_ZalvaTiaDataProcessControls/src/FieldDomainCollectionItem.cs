@@ -258,9 +258,12 @@ namespace ZalvaTia.DataProcess.Controls
             {
                 case "Int32":
                 case "Integer":
+                    int number;
+                    // An integer field takes whole numbers only, so "1.5" is rejected.
+                    result = int.TryParse(fieldCategoryItem.Name, out number);
+                    break;
                 case "Double":
                     double value;
-                    // Even for Int32 fields any double text passes, so "1.5" is accepted.
                     result = double.TryParse(fieldCategoryItem.Name, out value);
                     break;
                 default:
