@@ -124,10 +124,11 @@ namespace ZalvaTia.DataProcess.Controls
                     }
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
-                    for (int i = 0; i < e.OldItems.Count; i++)
+                    for (int i = 0; i < e.NewItems.Count; i++)
                     {
-                        var index = e.OldStartingIndex + i;
-                        var item = e.OldItems[i] as StrokeLayerItem;
+                        var index = Symbolizer.Strokes.Count - 1 - (e.NewStartingIndex + i);
+                        var item = e.NewItems[i] as StrokeLayerItem;
+                        item.PropertyChanged += GraphicsLayerViewModelItem_PropertyChanged;
                         Symbolizer.Strokes[index] = item.Stroke;
                     }
                     break;
@@ -155,8 +156,8 @@ namespace ZalvaTia.DataProcess.Controls
                 // The preview is 90 pixels wide and as tall as the line width rounded up, for
                 // example 2.5 gives 3; it draws a horizontal line through the vertical middle.
                 int width = 90;
-                // A width of 0 makes the Bitmap constructor throw, and the catch then leaves
-                // Preview unchanged.
+                // A width of 0, as when the last stroke is removed, makes the Bitmap constructor
+                // throw, and the catch then clears Preview.
                 int height = (int)Math.Ceiling(Symbolizer.GetWidth());
 
                 using (var bmp = new System.Drawing.Bitmap(width, height))
@@ -186,7 +187,7 @@ namespace ZalvaTia.DataProcess.Controls
             }
             catch (Exception e)
             {
-
+                Preview = null;
             }
         }
     }

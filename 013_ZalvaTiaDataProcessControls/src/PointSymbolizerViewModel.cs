@@ -200,12 +200,12 @@ namespace ZalvaTia.DataProcess.Controls
                     break;
                 // 替换项
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
-                    for (int i = 0; i < e.OldItems.Count; i++)
+                    for (int i = 0; i < e.NewItems.Count; i++)
                     {
-                        int itemindex = e.OldStartingIndex + i;
-                        var item = e.OldItems[i] as SymbolLayerItem;
-                        // Uses the view-model index directly, without the reversal that Move
-                        // applies.
+                        // The new symbol goes to the reversed index, as in Move.
+                        int itemindex = Symbolizer.Symbols.Count - 1 - (e.NewStartingIndex + i);
+                        var item = e.NewItems[i] as SymbolLayerItem;
+                        item.PropertyChanged += GraphicsLayerViewModelItem_PropertyChanged;
                         Symbolizer.Symbols[itemindex] = item.Symbol;
                     }
                     break;
@@ -290,6 +290,9 @@ namespace ZalvaTia.DataProcess.Controls
             }
             catch (Exception)
             {
+                // With no symbols left the size is 0 and the bitmap cannot be made; the preview
+                // is cleared rather than keep showing the removed symbols.
+                Preview = null;
             }
         }
         #endregion

@@ -186,11 +186,12 @@ namespace ZalvaTia.DataProcess.Controls
                     break;
                 // 替换项
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
-                    for (int i = 0; i < e.OldItems.Count; i++)
+                    for (int i = 0; i < e.NewItems.Count; i++)
                     {
-                        int itemindex = e.OldStartingIndex + i;
-                        var item = e.OldItems[i] as PatternLayerItem;
-                        // Uses the view-model index as is, with no reversal as in Move.
+                        // The new pattern goes to the reversed index, as in Move.
+                        int itemindex = Symbolizer.Patterns.Count - 1 - (e.NewStartingIndex + i);
+                        var item = e.NewItems[i] as PatternLayerItem;
+                        item.PropertyChanged += GraphicsLayerViewModelItem_PropertyChanged;
                         Symbolizer.Patterns[itemindex] = item.Pattern;
                     }
                     break;
