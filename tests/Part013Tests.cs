@@ -230,8 +230,11 @@ namespace Lorvatra.Tests
                 form.Controls.Add(control);
                 form.Show();
                 control.OpenDwg(plan);
+                var first = control.Database;
                 control.OpenDwg(site);
                 Assert.Equal(site, control.Database.Filename);
+                // The drawing that the second one replaces is released.
+                Assert.True(first.IsDisposed);
 
                 // The text file is refused with a message; WPF's message box cannot load under
                 // Mono, so the refusal comes out as PresentationFramework not found.

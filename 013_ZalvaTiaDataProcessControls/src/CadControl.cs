@@ -534,6 +534,13 @@ namespace ZalvaTia.DataProcess.Controls
                 _helperDevice.Dispose();
                 _helperDevice = null;
             }
+            if (_panelGraphics != null)
+            {
+                // InitializeGraphics makes a new Graphics and hands its HDC to the new device.
+                _panelGraphics.ReleaseHdc();
+                _panelGraphics.Dispose();
+                _panelGraphics = null;
+            }
             InitializeGraphics();
         }
 
@@ -570,11 +577,18 @@ namespace ZalvaTia.DataProcess.Controls
             }
             catch (System.Exception ex)
             {
+                database.Dispose();
                 ShowMessage(ex.Message, "系统异常");
                 isRead = false;
             }
-            // A file that fails to read never replaces the current drawing.
-            if (isRead) Database = database;
+            // A file that fails to read never replaces the current drawing; a drawing that is
+            // replaced is released once it is detached, as Clear(true) does.
+            if (isRead)
+            {
+                var db = Database;
+                Database = database;
+                if (db != null) db.Dispose();
+            }
             //获取焦点,方便鼠标滚轮滚动
             this.Focus();
 
@@ -608,8 +622,14 @@ namespace ZalvaTia.DataProcess.Controls
         /// </summary>
         public void Close()
         {
-            // This releases everything directly without DatabaseChanging, so the layout handler
-            // and the working database are left unchanged.
+            // This releases everything directly without DatabaseChanging; the layout handler is
+            // unhooked as there, so a later layout switch or drawing finds none left over.
+            if (_layoutManager != null)
+            {
+                _layoutManager.LayoutSwitched -= ReinitGraphDevice;
+                HostApplicationServices.WorkingDatabase = null;
+                _layoutManager = null;
+            }
             if (_panelGraphics != null)
             {
                 _panelGraphics.ReleaseHdc();
