@@ -23,16 +23,16 @@ namespace ZalvaTia.DataProcess.Controls
             ILineDecoration decoration = (ILineDecoration)value;
 
             int width = 80;
-            // The image is only one pixel tall, and the line runs along y = 0 across the full
-            // 80-pixel width; anything the decoration draws off that row is clipped.
-            int height = 1;
+            // The line runs across the full 80-pixel width through the middle of a 20-pixel
+            // image, so the decoration's symbols have room above and below it.
+            int height = 20;
             using (Bitmap image = new Bitmap(width, height))
             {
                 using (Graphics graphics = Graphics.FromImage(image))
                 {
                     using (GraphicsPath path = new GraphicsPath())
                     {
-                        path.AddLine(0, 0, 80, 0);
+                        path.AddLine(0, height / 2, 80, height / 2);
                         decoration.Draw(graphics, path, 1D);
                     }
 

@@ -70,12 +70,12 @@ namespace ZalvaTia.DataProcess.Controls
                     // 使用Graphics对象在Bitmap上绘制图形  
                     using (Graphics graphics = Graphics.FromImage(bitmap))
                     {
-                        // The stroke is drawn along one horizontal line at the top edge, spanning
-                        // the full bitmap width.
+                        // The stroke is drawn along one horizontal line through the vertical
+                        // middle, spanning the full bitmap width.
                         using (System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath())
                         {
                             // 添加水平线  
-                            graphicsPath.AddLine(0, 0, width, 0);
+                            graphicsPath.AddLine(0, height / 2f, width, height / 2f);
                             dStroke.DrawPath(graphics, graphicsPath, 1.0);
                         }
                     }
