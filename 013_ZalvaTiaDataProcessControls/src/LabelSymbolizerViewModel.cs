@@ -122,8 +122,8 @@ namespace ZalvaTia.DataProcess.Controls
             set
             {
                 Symbolizer.OffsetY = value;
-                // OppositeOffsetY always holds the negated OffsetY, for example 5 gives -5; it is
-                // set only here and starts at 0 until OffsetY is first set.
+                // OppositeOffsetY always holds the negated OffsetY, for example 5 gives -5; the
+                // constructor sets it from the layer's offset.
                 OppositeOffsetY = -value;
                 OnPropertyChanged(nameof(OffsetY));
             }
@@ -439,6 +439,7 @@ namespace ZalvaTia.DataProcess.Controls
             {
                 _labelLayer = _originLabelLayer.Copy();
             }
+            _oppositeOffsetY = -Symbolizer.OffsetY;
 
             // Columns whose names match "dtPic" followed by digits, in any case, are left out of
             // the field list.
@@ -458,8 +459,8 @@ namespace ZalvaTia.DataProcess.Controls
                 Fields.Add(new FieldItem() { Text = item.ColumnName, ItemType = ItemType.Field });
             }
 
-            InstalledFontCollection installedFontCollection = new InstalledFontCollection();
-            _fontFamilys = installedFontCollection.Families.Select(x => x.Name).ToList();
+            using (InstalledFontCollection installedFontCollection = new InstalledFontCollection())
+                _fontFamilys = installedFontCollection.Families.Select(x => x.Name).ToList();
         }
 
         private void LabelSymbolizerViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
