@@ -83,5 +83,15 @@ namespace Lorvatra.Tests
             try { Assert.Equal(url, secondUrl); }
             finally { second.Stop(); }
         }
+
+        [Fact]
+        public void AnAddressThatNoPortOpensOnLeavesTheServiceUnstartedWithoutThrowing()
+        {
+            // The address setting names an address this machine does not have (a documentation
+            // address; binding fails here, nothing is sent), so each of the 100 attempts fails.
+            IpHelper.IPAddress = "192.0.2.1";
+            try { Assert.Null(Record.Exception(() => new Login("FT:1234", null))); }
+            finally { IpHelper.IPAddress = "127.0.0.1"; }
+        }
     }
 }

@@ -90,8 +90,12 @@ namespace dalvinia
             }
             #endregion
 
-            var result = _httpListener.BeginGetContext(Loop, _httpListener);
-            Debug.WriteLine("开始侦听");
+            // 100次都未能启动时侦听器已关闭，不再侦听
+            if (isOk)
+            {
+                var result = _httpListener.BeginGetContext(Loop, _httpListener);
+                Debug.WriteLine("开始侦听");
+            }
         }
 
         public void Stop()
@@ -193,6 +197,7 @@ namespace dalvinia
                         catch
                         {
                             httpListener.BeginGetContext(Loop, _httpListener);
+                            context.Response.Close();
                         }
 
                         sr.Close();
