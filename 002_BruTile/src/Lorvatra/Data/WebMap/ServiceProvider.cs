@@ -56,22 +56,22 @@ namespace Lorvatra.Data.WebMap
         /// <summary>
         /// Renders the exception message as black text wrapped inside a width by height image, and
         /// both must be positive. The drawing bitmap is disposed on exit, so the caller gets a
-        /// separate bitmap decoded from its PNG encoding.
+        /// separate bitmap decoded from its PNG encoding, whose stream stays open with it as GDI+
+        /// requires.
         /// </summary>
         protected static Bitmap ExceptionToBitmap(Exception ex, int width, int height)
         {
             using (Bitmap bitmap = new Bitmap(width, height))
             {
                 using (Graphics g = Graphics.FromImage(bitmap))
+                using (Font font = new Font(FontFamily.GenericSansSerif, 14))
+                using (SolidBrush brush = new SolidBrush(Color.Black))
                 {
-                    g.DrawString(ex.Message, new Font(FontFamily.GenericSansSerif, 14),
-                        new SolidBrush(Color.Black), new RectangleF(0, 0, width, height));
+                    g.DrawString(ex.Message, font, brush, new RectangleF(0, 0, width, height));
                 }
-                using (MemoryStream memoryStream = new MemoryStream())
-                {
-                    bitmap.Save(memoryStream, ImageFormat.Png);
-                    return new Bitmap(memoryStream);
-                }
+                MemoryStream memoryStream = new MemoryStream();
+                bitmap.Save(memoryStream, ImageFormat.Png);
+                return new Bitmap(memoryStream);
             }
         }
     }

@@ -221,11 +221,9 @@ namespace Lorvatra.Data.WebMap
                     {
                         var tileInfo = tileInfos.Where(x => x.Index.Col == col && x.Index.Row == row).FirstOrDefault();
                         var data = (_tileSource.Provider as WebTileProvider).GetTile(tileInfo);
-                        using (var memoryStream = new System.IO.MemoryStream(data))
-                        {
-                            var bmp = new Bitmap(memoryStream);
-                            bmps[col - colStart, row - rowStart] = bmp;
-                        }
+                        // GDI+ reads the stream for as long as the bitmap lives, so it stays open.
+                        var bmp = new Bitmap(new System.IO.MemoryStream(data));
+                        bmps[col - colStart, row - rowStart] = bmp;
                     }
                     catch { }
                 });
