@@ -1,5 +1,7 @@
 using System;
 using System.Data.SQLite;
+using System.Runtime.InteropServices;
+using Lorvatra.Velritix;
 using Lorvatra.Velritix.GdalHelper;
 using Xunit;
 
@@ -59,7 +61,18 @@ namespace Lorvatra.Tests
                 // Two shells that do not contain each other are read as one multipolygon.
                 Assert.Equal(200.0, Query(connection, "SELECT soarea(@p0)",
                     "{\"rings\":[[[0,0],[10,0],[10,10],[0,10]],[[20,20],[30,20],[30,30],[20,30]]]}"));
+                // A crossed first shell (a bow tie, not a valid polygon) is left out, the valid shells after it kept.
+                Assert.Equal(200.0, Query(connection, "SELECT soarea(@p0)",
+                    "{\"rings\":[[[0,0],[10,10],[10,0],[0,10]],[[20,0],[30,0],[30,10],[20,10]],[[40,0],[50,0],[50,10],[40,10]]]}"));
             }
+        }
+
+        [Fact]
+        public void ChineseFieldTextIsHandedToGdalInTheGbkItIsReadBackIn()
+        {
+            IntPtr text = GdalExportFunctionHelper.StringToIntPtr("北京市");
+            try { Assert.Equal("北京市", GdalExportFunctionHelper.IntPtrTostring(text)); }
+            finally { Marshal.FreeHGlobal(text); }
         }
 
         [Fact]

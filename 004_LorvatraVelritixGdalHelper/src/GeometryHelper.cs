@@ -125,7 +125,8 @@ namespace Lorvatra.Velritix.GdalHelper
             }
 
             // The separate polygons are merged one after another by union into a single geometry.
-            // An invalid part is logged and left out of the merge.
+            // An invalid part is logged and left out of the merge; an invalid first part gives way
+            // to the next valid one, and is kept only when no valid part follows.
             OSGeo.OGR.Geometry resultMultPolygon = null;
 
             foreach (OSGeo.OGR.Geometry polygon in resultPolygon)
@@ -143,6 +144,10 @@ namespace Lorvatra.Velritix.GdalHelper
                     else
                     {
                         Console.WriteLine("几何体无效");
+                        if (polygon.IsValid())
+                        {
+                            resultMultPolygon = polygon;
+                        }
                     }
                 }
             }

@@ -51,8 +51,11 @@ namespace Lorvatra.Velritix
         public static IntPtr StringToIntPtr(string value)
         {
             // The unmanaged buffer returned here belongs to the caller and must be released with
-            // Marshal.FreeHGlobal.
-            return Marshal.StringToHGlobalAnsi(value);
+            // Marshal.FreeHGlobal. The text is written in GBK, the encoding IntPtrTostring reads.
+            byte[] byts = Encoding.GetEncoding("GBK").GetBytes(value + "\0");
+            IntPtr strPtr = Marshal.AllocHGlobal(byts.Length);
+            Marshal.Copy(byts, 0, strPtr, byts.Length);
+            return strPtr;
         }
 
 
@@ -97,7 +100,7 @@ namespace Lorvatra.Velritix
         public static void OGR_F_SetFieldString(OSGeo.OGR.Feature feat, int field,string value)
         {
             HandleRef intPtr = OSGeo.OGR.Feature.getCPtr(feat);
-            // The ANSI copy is freed right after the native setter returns, so the native side has
+            // The GBK copy is freed right after the native setter returns, so the native side has
             // to copy the value during the call.
             var p = GdalExportFunctionHelper.StringToIntPtr(value);
             OGR_F_SetFieldString(intPtr, field, p);
