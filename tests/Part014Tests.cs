@@ -158,7 +158,8 @@ namespace Lorvatra.Tests
         [Fact]
         public void ADrawingRunsThroughTheCadStandInToAPackageOfItsLimits()
         {
-            string folder = TestPackage.NewFolder();
+            // A folder with a space: unquoted, the paths reach the program split into several arguments.
+            string folder = Directory.CreateDirectory(Path.Combine(TestPackage.NewFolder(), "my plans")).FullName;
             string source = Path.Combine(folder, "plan.dwg");
             File.WriteAllBytes(source, System.Text.Encoding.ASCII.GetBytes("AC1015\0\0\0\0\0\0"));
             string package = Path.Combine(folder, "plan.velritix");

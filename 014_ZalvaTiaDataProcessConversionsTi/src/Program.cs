@@ -16,12 +16,14 @@ namespace ZalvaTia.DataProcess.Conversions.TileCreator
         /// <param name="args">参数,「原始文件完整路径」、「80级输出目录路径」、「80级输出basekey」、「80级头文件名」、「80级切片尺寸行列数」、「切片开始等级」、「切片结束等级」、「切片切图去白边宽度」、「切片切割瓦片偏移X方向」、「切片切割瓦片偏移Y方向」、「切片是否使用BLCoordinate坐标系」、「切片瓦片最小级数的px(宽度高度较大值)对应的实际距离的亿分之一」，参数间用英文逗号（,）分隔,示例：TileCreator,E:\CreateTileDemo\FeatureData\d002.shp,E:\CreateTileDemo\FeatureData\FeatureData.velritix,FeatureData,FeatureData,256,10,18,0,0,0,false,0.0349419403053304,</param>
         private static void Main(string[] args)
         {
-            // The shell may split the input at spaces. The pieces are joined with nothing between
-            // them, so the whole input becomes one string before the comma split. Any space inside
-            // a field is lost.
+            // The shell may split the input at spaces. The pieces are joined again with the space
+            // the shell took out, so a path such as "/my data/a.shp" stays whole before the comma
+            // split.
             StringBuilder sb = new StringBuilder();
             foreach (var arg in args)
             {
+                if (sb.Length > 0)
+                    sb.Append(' ');
                 sb.Append(arg);
             }
 
