@@ -132,13 +132,15 @@ namespace Lorvatra.Tests
             Assert.Equal(0, symbologyEvents);
             Assert.Single(point.Symbology.GetCategories());
 
-            // Field settings saved under the older row name "FieldItems" are read too.
+            // Field settings saved under the older row name "FieldItems" are read too; a first row
+            // naming a property the config no longer has is skipped.
             var saved = new PointConfig { FieldConfigs = Fields(true) };
             SaveAndOpen(saved, new PointConfig(), out string file);
             using (var conn = new SQLiteConnection("Data Source=" + file))
             {
                 conn.Open();
                 TestPackage.Execute(conn, "UPDATE config SET name = 'FieldItems' WHERE name = 'FieldConfigs'");
+                TestPackage.Execute(conn, "INSERT INTO config (rowid, name, value) VALUES (0, 'RemovedSetting', 'true')");
             }
             var opened = new PointConfig { FieldConfigs = Fields(false) };
             opened.Open(file);

@@ -547,9 +547,13 @@ namespace ZalvaTia.DataProcess.Configs
                                                     }
                                                 }
                                                 break;
-                                            // A row whose name matches no public property leaves
-                                            // propertyInfo null, which makes this branch throw.
+                                            // A row whose name matches no public property, such as
+                                            // one renamed or removed since, is skipped.
                                             default:
+                                                if (propertyInfo == null)
+                                                {
+                                                    break;
+                                                }
                                                 if (propertyInfo.PropertyType == typeof(bool))
                                                 {
                                                     // Values that fail to parse are skipped, so the
