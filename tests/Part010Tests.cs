@@ -53,6 +53,8 @@ namespace Lorvatra.Tests
             Assert.Equal(2.0, Scalar(c, "soarea(sogi(g)) FROM (SELECT " + Square + " AS g UNION ALL SELECT NULL UNION ALL SELECT " + Shifted + ")"));
             Assert.Equal("", Scalar(c, "sogi(g) FROM (SELECT " + Square + " AS g) WHERE 0"));
             Assert.Equal("", Scalar(c, "sogi(g) FROM (SELECT " + Square + " AS g UNION ALL SELECT " + Far + ")"));
+            // Two uses in one query keep apart: a overlaps 1 by 2, b is Square twice.
+            Assert.Equal("2.0 4.0", Scalar(c, "soarea(sogi(a)) || ' ' || soarea(sogi(b)) FROM (SELECT " + Square + " AS a, " + Square + " AS b UNION ALL SELECT " + Shifted + ", " + Square + ")"));
 
             // A square with a square hole: each ring is written closed once, with 5 points.
             string holed = (string)Scalar(c, "soxo('{\"rings\":[[[0,0],[0,4],[4,4],[4,0]]]}', '{\"rings\":[[[1,1],[1,3],[3,3],[3,1]]]}')");

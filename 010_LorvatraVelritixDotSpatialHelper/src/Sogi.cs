@@ -14,13 +14,8 @@ namespace Lorvatra.Velritix.DotSpatialHelper
     public class Sogi : SQLiteFunction
     {
         /// <summary>
-        /// Holds the running intersection as JSON; "no" marks an empty result and stops further
-        /// intersecting.
-        /// </summary>
-        private string argrr = null;
-
-        /// <summary>
-        /// 求几何区域交集
+        /// 求几何区域交集. arg0, this use's own context data, holds the running intersection as
+        /// JSON; "no" marks an empty result and stops further intersecting.
         /// </summary>
         public override void Step(object[] arg1, int stepNumber, ref object arg0)
         {
@@ -35,21 +30,21 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                 {
                     return;
                 }
-                if (string.IsNullOrEmpty(argrr))
+                if (string.IsNullOrEmpty(arg0 as string))
                 {
-                    argrr = arg1[0].ToString();
+                    arg0 = arg1[0].ToString();
                 }
-                else if (!argrr.Equals("no"))
+                else if (!arg0.Equals("no"))
                 {
-                    IGeometry targetGeo = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(argrr);
+                    IGeometry targetGeo = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry((string)arg0);
                     IGeometry result = targetGeo.Intersection(source);
                     if (result == null || result.IsEmpty)
                     {
-                        argrr = "no";
+                        arg0 = "no";
                     }
                     else
                     {
-                       argrr=Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.GeometryToJsonStr(result);
+                       arg0=Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.GeometryToJsonStr(result);
                     }
                 }
             }
@@ -57,16 +52,15 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         }
 
         /// <summary>
-        /// Clears the state after returning it, because the field is shared by the next group.
+        /// Returns this use's intersection; the next group or query starts with its own context
+        /// data.
         /// </summary>
         public override object Final(object contextData)
         {
-            if (argrr == null||argrr.Equals("no"))
+            if (contextData == null||contextData.Equals("no"))
             {
-                argrr = "";
+                contextData = "";
             }
-            contextData = argrr;
-            argrr = null;
             return contextData;
         }
     }
