@@ -83,6 +83,9 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                 {
                     foreach (Tile tile in tilecollection)
                     {
+                        // A tile row without data (NULL tile_data) leaves its place blank.
+                        if (tile.buffer == null)
+                            continue;
                         int offsetx = (tile.col - startcol) * 256;
                         int offsety = (tile.row - startrow) * 256;
                         using (MemoryStream ms = new MemoryStream(tile.buffer))

@@ -35,7 +35,8 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                 }
 
                 IGeometry geo1 = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(bs);
-                IGeometry geo2 = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(arg1[1].ToString());
+                // The second shape may be a blob as well, decoded like the first.
+                IGeometry geo2 = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(arg1[1] is byte[] ? System.Text.Encoding.Default.GetString((byte[])arg1[1]) : arg1[1].ToString());
                 b = geo1.Intersects(geo2);
             }
             catch { }
