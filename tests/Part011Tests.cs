@@ -241,6 +241,14 @@ namespace Lorvatra.Tests
             Assert.False(category.LegendItemVisible);
             Assert.Equal(Color.Cyan, ((HatchPattern)category.SelectionSymbolizer.Patterns.Single()).ForeColor);
             Assert.Equal(Color.Cyan, category.SelectionSymbolizer.OutlineSymbolizer.GetFillColor());
+
+            // Without a default symbol there is no catch-all category: only the listed values are drawn.
+            foreach (string shapetype in new[] { "point", "polyline", "polygon" })
+            {
+                var scheme = SchemeHelper.GetFeatureScheme(Vector(shapetype, "{\"type\":\"uniqueValue\",\"field1\":\"kind\","
+                    + "\"uniqueValueInfos\":[{\"value\":\"a\",\"symbol\":{\"type\":\"esriSMS\",\"color\":[0,255,0,255],\"size\":8}}]}"));
+                Assert.Equal("[kind] = 'a'", scheme.GetCategories().Single().FilterExpression);
+            }
         }
 
         [Fact]
@@ -267,6 +275,14 @@ namespace Lorvatra.Tests
             Assert.Equal(9, labels.Symbolizer.FontSize);
             Assert.Equal(ContentAlignment.BottomCenter, labels.Symbolizer.Orientation);
             Assert.False(labels.Symbolizer.UseAngle);
+
+            // Without border and background colours the label keeps its border colour and has no box;
+            // without any symbol the layer keeps its default colours.
+            velritix.MetadataInfo.Labelrenderer = "{\"symbol\":{\"color\":[255,0,0,255],\"fontSize\":9}}";
+            labels = SchemeHelper.GetMapLabelLayer(velritix);
+            Assert.Equal((Color.Black, (byte)0), (labels.Symbolizer.BorderColor, labels.Symbolizer.BackColor.A));
+            velritix.MetadataInfo.Labelrenderer = "{\"type\":\"simple\"}";
+            Assert.Equal(Color.Black, SchemeHelper.GetMapLabelLayer(velritix).Symbolizer.FontColor);
         }
     }
 }

@@ -40,9 +40,9 @@ namespace Lorvatra.Symbology
             if (!string.IsNullOrEmpty(vectorVelritix.MetadataInfo.Labelrenderer))
             {
                 // A "symbol" entry takes precedence over "defaultSymbol". Any other keys in the
-                // scheme are ignored.
+                // scheme are ignored; with neither, every setting reads as missing.
                 Dictionary<string, object> scheme_dic = js.Deserialize<Dictionary<string, object>>(vectorVelritix.MetadataInfo.Labelrenderer);
-                Dictionary<string, object> symbolDic = null;
+                Dictionary<string, object> symbolDic = new Dictionary<string, object>();
                 if (scheme_dic.ContainsKey("symbol"))
                     symbolDic = scheme_dic["symbol"] as Dictionary<string, object>;
                 else if (scheme_dic.ContainsKey("defaultSymbol"))
@@ -79,10 +79,11 @@ namespace Lorvatra.Symbology
 
                 // JSON colours are [r, g, b, a], while Color.FromArgb takes alpha first, hence
                 // index 3 leads. For example, [255, 0, 0, 128] is half-transparent red. Each
-                // element must deserialize as an int, or the cast throws.
-                Color fontColor = Color.FromArgb((int)color[3], (int)color[0], (int)color[1], (int)color[2]);
-                Color borderColor = Color.FromArgb((int)outline_c[3], (int)outline_c[0], (int)outline_c[1], (int)outline_c[2]);
-                Color backColor = Color.FromArgb((int)backgroundColor[3], (int)backgroundColor[0], (int)backgroundColor[1], (int)backgroundColor[2]);
+                // element must deserialize as an int, or the cast throws. A missing font or border
+                // colour keeps the symbolizer's own; a missing background is transparent.
+                Color fontColor = color == null ? mapLabelLayer.Symbolizer.FontColor : Color.FromArgb((int)color[3], (int)color[0], (int)color[1], (int)color[2]);
+                Color borderColor = outline_c == null ? mapLabelLayer.Symbolizer.BorderColor : Color.FromArgb((int)outline_c[3], (int)outline_c[0], (int)outline_c[1], (int)outline_c[2]);
+                Color backColor = backgroundColor == null ? Color.Transparent : Color.FromArgb((int)backgroundColor[3], (int)backgroundColor[0], (int)backgroundColor[1], (int)backgroundColor[2]);
                 mapLabelLayer.Symbolizer.FontColor = fontColor;
                 mapLabelLayer.Symbolizer.BorderColor = borderColor;
                 mapLabelLayer.Symbolizer.BackColor = backColor;
@@ -291,10 +292,10 @@ namespace Lorvatra.Symbology
             System.Drawing.Bitmap bitmap = null;
             // Throws FormatException if the input is not valid Base64.
             byte[] bytes = Convert.FromBase64String(base64string);
-            using (System.IO.MemoryStream ms = new System.IO.MemoryStream(bytes))
-            {
-                bitmap = new System.Drawing.Bitmap(ms);
-            }
+            // The stream stays open for the bitmap's lifetime: GDI+ reads from it when the bitmap
+            // is drawn or saved.
+            System.IO.MemoryStream ms = new System.IO.MemoryStream(bytes);
+            bitmap = new System.Drawing.Bitmap(ms);
             return bitmap;
         }
         static JavaScriptSerializer js;
@@ -326,6 +327,7 @@ namespace Lorvatra.Symbology
                         {
                             System.Drawing.Pen outLinePen = new System.Drawing.Pen(outLineColor, outLineWidth);
                             graphics.DrawEllipse(outLinePen, circularRect);
+                            outLinePen.Dispose();
                         }
                         break;
                     case PointShapeType.esriSMSCross:
@@ -340,6 +342,7 @@ namespace Lorvatra.Symbology
                             System.Drawing.Pen outLinePen = new System.Drawing.Pen(outLineColor, outLineWidth);
                             graphics.DrawPolygon(outLinePen, crossPrimPts);
                             graphics.DrawPolygon(outLinePen, crossSecondPts);
+                            outLinePen.Dispose();
                         }
                         break;
                     case PointShapeType.esriSMSDiamond:
@@ -351,10 +354,11 @@ namespace Lorvatra.Symbology
                         {
                             System.Drawing.Pen outLinePen = new System.Drawing.Pen(outLineColor, outLineWidth);
                             graphics.DrawPolygon(outLinePen, rhombusPts);
+                            outLinePen.Dispose();
                         }
                         break;
                 }
-
+                brush.Dispose();
             }
             PictureSymbol symbol = new PictureSymbol(bitmap);
             return symbol;
@@ -530,9 +534,13 @@ namespace Lorvatra.Symbology
                         //渲染信息
                         ArrayList ary = GetValue<ArrayList>(scheme_dic, "uniqueValueInfos");
 
-                        // The default symbol goes in first and carries no filter.
-                        IPointCategory pointCategory_first = DictionaryToPointCategory(default_dic);
-                        pointScheme.AddCategory(pointCategory_first);
+                        // The default symbol goes in first and carries no filter. Without one,
+                        // values not listed below are not drawn.
+                        if (default_dic != null)
+                        {
+                            IPointCategory pointCategory_first = DictionaryToPointCategory(default_dic);
+                            pointScheme.AddCategory(pointCategory_first);
+                        }
                         //处理渲染规则
                         foreach (var item in ary)
                         {
@@ -620,9 +628,13 @@ namespace Lorvatra.Symbology
                         //渲染信息
                         ArrayList ary = GetValue<ArrayList>(scheme_dic, "uniqueValueInfos");
 
-                        // The first line category is added without a filter.
-                        ILineCategory lineCategory_first = DictionaryToLineCategory(default_dic);
-                        lineScheme.AddCategory(lineCategory_first);
+                        // The first line category is added without a filter, when there is a
+                        // default symbol.
+                        if (default_dic != null)
+                        {
+                            ILineCategory lineCategory_first = DictionaryToLineCategory(default_dic);
+                            lineScheme.AddCategory(lineCategory_first);
+                        }
                         //处理渲染规则
                         foreach (var item in ary)
                         {
@@ -772,9 +784,13 @@ namespace Lorvatra.Symbology
                         ArrayList ary = GetValue<ArrayList>(scheme_dic, "uniqueValueInfos");
 
                         // As with points and lines, the default polygon category carries no
-                        // filter, so it draws the values not listed below.
-                        IPolygonCategory polygonCate_first = DictionaryToPolygonCategory(default_dic);
-                        polygonScheme.AddCategory(polygonCate_first);
+                        // filter, so it draws the values not listed below; without a default
+                        // symbol they are not drawn.
+                        if (default_dic != null)
+                        {
+                            IPolygonCategory polygonCate_first = DictionaryToPolygonCategory(default_dic);
+                            polygonScheme.AddCategory(polygonCate_first);
+                        }
                         //处理渲染规则
                         foreach (var item in ary)
                         {
