@@ -115,6 +115,8 @@ namespace Lorvatra.Tests
                 Assert.Equal(196.0, Query(connection, "SELECT soarea(@p0)", Aggregate(connection, "sogu", Holed, null, Beside)));
                 Assert.Equal(Overlap, Aggregate(connection, "sogu", "", Overlap));
                 Assert.Equal(DBNull.Value, Aggregate(connection, "sogu"));
+                // Two uses of each in one query keep apart: a is Overlap then Beside, b is Far twice.
+                Assert.Equal("25.0 100.0 175.0 100.0", Query(connection, "SELECT soarea(sogi(a)) || ' ' || soarea(sogi(b)) || ' ' || soarea(sogu(a)) || ' ' || soarea(sogu(b)) FROM (SELECT @p0 AS a, @p2 AS b UNION ALL SELECT @p1, @p2)", Overlap, Beside, Far));
             }
         }
 

@@ -7,7 +7,8 @@ namespace Lorvatra.Velritix.GdalHelper
     [SQLiteFunction(Name = "sogi", Arguments = 1, FuncType = FunctionType.Aggregate)]   
     public class Sogi : SQLiteFunction
     {
-        private String argrr = null;  
+        // arg0, this use's own context data, holds the running intersection as JSON; "no" marks
+        // an empty result and stops further intersecting.
         public override void Step(object[] arg1, int stepNumber, ref object arg0)
         {
             if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()))
@@ -21,21 +22,21 @@ namespace Lorvatra.Velritix.GdalHelper
                 if (geometry_src == null)
                     return;
 
-                if (string.IsNullOrEmpty(argrr))
+                if (string.IsNullOrEmpty(arg0 as string))
                 {
-                    argrr = arg1[0].ToString();
+                    arg0 = arg1[0].ToString();
                 }
-                else if (!argrr.Equals("no"))
+                else if (!arg0.Equals("no"))
                 {
-                    OSGeo.OGR.Geometry geometry_r = GeometryHelper.JsonStrToGeometry(argrr);
+                    OSGeo.OGR.Geometry geometry_r = GeometryHelper.JsonStrToGeometry((string)arg0);
                     OSGeo.OGR.Geometry geometry_union = geometry_r.Intersection(geometry_src);
                     if (geometry_union == null || geometry_union.IsEmpty())
                     {
-                        argrr = "no";
+                        arg0 = "no";
                     }
                     else
                     {         
-                        argrr = GeometryHelper.GeometryToJsonStr(geometry_union); 
+                        arg0 = GeometryHelper.GeometryToJsonStr(geometry_union); 
                     }
                    
                 }
@@ -48,12 +49,10 @@ namespace Lorvatra.Velritix.GdalHelper
         public override object Final(object contextData)
         {
             // Returns an empty string when no row held a shape or the intersection came out empty.
-            if (argrr == null || argrr.Equals("no"))
+            if (contextData == null || contextData.Equals("no"))
             {
-                argrr = "";
+                contextData = "";
             }
-            contextData = argrr;
-            argrr = null;
            
             // 此处必须返回一个可以被转换为SQlite数据类型的类型
             return contextData;

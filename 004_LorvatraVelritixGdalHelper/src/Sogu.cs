@@ -7,8 +7,6 @@ namespace Lorvatra.Velritix.GdalHelper
     [SQLiteFunction(Name = "sogu", Arguments = 1, FuncType = FunctionType.Aggregate)]
     public class Sogu : SQLiteFunction
     {
-        private OSGeo.OGR.Geometry preGeometry;
-
         public override void Step(object[] args, int stepNumber, ref object contextData)
         {
             if (args[0] == null || string.IsNullOrEmpty(args[0].ToString()))
@@ -21,6 +19,10 @@ namespace Lorvatra.Velritix.GdalHelper
 
                 if (geometry == null || geometry.IsEmpty())
                     return;
+
+                // The running union is read back from this use's own context data, so two uses in
+                // one query keep apart and a row that fails leaves the rows before it in place.
+                OSGeo.OGR.Geometry preGeometry = contextData == null ? null : GeometryHelper.JsonStrToGeometry(contextData.ToString());
 
                 if (preGeometry == null || preGeometry.IsEmpty())
                 {
@@ -91,8 +93,6 @@ namespace Lorvatra.Velritix.GdalHelper
 
         public override object Final(object contextData)
         {
-            // The field is cleared so the next aggregate run starts with no shape.
-            preGeometry = null;
             return contextData;
         }
     }
