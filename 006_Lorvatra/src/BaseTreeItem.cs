@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace Lorvatra
 {
@@ -61,7 +62,13 @@ namespace Lorvatra
         public virtual ObservableCollection<IBaseTreeItem> Children
         {
             get { return _children; }
-            set { _children = value; OnPropertyChanged("Children"); }
+            set
+            {
+                if (_children != null) _children.CollectionChanged -= Children_CollectionChanged;
+                _children = value;
+                if (_children != null) _children.CollectionChanged += Children_CollectionChanged;
+                OnPropertyChanged("Children");
+            }
         }
 
         int _level = 0;
@@ -70,7 +77,16 @@ namespace Lorvatra
         public int Level
         {
             get { return _level; }
-            private set { _level = value; OnPropertyChanged("Level"); }
+            private set
+            {
+                _level = value; OnPropertyChanged("Level");
+                // 子孙节点的层次随之更新
+                if (Children != null)
+                    foreach (var itm in Children.OfType<BaseTreeItem>())
+                    {
+                        itm.Level = itm.GetLevel();
+                    }
+            }
         }
 
         /// <summary>
@@ -79,7 +95,6 @@ namespace Lorvatra
         private void Configure()
         {
             Children = new ObservableCollection<IBaseTreeItem>();
-            Children.CollectionChanged += Children_CollectionChanged;
         }
 
         /// <summary>集合发生更的事件处理</summary>
@@ -102,6 +117,16 @@ namespace Lorvatra
                         {
                             (itm as IBaseTreeItem).Parent = null;
                         }
+                    break;
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
+                    foreach (var itm in e.OldItems)
+                    {
+                        (itm as IBaseTreeItem).Parent = null;
+                    }
+                    foreach (var itm in e.NewItems)
+                    {
+                        (itm as IBaseTreeItem).Parent = this;
+                    }
                     break;
                 default:
                     break;
