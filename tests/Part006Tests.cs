@@ -35,15 +35,16 @@ namespace Lorvatra.Tests
                 Assert.Equal(2, table.GetCount("size >= 2"));
                 Assert.Equal(3, table.GetMax("size"));
 
-                table.Edit(1, new Dictionary<string, object> { { "name", "B" } });
+                // A name that no one ANSI code page holds whole.
+                table.Edit(1, new Dictionary<string, object> { { "name", "Straße 北京" } });
                 DataTable filtered = table.GetDatas("size = 2");
-                Assert.Equal("B", filtered.Rows[0]["name"]);
+                Assert.Equal("Straße 北京", filtered.Rows[0]["name"]);
 
                 table.RemoveAt(0);
                 table.RemoveAt("name = 'c'");
                 DataTable page = table.GetDatas(0, 10);
                 Assert.Single(page.Rows);
-                Assert.Equal("B", page.Rows[0]["name"]);
+                Assert.Equal("Straße 北京", page.Rows[0]["name"]);
                 database.CloseConnection();
             }
         }
@@ -70,6 +71,7 @@ namespace Lorvatra.Tests
             Assert.Equal(2, grandChild.Level);
             root.Children.Remove(child);
             Assert.Null(child.Parent);
+            Assert.Equal(1, grandChild.Level);
         }
     }
 

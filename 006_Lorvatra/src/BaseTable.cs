@@ -20,7 +20,7 @@ namespace Lorvatra
         public SQLiteConnection Connection
         {
             get { return _conn; }
-            set { _conn = value; OnPropertyChanged("Conn"); }
+            set { _conn = value; OnPropertyChanged("Connection"); }
         }
 
         string _name;
@@ -86,7 +86,7 @@ namespace Lorvatra
             int result = 0;
             using (SQLiteCommand cmd = Connection.CreateCommand())
             {
-                if (filterExpression == null)
+                if (string.IsNullOrEmpty(filterExpression))
                 {
                     cmd.CommandText = string.Format("SELECT COUNT(*) FROM {0}", Name);
                 }
@@ -234,7 +234,7 @@ namespace Lorvatra
                                     {
                                         if (s != null)
                                         {
-                                            byte[] bs = Encoding.Default.GetBytes(s);
+                                            byte[] bs = Encoding.UTF8.GetBytes(s);
                                             byte[] rs = new byte[bs.Length];
                                             int j = -1;
                                             for (int k = 0; k < bs.Length; k++)
@@ -275,7 +275,7 @@ namespace Lorvatra
                                                     }
                                                 }
                                             }
-                                            s = Encoding.Default.GetString(rs);
+                                            s = Encoding.UTF8.GetString(rs);
                                             value = s;
                                         }
                                     }
