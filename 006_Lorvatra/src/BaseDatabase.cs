@@ -121,6 +121,7 @@ namespace Lorvatra
                     {
                         Connection.Close();
                     }
+                    Connection.Dispose();
                 }
 
                 Connection = new SQLiteConnection(string.Format("Data Source = {0}", FileName));

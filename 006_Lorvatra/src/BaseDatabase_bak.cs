@@ -122,6 +122,7 @@ namespace Lorvatra
                     {
                         Connection.Close();
                     }
+                    Connection.Dispose();
                 }
                 // The connection string is rebuilt from the new FileName; assigning Connection
                 // raises "Connection", which this handler ignores.
