@@ -582,12 +582,11 @@ namespace ZalvaTia.DataProcess.Controls
                 isRead = false;
             }
             // A file that fails to read never replaces the current drawing; a drawing that is
-            // replaced is released once it is detached, as Clear(true) does.
+            // replaced is detached and released by Clear(true) first.
             if (isRead)
             {
-                var db = Database;
+                Clear(true);
                 Database = database;
-                if (db != null) db.Dispose();
             }
             //获取焦点,方便鼠标滚轮滚动
             this.Focus();
