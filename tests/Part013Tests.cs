@@ -126,12 +126,12 @@ namespace Lorvatra.Tests
             var roads = Roads();
             var scheme = new LineScheme();
             scheme.EditorSettings.FieldName = "owner";
-            var owner = CategoryHelper.CreateRadomCategory(scheme, true, "O'Brien");
+            var owner = CategoryHelper.CreateRandomCategory(scheme, true, "O'Brien");
             Assert.Equal(("[owner] = 'O''Brien'", "O'Brien"), (owner.FilterExpression, owner.LegendText));
             Assert.Equal(2, roads.GetCounts(new[] { owner.FilterExpression }, null, scheme.EditorSettings.MaxSampleCount)[0]);
 
             scheme.EditorSettings.FieldName = "lanes";
-            var lanes = CategoryHelper.CreateRadomCategory(scheme, false, "2");
+            var lanes = CategoryHelper.CreateRandomCategory(scheme, false, "2");
             Assert.Equal(("[lanes] = 2", "2"), (lanes.FilterExpression, lanes.LegendText));
             Assert.Equal(2, roads.GetCounts(new[] { lanes.FilterExpression }, null, scheme.EditorSettings.MaxSampleCount)[0]);
         }
@@ -139,22 +139,22 @@ namespace Lorvatra.Tests
         [Fact]
         public void ARandomCategoryTakesItsSizeFromTheTemplateSymbolizer()
         {
-            Assert.Null(CategoryHelper.CreateRadomCategory(null));
+            Assert.Null(CategoryHelper.CreateRandomCategory(null));
 
             var points = new PointScheme();
             var template = new PointSymbolizer();
             template.Symbols.Add(new SimpleSymbol { Size = new Size2D(3, 7) });
             points.EditorSettings.TemplateSymbolizer = template;
-            var size = ((IPointSymbolizer)CategoryHelper.CreateRadomCategory(points).Symbolizer).GetSize();
+            var size = ((IPointSymbolizer)CategoryHelper.CreateRandomCategory(points).Symbolizer).GetSize();
             Assert.Equal((7.0, 7.0), (size.Width, size.Height));
 
             var lines = new LineScheme();
             var line = new LineSymbolizer();
             line.SetWidth(2.5);
             lines.EditorSettings.TemplateSymbolizer = line;
-            Assert.Equal(2.5, ((ILineSymbolizer)CategoryHelper.CreateRadomCategory(lines).Symbolizer).GetWidth());
+            Assert.Equal(2.5, ((ILineSymbolizer)CategoryHelper.CreateRandomCategory(lines).Symbolizer).GetWidth());
             // Without a template a line category is 1 wide.
-            Assert.Equal(1.0, ((ILineSymbolizer)CategoryHelper.CreateRadomCategory(new LineScheme()).Symbolizer).GetWidth());
+            Assert.Equal(1.0, ((ILineSymbolizer)CategoryHelper.CreateRandomCategory(new LineScheme()).Symbolizer).GetWidth());
         }
 
         [Fact]

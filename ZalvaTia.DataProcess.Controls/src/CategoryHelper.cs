@@ -65,23 +65,23 @@ namespace ZalvaTia.DataProcess.Controls
             return result;
         }
 
-        public static IFeatureCategory CreateRadomCategory(IFeatureScheme symbology, bool isStringField, string categoryName)
+        public static IFeatureCategory CreateRandomCategory(IFeatureScheme symbology, bool isStringField, string categoryName)
         {
-            var radomCategory = CreateRadomCategory(symbology);
+            var randomCategory = CreateRandomCategory(symbology);
             var fieldName = symbology.EditorSettings.FieldName;
             // String fields are quoted with single quotes doubled, so O'Brien becomes [Field] =
             // 'O''Brien'; non-string names go in unquoted and must already be valid literals.
             var filterExpression = isStringField ? $"[{fieldName}] = '{categoryName?.Replace("'", "''")}'" : $"[{fieldName}] = {categoryName}";
-            radomCategory.FilterExpression = filterExpression;
-            radomCategory.LegendText = categoryName;
-            return radomCategory;
+            randomCategory.FilterExpression = filterExpression;
+            randomCategory.LegendText = categoryName;
+            return randomCategory;
         }
 
         /// <summary>
         /// Returns null when symbology is null; otherwise point schemes take the template's larger
         /// dimension (default 4), line schemes its width (default 1), and polygons size 0.
         /// </summary>
-        public static IFeatureCategory CreateRadomCategory(IFeatureScheme symbology)
+        public static IFeatureCategory CreateRandomCategory(IFeatureScheme symbology)
         {
             IFeatureCategory template = null;
             if (symbology != null)

@@ -150,7 +150,7 @@ namespace ZalvaTia.DataProcess.Controls
         public DelegateCommand UpSelectedGraphicsLayerViewModelItemCmd { get; set; }
         public DelegateCommand DownSelectedGraphicsLayerViewModelItemCmd { get; set; }
 
-        public DelegateCommand ComfirmCmd { get; set; }
+        public DelegateCommand ConfirmCmd { get; set; }
         public DelegateCommand CancelCmd { get; set; }
         public DelegateCommand ApplyCmd { get; set; }
 
@@ -176,9 +176,9 @@ namespace ZalvaTia.DataProcess.Controls
                 ExecuteCommand = DownSelectedGraphicsLayerViewModelItem,
             };
 
-            ComfirmCmd = new DelegateCommand()
+            ConfirmCmd = new DelegateCommand()
             {
-                ExecuteCommand = Comfirm
+                ExecuteCommand = Confirm
             };
             CancelCmd = new DelegateCommand()
             {
@@ -278,7 +278,7 @@ namespace ZalvaTia.DataProcess.Controls
             }
         }
 
-        private void Comfirm(object obj)
+        private void Confirm(object obj)
         {
             // Confirm applies the edits before closing with a true dialog result.
             Apply(null);

@@ -139,7 +139,7 @@ namespace ZalvaTia.DataProcess.Controls
         /// <summary>
         /// 确定
         /// </summary>
-        public DelegateCommand ComfirmCmd { get; set; }
+        public DelegateCommand ConfirmCmd { get; set; }
 
         /// <summary>
         /// 取消
@@ -158,7 +158,7 @@ namespace ZalvaTia.DataProcess.Controls
             UpSelectedCategoryCmd = new DelegateCommand() { ExecuteCommand = UpSelectedCategory };
             DownSelectedCategoryCmd = new DelegateCommand() { ExecuteCommand = DownSelectedCategory };
             SetSelectedCategoryCmd = new DelegateCommand() { ExecuteCommand = SetSelectedCategory };
-            ComfirmCmd = new DelegateCommand() { ExecuteCommand = Comfirm };
+            ConfirmCmd = new DelegateCommand() { ExecuteCommand = Confirm };
             CancelCmd = new DelegateCommand() { ExecuteCommand = Cancel };
             ApplyCmd = new DelegateCommand() { ExecuteCommand = Apply };
 
@@ -266,7 +266,7 @@ namespace ZalvaTia.DataProcess.Controls
             }
         }
 
-        private void Comfirm(object obj)
+        private void Confirm(object obj)
         {
             Apply(null);
 
@@ -577,7 +577,7 @@ namespace ZalvaTia.DataProcess.Controls
                 // The catch-all count is not recomputed on this path.
                 case ClassificationType.Custom://自定义
                     //添加一项分类,存在重复值需要记录编号
-                    IFeatureCategory uniqueCategory = CategoryHelper.CreateRadomCategory(Symbology);
+                    IFeatureCategory uniqueCategory = CategoryHelper.CreateRandomCategory(Symbology);
 
                     int[] uniqueFeatureIndices = _featureSet.GetCounts(new string[] { uniqueCategory.FilterExpression }, null, Symbology.EditorSettings.MaxSampleCount);
 
@@ -606,7 +606,7 @@ namespace ZalvaTia.DataProcess.Controls
                                 if (!CategoryItems.Any(x => x.Text == categoryName))
                                 {
                                     // bString tells the helper whether the field holds strings.
-                                    IFeatureCategory featureCategory = CategoryHelper.CreateRadomCategory(Symbology, bString, categoryName);
+                                    IFeatureCategory featureCategory = CategoryHelper.CreateRandomCategory(Symbology, bString, categoryName);
                                     int[] featureIndices = _featureSet.GetCounts(new string[] { featureCategory.FilterExpression }, null, Symbology.EditorSettings.MaxSampleCount);
 
                                     //创建新的分类项

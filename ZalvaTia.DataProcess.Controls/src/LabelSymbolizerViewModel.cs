@@ -21,7 +21,7 @@ namespace ZalvaTia.DataProcess.Controls
         ILabelLayer _originLabelLayer;
         ILabelLayer _labelLayer;
 
-        List<string> _fontFamilys;
+        List<string> _fontFamilies;
         float _oppositeOffsetY;
         public bool Sync
         {
@@ -43,7 +43,7 @@ namespace ZalvaTia.DataProcess.Controls
             {
                 FieldItem field = null;
 
-                string filedName = string.Empty;
+                string fieldName = string.Empty;
 
                 // Only an expression holding exactly one '[' and one ']' maps back to a field; any
                 // other expression, or a field name not in Fields, gives null here.
@@ -59,8 +59,8 @@ namespace ZalvaTia.DataProcess.Controls
                             {
                                 // The brackets are stripped rather than cut out, so text outside
                                 // them stays in the name, and "x[A]" looks up "xA".
-                                filedName = FirstCategory.Expression.Replace("[", "").Replace("]", "");
-                                field = Fields.FirstOrDefault(x => x.Text == filedName);
+                                fieldName = FirstCategory.Expression.Replace("[", "").Replace("]", "");
+                                field = Fields.FirstOrDefault(x => x.Text == fieldName);
                             }
                         }
                     }
@@ -80,13 +80,13 @@ namespace ZalvaTia.DataProcess.Controls
                 OnPropertyChanged(nameof(Field));
             }
         }
-        public List<string> FontFamilys
+        public List<string> FontFamilies
         {
-            get => _fontFamilys;
+            get => _fontFamilies;
             set
             {
-                _fontFamilys = value;
-                OnPropertyChanged(nameof(FontFamilys));
+                _fontFamilies = value;
+                OnPropertyChanged(nameof(FontFamilies));
             }
         }
         public string FontFamily
@@ -412,13 +412,13 @@ namespace ZalvaTia.DataProcess.Controls
         }
 
 
-        public DelegateCommand ComfirmCmd { get; set; }
+        public DelegateCommand ConfirmCmd { get; set; }
         public DelegateCommand CancelCmd { get; set; }
         public DelegateCommand ApplyCmd { get; set; }
         public event EventHandler PropertiesApplied;
         public LabelSymbolizerViewModel(ILabelLayer labelLayer, bool sync = false)
         {
-            ComfirmCmd = new DelegateCommand { ExecuteCommand = Comfirm };
+            ConfirmCmd = new DelegateCommand { ExecuteCommand = Confirm };
             CancelCmd = new DelegateCommand { ExecuteCommand = Cancel };
             ApplyCmd = new DelegateCommand { ExecuteCommand = Apply };
             VisibilityScales = new ObservableCollection<string>() { "1:500", "1:1,000", "1:2,000", "1:5,000", "1:10,000", "1:25,000", "1:50,000", "1:100,000", "1:250,000", "1:500,000", "1:1,000,000", "1:2,500,000", "1:5,000,000", "1:10,000,000", "1:25,000,000", "1:50,000,000" };
@@ -460,7 +460,7 @@ namespace ZalvaTia.DataProcess.Controls
             }
 
             using (InstalledFontCollection installedFontCollection = new InstalledFontCollection())
-                _fontFamilys = installedFontCollection.Families.Select(x => x.Name).ToList();
+                _fontFamilies = installedFontCollection.Families.Select(x => x.Name).ToList();
         }
 
         private void LabelSymbolizerViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -495,7 +495,7 @@ namespace ZalvaTia.DataProcess.Controls
         /// Apply runs before the dialog result is set, because setting the result closes the owner
         /// window.
         /// </summary>
-        void Comfirm(object obj)
+        void Confirm(object obj)
         {
             Apply();
             if (this.Owner != null)

@@ -11,7 +11,7 @@ namespace ZalvaTia.DataProcess.Controls
     /// <summary>
     /// 绘制图片
     /// </summary>
-    public class HathcStyleToBitmapImage : IValueConverter
+    public class HatchStyleToBitmapImage : IValueConverter
     {
         /// <summary>
         /// Any failure, such as a value that is not a HatchStyle, is swallowed and yields null, so
