@@ -36,14 +36,14 @@ namespace ZalvaTia.DataProcess.Controls
                 // The 120×20 size matches the line drawn below, which runs along the middle row (y
                 // = 10) across the full width.
                 int width = 120;
-                int height = 20; ;
+                int height = 20;
                 using (var backBitmap = new Bitmap(width, height))
                 {
                     using (Graphics graphics = Graphics.FromImage(backBitmap))
                     {
                         using (GraphicsPath centergh = new GraphicsPath())
                         {
-                            centergh.AddLine(0, 10, 120, 10);
+                            centergh.AddLine(0, 10, width, 10);
                             middleStroke.DrawPath(graphics, centergh, 1);
                         }
                     }

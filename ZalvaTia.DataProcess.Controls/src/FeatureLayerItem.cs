@@ -92,7 +92,7 @@ namespace ZalvaTia.DataProcess.Controls
         }
         public override void Close()
         {
-            ((IDisposable)Conversion?.Layer)?.Dispose();
+            Conversion?.Layer?.Dispose();
             base.Close();
         }
 
@@ -126,14 +126,14 @@ namespace ZalvaTia.DataProcess.Controls
         {
             // A missing layer or symbolizer drops the view model, so bindings see null rather than
             // a stale style.
-            if (Conversion?.Layer != null && ((IFeatureLayer)Conversion.Layer).Symbolizer != null)
+            if (Conversion?.Layer != null && Conversion.Layer.Symbolizer != null)
             {
                 //可能已经被重新生成层的内容，甚至类型都可能发生改变
-                var symbol = ((IFeatureLayer)Conversion.Layer).Symbolizer;
+                var symbol = Conversion.Layer.Symbolizer;
                 if (FeatureSymbolizerViewModel == null)
                 {
                     // Feature types not listed here leave the view model null on first build.
-                    switch (((IFeatureLayer)Conversion.Layer).DataSet.FeatureType)
+                    switch (Conversion.Layer.DataSet.FeatureType)
                     {
                         case FeatureType.Point:
                         case FeatureType.MultiPoint:
@@ -157,7 +157,7 @@ namespace ZalvaTia.DataProcess.Controls
                     // A different symbolizer object means the layer was regenerated, possibly with
                     // a new geometry type, so the view model is rebuilt from the type. An unlisted
                     // type keeps the old view model.
-                    switch (((IFeatureLayer)Conversion.Layer).DataSet.FeatureType)
+                    switch (Conversion.Layer.DataSet.FeatureType)
                     {
                         case FeatureType.Point:
                         case FeatureType.MultiPoint:
@@ -198,7 +198,7 @@ namespace ZalvaTia.DataProcess.Controls
         {
             // Also requires a feature symbolizer, so a label layer alone is not enough to show
             // label styles.
-            if (Conversion?.Layer != null && Conversion.Layer.LabelLayer != null && ((IFeatureLayer)Conversion.Layer).Symbolizer != null)
+            if (Conversion?.Layer != null && Conversion.Layer.LabelLayer != null && Conversion.Layer.Symbolizer != null)
             {
                 //可能已经被重新生成层的内容，甚至类型都可能发生改变
                 if (LabelSymbolizerViewModel == null)
@@ -207,7 +207,7 @@ namespace ZalvaTia.DataProcess.Controls
                 }
                 else
                 {
-                    var symbol = ((ILabelLayer)Conversion.Layer.LabelLayer).Symbolizer;
+                    var symbol = Conversion.Layer.LabelLayer.Symbolizer;
                     // Reference comparison: identical object means in-place edits, so a
                     // notification suffices instead of rebuilding.
                     if (LabelSymbolizerViewModel.Symbolizer == symbol)

@@ -363,18 +363,18 @@ namespace ZalvaTia.DataProcess.Controls
                         }
                         else if (Symbolizer is ILineSymbolizer)
                         {
-                            var rominLength = 5;
+                            var marginX = 5;
                             // Lines keep a 5 pixel margin on each side. At the defaults the line
                             // spans 46 by 36 from x = 5.
-                            drawR = new System.Drawing.Rectangle(rominLength, 0, PreviewWidth - 2 * rominLength, PreviewHeight);
+                            drawR = new System.Drawing.Rectangle(marginX, 0, PreviewWidth - 2 * marginX, PreviewHeight);
                         }
                         else if (Symbolizer is IPolygonSymbolizer)
                         {
-                            var rominLength = 5;
-                            var rominWidth = 5;
+                            var marginX = 5;
+                            var marginY = 5;
                             // Polygons keep a 5 pixel margin on every side. At the defaults the
                             // polygon spans 46 by 26 starting at (5, 5).
-                            drawR = new System.Drawing.Rectangle(rominLength, rominWidth, PreviewWidth - 2 * rominLength, PreviewHeight - 2 * rominWidth);
+                            drawR = new System.Drawing.Rectangle(marginX, marginY, PreviewWidth - 2 * marginX, PreviewHeight - 2 * marginY);
                         }
                         Symbolizer.Draw(graphics, drawR);
                     }

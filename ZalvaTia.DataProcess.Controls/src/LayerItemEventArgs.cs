@@ -11,7 +11,7 @@ namespace ZalvaTia.DataProcess.Controls
 
         public LayerItemEventArgs(LayerItem layerItem)
         {
-            LayerItem = layerItem as LayerItem;
+            LayerItem = layerItem;
         }
     }
     /// <summary>

@@ -95,7 +95,7 @@ namespace ZalvaTia.DataProcess.Controls
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            LineCap style = LineCap.NoAnchor; ;
+            LineCap style = LineCap.NoAnchor;
             string source = value.ToString();
             switch (source)
             {

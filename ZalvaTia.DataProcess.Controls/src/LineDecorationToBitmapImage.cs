@@ -32,7 +32,7 @@ namespace ZalvaTia.DataProcess.Controls
                 {
                     using (GraphicsPath path = new GraphicsPath())
                     {
-                        path.AddLine(0, height / 2, 80, height / 2);
+                        path.AddLine(0, height / 2, width, height / 2);
                         decoration.Draw(graphics, path, 1D);
                     }
 

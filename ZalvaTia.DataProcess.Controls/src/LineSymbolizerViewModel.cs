@@ -185,7 +185,7 @@ namespace ZalvaTia.DataProcess.Controls
                     Preview = BitmapHelper.BitmapToBitmapImage(bmp, System.Drawing.Imaging.ImageFormat.Png);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 Preview = null;
             }

@@ -683,17 +683,17 @@ namespace ZalvaTia.DataProcess.Controls
             {
                 // Inset in pixels; with a 20×20 preview the pattern fills the rectangle at (1,1)
                 // of size 18×18.
-                int size = 1;
+                int inset = 1;
                 using (Bitmap bmp = new Bitmap(PreviewWidth, PreviewHeight))
                 {
                     using (Graphics g = Graphics.FromImage(bmp))
                     {
                         using (GraphicsPath path = new GraphicsPath())
                         {
-                            path.AddRectangle(new Rectangle(size, size, PreviewWidth - 2 * size, PreviewHeight - 2 * size));
+                            path.AddRectangle(new Rectangle(inset, inset, PreviewWidth - 2 * inset, PreviewHeight - 2 * inset));
                             // Gradient and picture fills are laid out against Bounds, so they are
                             // set to the preview rectangle before filling.
-                            pattern.Bounds = new RectangleF(size, size, PreviewWidth - 2 * size, PreviewHeight - 2 * size);
+                            pattern.Bounds = new RectangleF(inset, inset, PreviewWidth - 2 * inset, PreviewHeight - 2 * inset);
                             pattern.FillPath(g, path);
                             if (pattern.UseOutline)
                             {

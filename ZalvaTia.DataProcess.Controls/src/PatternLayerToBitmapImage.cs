@@ -18,14 +18,13 @@ namespace ZalvaTia.DataProcess.Controls
         {
             BitmapImage bitmapImage = null;
 
-            object dValue = value;
             // 设置图片的宽度和高度  
             int width = 80; // 示例宽度  
             int height = 20; // 示例高度
 
-            if (dValue is ISymbol)
+            if (value is ISymbol)
             {
-                var symbol = dValue as ISymbol;
+                var symbol = value as ISymbol;
                 // A symbol's image takes its own size, rounded up so a fractional size such as
                 // 12.3 still gets 13 pixels rather than being clipped.
                 width = (int)Math.Ceiling(symbol.Size.Width);
@@ -36,28 +35,27 @@ namespace ZalvaTia.DataProcess.Controls
                     // 使用Graphics对象在Bitmap上绘制图形  
                     using (Graphics graphics = Graphics.FromImage(bitmap))
                     {
-                        var simpleLinePattern = symbol;
                         // 使用Draw方法将线条图案绘制到图片上  
-                        simpleLinePattern.Draw(graphics, 1.0);
+                        symbol.Draw(graphics, 1.0);
                     }
 
                     // 保存图片  
                     bitmapImage = BitmapHelper.BitmapToBitmapImage(bitmap, System.Drawing.Imaging.ImageFormat.Png);
                 }
             }
-            else if (dValue is IStroke dStroke)
+            else if (value is IStroke stroke)
             {
-                StrokeStyle strokeStyle = dStroke.StrokeStyle;
+                StrokeStyle strokeStyle = stroke.StrokeStyle;
                 // Only cartographic and custom strokes change the height to their rounded-up
                 // width; other styles keep the 80 by 20 default.
                 switch (strokeStyle)
                 {
                     case StrokeStyle.Catographic:
-                        ICartographicStroke dICartographicStroke = dStroke as ICartographicStroke;
-                        height = (int)Math.Ceiling(dICartographicStroke.Width);
+                        ICartographicStroke cartographicStroke = stroke as ICartographicStroke;
+                        height = (int)Math.Ceiling(cartographicStroke.Width);
                         break;
                     case StrokeStyle.Custom:
-                        ISimpleStroke simpleStroke = dStroke as ISimpleStroke;
+                        ISimpleStroke simpleStroke = stroke as ISimpleStroke;
                         height = (int)Math.Ceiling(simpleStroke.Width);
                         break;
                     default:
@@ -76,14 +74,14 @@ namespace ZalvaTia.DataProcess.Controls
                         {
                             // 添加水平线  
                             graphicsPath.AddLine(0, height / 2f, width, height / 2f);
-                            dStroke.DrawPath(graphics, graphicsPath, 1.0);
+                            stroke.DrawPath(graphics, graphicsPath, 1.0);
                         }
                     }
                     // 保存图片  
                     bitmapImage = BitmapHelper.BitmapToBitmapImage(bitmap, System.Drawing.Imaging.ImageFormat.Png);
                 }
             }
-            else if (dValue is IPattern dPattern)
+            else if (value is IPattern pattern)
             {
                 // 创建一个Bitmap对象  
                 using (Bitmap bitmap = new Bitmap(width, height))
@@ -95,7 +93,7 @@ namespace ZalvaTia.DataProcess.Controls
                         using (System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath())
                         {
                             graphicsPath.AddRectangle(new Rectangle(0, 0, width, height));
-                            dPattern.DrawPath(graphics, graphicsPath, 1.0);
+                            pattern.DrawPath(graphics, graphicsPath, 1.0);
                         }
                     }
                     // 保存图片  

@@ -125,18 +125,18 @@ namespace ZalvaTia.DataProcess.Controls
             for (int i = 0; i < Symbolizer.Symbols.Count; i++)
             {
                 ISymbol item = Symbolizer.Symbols[i];
-                SymbolLayerItem vm_item = new SymbolLayerItem(Symbolizer, item) { Sync = sync };
-                vm_item.PropertyChanged += GraphicsLayerViewModelItem_PropertyChanged;
+                SymbolLayerItem layerItem = new SymbolLayerItem(Symbolizer, item) { Sync = sync };
+                layerItem.PropertyChanged += GraphicsLayerViewModelItem_PropertyChanged;
                 // Symbol 0 goes to the end of the list and each later symbol is inserted at the
                 // front, so the top of the list is the symbol drawn last; symbol 0 starts
                 // selected.
                 if (i == 0)
                 {
-                    GraphicsLayerItems.Add(vm_item);
-                    vm_item.IsSelected = true;
+                    GraphicsLayerItems.Add(layerItem);
+                    layerItem.IsSelected = true;
                 }
                 else
-                    GraphicsLayerItems.Insert(0, vm_item);
+                    GraphicsLayerItems.Insert(0, layerItem);
             }
             // Subscribed only after filling the list, so building it does not push the same
             // symbols back into the symbolizer.
@@ -256,10 +256,10 @@ namespace ZalvaTia.DataProcess.Controls
                     switch (symbol.SymbolType)
                     {
                         case SymbolType.Simple:
-                            sizeFix = Math.Max(sizeFix, (int)Math.Ceiling(((symbol as ISimpleSymbol) as IOutlinedSymbol).OutlineWidth));
+                            sizeFix = Math.Max(sizeFix, (int)Math.Ceiling((symbol as ISimpleSymbol).OutlineWidth));
                             break;
                         case SymbolType.Picture:
-                            sizeFix = Math.Max(sizeFix, (int)Math.Ceiling(((symbol as IPictureSymbol) as IOutlinedSymbol).OutlineWidth));
+                            sizeFix = Math.Max(sizeFix, (int)Math.Ceiling((symbol as IPictureSymbol).OutlineWidth));
                             break;
                         case SymbolType.Character:
                             break;

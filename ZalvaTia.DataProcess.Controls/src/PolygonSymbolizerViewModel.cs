@@ -105,17 +105,17 @@ namespace ZalvaTia.DataProcess.Controls
             for (int i = 0; i < Symbolizer.Patterns.Count; i++)
             {
                 IPattern item = Symbolizer.Patterns[i];
-                PatternLayerItem vm_item = new PatternLayerItem(Symbolizer, item) { Sync = sync };
-                vm_item.PropertyChanged += GraphicsLayerViewModelItem_PropertyChanged;
+                PatternLayerItem layerItem = new PatternLayerItem(Symbolizer, item) { Sync = sync };
+                layerItem.PropertyChanged += GraphicsLayerViewModelItem_PropertyChanged;
                 // Pattern 0 is placed last and later patterns are inserted at the front, so the
                 // list shows the top-drawn pattern first.
                 if (i == 0)
                 {
-                    vm_item.IsSelected = true;
-                    GraphicsLayerItems.Add(vm_item);
+                    layerItem.IsSelected = true;
+                    GraphicsLayerItems.Add(layerItem);
                 }
                 else
-                    GraphicsLayerItems.Insert(0, vm_item);
+                    GraphicsLayerItems.Insert(0, layerItem);
             }
             // Subscribed after the initial fill so loading the list does not add the patterns to
             // the symbolizer a second time.

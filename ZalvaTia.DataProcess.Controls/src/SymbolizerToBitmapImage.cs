@@ -18,7 +18,7 @@ namespace ZalvaTia.DataProcess.Controls
 
             // The direct cast means a value that is not an IFeatureSymbolizer throws here instead
             // of yielding null.
-            IFeatureSymbolizer dValue = (IFeatureSymbolizer)value;
+            IFeatureSymbolizer symbolizer = (IFeatureSymbolizer)value;
 
             // 设置图片的宽度和高度  
             var width = 80; // 示例宽度  
@@ -29,7 +29,7 @@ namespace ZalvaTia.DataProcess.Controls
             {
                 using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
                 {
-                    dValue.Draw(graphics, new System.Drawing.Rectangle(0, 0, width, height));
+                    symbolizer.Draw(graphics, new System.Drawing.Rectangle(0, 0, width, height));
                 }
 
                 // 保存图片  
