@@ -9,7 +9,6 @@ namespace Lorvatra.Data
     /// </summary>
     public interface IBrilazoDataProvider : IDataProvider
     {
-        // Api.
         ISvDataSet Create(string fileName);
         /// <summary>
         /// Open and Create both hand back the Lorvatra data set contract, not the plain DotSpatial

@@ -6,7 +6,6 @@ namespace Lorvatra.Data
 
     public interface ISvDataProvider : IDataProvider
     {
-        // Api.
         ISvDataSet Create(string fileName);
         /// <summary>
         /// Same contract as IBrilazoDataProvider, both returning ISvDataSet from a file name.

@@ -8,18 +8,14 @@ namespace Lorvatra.Data
 {
     public interface ISvDataSet : IDataSet
     {
-        // Properties.
-
         /// <summary>
-        /// Layer transormation.
+        /// Layer transformation.
         /// </summary>
         IDsVelritix Velritix { get; set; }
         /// <summary>
         /// Project name is carried alongside the display transformation held in Velritix.
         /// </summary>
         string ProjectName { get; set; }
-
-        // Api.
 
         /// <returns>For point will be null.</returns>
         Bitmap GetBitmap(Extent envelope, Size size);

@@ -8,10 +8,8 @@ namespace Lorvatra.Data
     /// </summary>
     public interface ISvVectorSet : ISvDataSet, IDataSet, IFeatureSet
     {
-        // Properties.
         new IVectorVelritix Velritix { get; set; }
 
-        // Api.
         /// <param name="force">Reload feature even updated.</param>
         void ReLoadFeatures(bool force = false);
         /// <summary>

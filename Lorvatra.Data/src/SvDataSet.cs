@@ -62,8 +62,7 @@ namespace Lorvatra.Data
     {
       // Requires Velritix to be set; a dataset built with the parameterless constructor and never
       // opened has none.
-      var result = Velritix.GetBitmap(envelope, window);
-      return result;
+      return Velritix.GetBitmap(envelope, window);
     }
 
     public virtual ISvDataSet Create(string fileName)

@@ -70,7 +70,6 @@ namespace Lorvatra.Data
 
       // Resetting progress to an empty message at 0 clears the loading label.
       labelMsg = string.Empty;
-      currentPercent = 0;
 
       if (ProgressHandler != null)
         ProgressHandler.Progress(labelMsg, 0, labelMsg);
