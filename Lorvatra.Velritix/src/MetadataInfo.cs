@@ -758,13 +758,13 @@ namespace Lorvatra.Velritix
             get
             {
                 Dictionary<string, string> analysisFields = new Dictionary<string, string>();
-                List<Dictionary<string, object>> temps = (List<Dictionary<string, object>>)this.Js.Deserialize(this.Fields, typeof(List<Dictionary<string, object>>));
-                foreach (Dictionary<string, object> temp in temps)
+                List<Dictionary<string, object>> fields = (List<Dictionary<string, object>>)this.Js.Deserialize(this.Fields, typeof(List<Dictionary<string, object>>));
+                foreach (Dictionary<string, object> field in fields)
                 {
-                    var value = temp["analysis"] != null ? temp["analysis"].ToString() : null;
+                    var value = field["analysis"] != null ? field["analysis"].ToString() : null;
                     if (!string.IsNullOrEmpty(value))
                     {
-                        string key = temp["name"].ToString();
+                        string key = field["name"].ToString();
                         analysisFields.Add(key, value);
                     }
                 }
@@ -796,13 +796,13 @@ namespace Lorvatra.Velritix
             List<ResolutionInfo> result = new List<ResolutionInfo>();
             if (!string.IsNullOrEmpty(this.Lods))
             {
-                List<List<object>> temps = (List<List<object>>)this.Js.Deserialize(this.Lods, typeof(List<List<object>>));
-                foreach (List<object> temp in temps)
+                List<List<object>> lods = (List<List<object>>)this.Js.Deserialize(this.Lods, typeof(List<List<object>>));
+                foreach (List<object> lod in lods)
                 {
                     ResolutionInfo resoInfo = new ResolutionInfo();
-                    resoInfo.level = Convert.ToInt32(temp[0]);
-                    resoInfo.resolution = Convert.ToDouble(temp[1]);
-                    resoInfo.scaleFactor = Convert.ToDouble(temp[2]);
+                    resoInfo.level = Convert.ToInt32(lod[0]);
+                    resoInfo.resolution = Convert.ToDouble(lod[1]);
+                    resoInfo.scaleFactor = Convert.ToDouble(lod[2]);
                     result.Add(resoInfo);
                 }
             }

@@ -80,79 +80,79 @@ namespace Lorvatra.Velritix
             }
             else if (json.ContainsKey("paths"))
             {
-                ArrayList arrayList_1 = json["paths"] as ArrayList;
-                numOfParts = arrayList_1.Count;
+                ArrayList paths = json["paths"] as ArrayList;
+                numOfParts = paths.Count;
                 // The dimension count comes from the first point of the first path, so every point
                 // is read with that many values; with no paths it stays 0.
                 if (numOfParts > 0)
                 {
-                    ArrayList arrayList_2 = arrayList_1[0] as ArrayList;
-                    ArrayList arrayList_3 = arrayList_2[0] as ArrayList;
-                    numOfDimen = arrayList_3.Count;
+                    ArrayList path = paths[0] as ArrayList;
+                    ArrayList point = path[0] as ArrayList;
+                    numOfDimen = point.Count;
                 }
 
                 partsOfShape = new Int32[numOfParts];
                 numOfPoints = 0;
-                int num = 0;
-                foreach (ArrayList arrayList_2 in arrayList_1)
+                int index = 0;
+                foreach (ArrayList path in paths)
                 {
                     // Records each part's first point before adding its length, e.g. paths of 3
                     // and 2 points give offsets 0 and 3 and 5 points in all.
-                    partsOfShape[num] = numOfPoints;
-                    numOfPoints += arrayList_2.Count;
-                    num++;
+                    partsOfShape[index] = numOfPoints;
+                    numOfPoints += path.Count;
+                    index++;
                 }
 
                 // Second pass fills coordinates only after the total point count is known, so the
                 // array is sized once.
-                num = 0;
+                index = 0;
                 pointsOfShape = new double[numOfPoints * numOfDimen];
-                foreach (ArrayList arrayList_2 in arrayList_1)
+                foreach (ArrayList path in paths)
                 {
-                    foreach (ArrayList arrayList_3 in arrayList_2)
+                    foreach (ArrayList point in path)
                     {
                         for (int i = 0; i < numOfDimen; i++)
                         {
-                            pointsOfShape[num * numOfDimen + i] = Convert.ToDouble(arrayList_3[i]);
+                            pointsOfShape[index * numOfDimen + i] = Convert.ToDouble(point[i]);
                         }
-                        num++;
+                        index++;
                     }
                 }
             }
             else if (json.ContainsKey("rings"))
             {
-                ArrayList arrayList_1 = json["rings"] as ArrayList;
-                numOfParts = arrayList_1.Count;
+                ArrayList rings = json["rings"] as ArrayList;
+                numOfParts = rings.Count;
                 // As with paths, the first ring's first point sets the dimension count for the
                 // whole shape.
                 if (numOfParts > 0)
                 {
-                    ArrayList arrayList_2 = arrayList_1[0] as ArrayList;
-                    ArrayList arrayList_3 = arrayList_2[0] as ArrayList;
-                    numOfDimen = arrayList_3.Count;
+                    ArrayList ring = rings[0] as ArrayList;
+                    ArrayList point = ring[0] as ArrayList;
+                    numOfDimen = point.Count;
                 }
 
                 partsOfShape = new Int32[numOfParts];
                 numOfPoints = 0;
-                int num = 0;
-                foreach (ArrayList arrayList_2 in arrayList_1)
+                int index = 0;
+                foreach (ArrayList ring in rings)
                 {
-                    partsOfShape[num] = numOfPoints;
-                    numOfPoints += arrayList_2.Count;
-                    num++;
+                    partsOfShape[index] = numOfPoints;
+                    numOfPoints += ring.Count;
+                    index++;
                 }
 
-                num = 0;
+                index = 0;
                 pointsOfShape = new double[numOfPoints * numOfDimen];
-                foreach (ArrayList arrayList_2 in arrayList_1)
+                foreach (ArrayList ring in rings)
                 {
-                    foreach (ArrayList arrayList_3 in arrayList_2)
+                    foreach (ArrayList point in ring)
                     {
                         for (int i = 0; i < numOfDimen; i++)
                         {
-                            pointsOfShape[num * numOfDimen + i] = Convert.ToDouble(arrayList_3[i]);
+                            pointsOfShape[index * numOfDimen + i] = Convert.ToDouble(point[i]);
                         }
-                        num++;
+                        index++;
                     }
                 }
             }
@@ -204,7 +204,7 @@ namespace Lorvatra.Velritix
             else if (geometryTypeStr.Equals("paths"))
             {
                 var dicpaths = new Dictionary<string, List<List<List<double>>>>();
-                var pathss = new List<List<List<double>>>();
+                var paths = new List<List<List<double>>>();
                 for (int j = 0; j < numOfParts; j++)
                 {
                     List<List<double>> pathstring = new List<List<double>>();
@@ -220,15 +220,15 @@ namespace Lorvatra.Velritix
                         }
                         pathstring.Add(xyzlist);
                     }
-                    pathss.Add(pathstring);
+                    paths.Add(pathstring);
                 }
-                dicpaths.Add("paths", pathss);
+                dicpaths.Add("paths", paths);
                 return Js.Serialize(dicpaths);
             }
             else if (geometryTypeStr.Equals("rings"))
             {
                 var dicrings = new Dictionary<string, List<List<List<double>>>>();
-                var ringss = new List<List<List<double>>>();
+                var rings = new List<List<List<double>>>();
                 for (int j = 0; j < numOfParts; j++)
                 {
                     List<List<double>> ringstring = new List<List<double>>();
@@ -245,9 +245,9 @@ namespace Lorvatra.Velritix
                         }
                         ringstring.Add(xyzlist);
                     }
-                    ringss.Add(ringstring);
+                    rings.Add(ringstring);
                 }
-                dicrings.Add("rings", ringss);
+                dicrings.Add("rings", rings);
 
                 return Js.Serialize(dicrings);
             }
