@@ -136,19 +136,19 @@ namespace Lorvatra.Data.WebMap
                     // Column = floor((x - OriginX) / (res * 256)). Example: at 0.597 units per
                     // pixel a tile spans about 152.9 units, so x = OriginX + 1000 falls in column
                     // 6.
-                    int colStart1 = (int)Math.Floor((envelope.MinX - _tileSchema.OriginX) / (res * 256));
-                    int colEnd1 = (int)Math.Floor((envelope.MaxX - _tileSchema.OriginX) / (res * 256));
-                    int rowStart1 = 0;
-                    int rowEnd1 = 0;
+                    int minXCol = (int)Math.Floor((envelope.MinX - _tileSchema.OriginX) / (res * 256));
+                    int maxXCol = (int)Math.Floor((envelope.MaxX - _tileSchema.OriginX) / (res * 256));
+                    int minYRow = 0;
+                    int maxYRow = 0;
 
                     // Rows are counted downward from OriginY, so MaxY gives the smaller row. The
                     // Min and Max calls below put the range in order either way.
-                    rowStart1 = (int)Math.Floor((Math.Abs(_tileSchema.OriginY - envelope.MinY) / (res * 256)));
-                    rowEnd1 = (int)Math.Floor((Math.Abs(_tileSchema.OriginY - envelope.MaxY) / (res * 256)));
-                    colStart = Math.Min(colStart1, colEnd1);
-                    colEnd = Math.Max(colStart1,colEnd1);
-                    rowStart = Math.Min(rowStart1, rowEnd1);
-                    rowEnd =Math.Max(rowStart1, rowEnd1);
+                    minYRow = (int)Math.Floor((Math.Abs(_tileSchema.OriginY - envelope.MinY) / (res * 256)));
+                    maxYRow = (int)Math.Floor((Math.Abs(_tileSchema.OriginY - envelope.MaxY) / (res * 256)));
+                    colStart = Math.Min(minXCol, maxXCol);
+                    colEnd = Math.Max(minXCol,maxXCol);
+                    rowStart = Math.Min(minYRow, maxYRow);
+                    rowEnd =Math.Max(minYRow, maxYRow);
                     break;
                 }
             }
@@ -164,8 +164,8 @@ namespace Lorvatra.Data.WebMap
                     double yMax = _tileSchema.OriginY - res * 256 * row;
                     // GeoAPI Envelope takes (x1, x2, y1, y2), while BruTile Extent below takes
                     // (minX, minY, maxX, maxY).
-                    var envelope1 = new Envelope(xMin, xMax, yMin, yMax);
-                    if (envelope.Intersects(envelope1))
+                    var tileEnvelope = new Envelope(xMin, xMax, yMin, yMax);
+                    if (envelope.Intersects(tileEnvelope))
                     {
                         var info = new TileInfo
                         {
@@ -203,14 +203,14 @@ namespace Lorvatra.Data.WebMap
             Bitmap[,] bmps = new Bitmap[colEnd - colStart + 1, rowEnd - rowStart + 1];
             //计算出该范围对应的行号列号
             ParallelOptions po = new ParallelOptions() { MaxDegreeOfParallelism = -1 };
-            Parallel.For(colStart, colEnd + 1, po, (col, loopState) =>
+            Parallel.For(colStart, colEnd + 1, po, (col, colLoopState) =>
             {
-                Parallel.For(rowStart, rowEnd + 1, po, (row, loopState2) =>
+                Parallel.For(rowStart, rowEnd + 1, po, (row, rowLoopState) =>
                 {
                     if (cancelTokenSource != null && cancelTokenSource.IsCancellationRequested)
                     {
-                        loopState.Stop();
-                        loopState2.Stop();
+                        colLoopState.Stop();
+                        rowLoopState.Stop();
                         return;
                     }
 
@@ -233,10 +233,10 @@ namespace Lorvatra.Data.WebMap
 
             // The extents of the two corner tiles give the area the stitched image spans: left and
             // top come from the first, right and bottom from the second.
-            var tileInfo1 = tileInfos.Where(x => x.Index.Col == colStart && x.Index.Row == rowStart).FirstOrDefault();
-            var topLeftTile = new Envelope(tileInfo1.Extent.MinX, tileInfo1.Extent.MaxX, tileInfo1.Extent.MinY, tileInfo1.Extent.MaxY);
-            var tileInfo2 = tileInfos.Where(x => x.Index.Col == colEnd && x.Index.Row == rowEnd).FirstOrDefault();
-            var bottomRightTile = new Envelope(tileInfo2.Extent.MinX, tileInfo2.Extent.MaxX, tileInfo2.Extent.MinY, tileInfo2.Extent.MaxY);
+            var topLeftInfo = tileInfos.Where(x => x.Index.Col == colStart && x.Index.Row == rowStart).FirstOrDefault();
+            var topLeftTile = new Envelope(topLeftInfo.Extent.MinX, topLeftInfo.Extent.MaxX, topLeftInfo.Extent.MinY, topLeftInfo.Extent.MaxY);
+            var bottomRightInfo = tileInfos.Where(x => x.Index.Col == colEnd && x.Index.Row == rowEnd).FirstOrDefault();
+            var bottomRightTile = new Envelope(bottomRightInfo.Extent.MinX, bottomRightInfo.Extent.MaxX, bottomRightInfo.Extent.MinY, bottomRightInfo.Extent.MaxY);
             return new Tiles(bmps, topLeftTile, bottomRightTile);
 
         }
