@@ -20,7 +20,7 @@ namespace BruTile.PreDefined
                 Resolutions.Add(index.ToString(), new Resolution
                 {
                     Id = index.ToString(CultureInfo.InvariantCulture),
-                    UnitsPerPixel = (double)resItem
+                    UnitsPerPixel = resItem
                 });
                 index++;
             }

@@ -18,30 +18,26 @@ namespace BruTile.PreDefined
                                0.00274658203125, 0.001373291015625, 0.0006866455078125, 0.00034332275390625, 0.000171661376953125,
                                0.0000858306884765625, 0.0000429153442382813, 0.0000214576721191406, 0.0000107288360595703,
                                0.00000536441802978516};
-            int firstLvl = 3;
+            int level = 3;
             foreach (var d in resParams)
             {
-                Resolutions.Add(firstLvl.ToString(), new Resolution { Id = firstLvl.ToString(CultureInfo.InvariantCulture), UnitsPerPixel = d });
-                firstLvl++;
+                Resolutions.Add(level.ToString(), new Resolution { Id = level.ToString(CultureInfo.InvariantCulture), UnitsPerPixel = d });
+                level++;
             }
 
             switch (mapType)
             {
                 case TianDiTuSCMapType.Map:
                 case TianDiTuSCMapType.Roads:
-                    // This is the same dictionary, not a copy, so removing entries here changes
-                    // the schema's own levels.
-                    var newResolutions = Resolutions;
-                   
                     // Map and Roads keep only levels 7 to 17; Satellite keeps all of them. Removal
                     // goes backwards so that indexes stay valid.
-                    for (int i = newResolutions.Count - 1; i >= 0; i--)
+                    for (int i = Resolutions.Count - 1; i >= 0; i--)
                     {
-                        var resolution = newResolutions.ElementAt(i);
+                        var resolution = Resolutions.ElementAt(i);
                         var lvl = Convert.ToInt32(resolution.Value.Id);
                         if (lvl < 7 || lvl > 17)
                         {
-                            newResolutions.Remove(newResolutions.ElementAt(i).Key);
+                            Resolutions.Remove(Resolutions.ElementAt(i).Key);
                         }
                     }
                     break;

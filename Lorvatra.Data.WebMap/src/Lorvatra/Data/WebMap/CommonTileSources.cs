@@ -32,7 +32,7 @@ namespace Lorvatra.Data.WebMap
         {
             get
             {
-                List<TileSourcePair> list = new List<TileSourcePair>()
+                return new List<TileSourcePair>()
                 {
                     new TileSourcePair(){Type=CommonTileSourceType.AmapMap,Text="高德地图"},
                     new TileSourcePair(){Type=CommonTileSourceType.AmapRoads,Text="高德路网"},
@@ -56,8 +56,6 @@ namespace Lorvatra.Data.WebMap
                     new TileSourcePair(){Type=CommonTileSourceType.TencentSatellite,Text="腾讯影像"},
                     new TileSourcePair(){Type=CommonTileSourceType.TencentTerrain,Text="腾讯地形"},
                 };
-
-                return list;
             }
         }
 
