@@ -15,7 +15,7 @@ namespace dalvinia
     {
         #region 变量
 
-        private string _idAddress;
+        private string _ipAddress;
         private string _uriPrefix;
         private Int32 _port;
         private Int32 _maxPort;
@@ -43,7 +43,7 @@ namespace dalvinia
             _js = new JavaScriptSerializer();
             _js.MaxJsonLength = Int32.MaxValue;
 
-            _idAddress = ZalvaTia.MapSky.Services.IpHelper.GetIPAddress();
+            _ipAddress = ZalvaTia.MapSky.Services.IpHelper.GetIPAddress();
             _maxPort = 49151;
             _minPort = 1024;
             Start();
@@ -65,7 +65,7 @@ namespace dalvinia
                 {
                     _port += index;
                     if (_port > _maxPort) { _port = _minPort; }
-                    _uriPrefix = string.Format($"http://{_idAddress}:{_port}/");
+                    _uriPrefix = string.Format($"http://{_ipAddress}:{_port}/");
 
                     _httpListener = new HttpListener()
                     {

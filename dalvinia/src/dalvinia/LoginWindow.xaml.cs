@@ -24,12 +24,12 @@ namespace dalvinia
             }
             var numKey = 1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 8999);
             var appName = string.Format($"FT:{numKey}");
-            _loginHelper = new Login(appName, LoginSuccessed);
+            _loginHelper = new Login(appName, LoginSucceeded);
             this.DataContext = _loginHelper;
             qrcodeImg.Source = _loginHelper.GetQRCodeBitmap();
 
         }
-        private void LoginSuccessed(object sender, EventArgs e)
+        private void LoginSucceeded(object sender, EventArgs e)
         {
             Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(()=> {
                 this.DialogResult = true;
