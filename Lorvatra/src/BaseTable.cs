@@ -250,7 +250,7 @@ namespace Lorvatra
                                             {
                                                 for (int k = 0; k < rs.Length; k++)
                                                 {
-                                                    rs[k] = (byte)32;
+                                                    rs[k] = 32;
                                                 }
                                             }
                                             else
@@ -262,7 +262,7 @@ namespace Lorvatra
                                                         byte b = bs[k + j];
                                                         if (b == 0)
                                                         {
-                                                            rs[k] = (byte)32;
+                                                            rs[k] = 32;
                                                         }
                                                         else
                                                         {
@@ -271,7 +271,7 @@ namespace Lorvatra
                                                     }
                                                     else
                                                     {
-                                                        rs[k] = (byte)32;
+                                                        rs[k] = 32;
                                                     }
                                                 }
                                             }
