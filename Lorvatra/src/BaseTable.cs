@@ -185,15 +185,15 @@ namespace Lorvatra
                 {
                     while (reader.Read())
                     {
-                        DataRow rows = datatable.NewRow();
+                        DataRow row = datatable.NewRow();
                         for (int i = 0; i < datatable.Columns.Count; i++)
                         {
                             DataColumn item = datatable.Columns[i];
                             string name = item.ColumnName;
 
-                            rows[i] = reader[name];
+                            row[i] = reader[name];
                         }
-                        datatable.Rows.Add(rows);
+                        datatable.Rows.Add(row);
                     }
                     reader.Close();
                 }
@@ -220,7 +220,7 @@ namespace Lorvatra
                 {
                     while (reader.Read())
                     {
-                        DataRow rows = dt.NewRow();
+                        DataRow row = dt.NewRow();
                         for (int i = 0; i < dt.Columns.Count; i++)
                         {
                             DataColumn item = dt.Columns[i];
@@ -287,9 +287,9 @@ namespace Lorvatra
                                     break;
                             }
 
-                            rows[i] = value;
+                            row[i] = value;
                         }
-                        dt.Rows.Add(rows);
+                        dt.Rows.Add(row);
                     }
                     reader.Close();
                 }
