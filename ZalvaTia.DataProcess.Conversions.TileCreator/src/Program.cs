@@ -33,59 +33,59 @@ namespace ZalvaTia.DataProcess.Conversions.TileCreator
             switch (strArgs.Length)
             {
                 case 12:
-                    System.String tmpStrOrignPath = LayerConversion.TmpStringToFileName(strArgs[0]);
-                    System.String tmpStrVelritix80OutDirectoryPath = LayerConversion.TmpStringToFileName(strArgs[1]);
-                    System.String tmpStrVelritix80BaseKey = LayerConversion.TmpStringToFileName(strArgs[2]);
-                    System.String tmpStrVelritix80Name = LayerConversion.TmpStringToFileName(strArgs[3]);
+                    System.String fileName = LayerConversion.TmpStringToFileName(strArgs[0]);
+                    System.String velritixPath = LayerConversion.TmpStringToFileName(strArgs[1]);
+                    System.String baseKey = LayerConversion.TmpStringToFileName(strArgs[2]);
+                    System.String name = LayerConversion.TmpStringToFileName(strArgs[3]);
                     // Int32.Parse, Boolean.Parse and Double.Parse throw on malformed fields, and
                     // nothing here catches them. Double.Parse follows the current culture's
                     // decimal separator.
-                    System.Int32 tmpInt32_256RC = System.Int32.Parse(strArgs[4]);
+                    System.Int32 tileSize = System.Int32.Parse(strArgs[4]);
 
-                    System.Int32 tmpInt32DoVelritixMinLevel = System.Int32.Parse(strArgs[5]);
-                    System.Int32 tmpInt32DoVelritixMaxLevel = System.Int32.Parse(strArgs[6]);
-                    System.Int32 tmpInt32DoVelritixLeaveout = System.Int32.Parse(strArgs[7]);
-                    System.Int32 tmpInt32DoVelritixBrushSmooth = System.Int32.Parse(strArgs[8]);
-                    System.Int32 tmpInt32DoVelritixOffset = System.Int32.Parse(strArgs[9]);
-                    System.Boolean tmpBooleanDoVelritixBLCoordinate = System.Boolean.Parse(strArgs[10]);
-                    System.Double tmpDoubleDoVelritix8Dpt = System.Double.Parse(strArgs[11]);
+                    System.Int32 minLevel = System.Int32.Parse(strArgs[5]);
+                    System.Int32 maxLevel = System.Int32.Parse(strArgs[6]);
+                    System.Int32 leaveout = System.Int32.Parse(strArgs[7]);
+                    System.Int32 offsetX = System.Int32.Parse(strArgs[8]);
+                    System.Int32 offsetY = System.Int32.Parse(strArgs[9]);
+                    System.Boolean blCoordinate = System.Boolean.Parse(strArgs[10]);
+                    System.Double dpt = System.Double.Parse(strArgs[11]);
 
                     // Lowercasing makes ".SHP" and ".shp" both match. An unknown or missing
                     // extension falls through the switch and does nothing.
-                    string strDir = Path.GetExtension(tmpStrOrignPath).ToLower();
-                    switch (strDir)
+                    string extension = Path.GetExtension(fileName).ToLower();
+                    switch (extension)
                     {
                         case ".shp":
                             // The converters take the max level before the min level, with the
                             // field-7 value placed between them. This differs from the input order
                             // (min at 5, max at 6), so keep the two lists apart when editing.
-                            FeatureConversion.WriteTilesToVelritix(tmpStrOrignPath,
-                                                                                            tmpStrVelritix80OutDirectoryPath, tmpStrVelritix80BaseKey,
-                                                                                            tmpStrVelritix80Name, tmpInt32_256RC,
-                                                                                            tmpInt32DoVelritixMaxLevel, tmpInt32DoVelritixLeaveout,
-                                                                                            tmpInt32DoVelritixMinLevel, tmpInt32DoVelritixBrushSmooth, tmpInt32DoVelritixOffset,
-                                                                                            tmpBooleanDoVelritixBLCoordinate, tmpDoubleDoVelritix8Dpt, null);
+                            FeatureConversion.WriteTilesToVelritix(fileName,
+                                                                                            velritixPath, baseKey,
+                                                                                            name, tileSize,
+                                                                                            maxLevel, leaveout,
+                                                                                            minLevel, offsetX, offsetY,
+                                                                                            blCoordinate, dpt, null);
                             break;
                         case ".img":
                         case ".jpg":
                         case ".tif":
-                            ImageConversion.WriteTilesToVelritix(tmpStrOrignPath,
-                                                                                            tmpStrVelritix80OutDirectoryPath, tmpStrVelritix80BaseKey,
-                                                                                            tmpStrVelritix80Name, tmpInt32_256RC,
-                                                                                            tmpInt32DoVelritixMaxLevel, tmpInt32DoVelritixLeaveout,
-                                                                                            tmpInt32DoVelritixMinLevel, tmpInt32DoVelritixBrushSmooth, tmpInt32DoVelritixOffset,
-                                                                                            tmpBooleanDoVelritixBLCoordinate, tmpDoubleDoVelritix8Dpt, null);
+                            ImageConversion.WriteTilesToVelritix(fileName,
+                                                                                            velritixPath, baseKey,
+                                                                                            name, tileSize,
+                                                                                            maxLevel, leaveout,
+                                                                                            minLevel, offsetX, offsetY,
+                                                                                            blCoordinate, dpt, null);
                             break;
                         case ".dwg":
                             // The Teigha runtime services stay alive for the whole DWG conversion
                             // and are disposed once it returns, even if it throws.
                             using (new Teigha.Runtime.Services())
-                                DwgConversion.WriteTilesToVelritix(tmpStrOrignPath,
-                                                                                            tmpStrVelritix80OutDirectoryPath, tmpStrVelritix80BaseKey,
-                                                                                            tmpStrVelritix80Name, tmpInt32_256RC,
-                                                                                            tmpInt32DoVelritixMaxLevel, tmpInt32DoVelritixLeaveout,
-                                                                                            tmpInt32DoVelritixMinLevel, tmpInt32DoVelritixBrushSmooth, tmpInt32DoVelritixOffset,
-                                                                                            tmpBooleanDoVelritixBLCoordinate, tmpDoubleDoVelritix8Dpt, null);
+                                DwgConversion.WriteTilesToVelritix(fileName,
+                                                                                            velritixPath, baseKey,
+                                                                                            name, tileSize,
+                                                                                            maxLevel, leaveout,
+                                                                                            minLevel, offsetX, offsetY,
+                                                                                            blCoordinate, dpt, null);
                             break;
                     }
                     break;
