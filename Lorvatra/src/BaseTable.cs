@@ -185,15 +185,15 @@ namespace Lorvatra
                 {
                     while (reader.Read())
                     {
-                        DataRow rows = datatable.NewRow();
+                        DataRow row = datatable.NewRow();
                         for (int i = 0; i < datatable.Columns.Count; i++)
                         {
                             DataColumn item = datatable.Columns[i];
                             string name = item.ColumnName;
 
-                            rows[i] = reader[name];
+                            row[i] = reader[name];
                         }
-                        datatable.Rows.Add(rows);
+                        datatable.Rows.Add(row);
                     }
                     reader.Close();
                 }
@@ -220,7 +220,7 @@ namespace Lorvatra
                 {
                     while (reader.Read())
                     {
-                        DataRow rows = dt.NewRow();
+                        DataRow row = dt.NewRow();
                         for (int i = 0; i < dt.Columns.Count; i++)
                         {
                             DataColumn item = dt.Columns[i];
@@ -250,7 +250,7 @@ namespace Lorvatra
                                             {
                                                 for (int k = 0; k < rs.Length; k++)
                                                 {
-                                                    rs[k] = (byte)32;
+                                                    rs[k] = 32;
                                                 }
                                             }
                                             else
@@ -262,7 +262,7 @@ namespace Lorvatra
                                                         byte b = bs[k + j];
                                                         if (b == 0)
                                                         {
-                                                            rs[k] = (byte)32;
+                                                            rs[k] = 32;
                                                         }
                                                         else
                                                         {
@@ -271,7 +271,7 @@ namespace Lorvatra
                                                     }
                                                     else
                                                     {
-                                                        rs[k] = (byte)32;
+                                                        rs[k] = 32;
                                                     }
                                                 }
                                             }
@@ -287,9 +287,9 @@ namespace Lorvatra
                                     break;
                             }
 
-                            rows[i] = value;
+                            row[i] = value;
                         }
-                        dt.Rows.Add(rows);
+                        dt.Rows.Add(row);
                     }
                     reader.Close();
                 }
