@@ -244,26 +244,26 @@ namespace Lorvatra.Tests
 
                 // The empty drawing's limits, 12 x 9, fill the 192 x 144 panel: 1/16 unit a pixel.
                 control.ZoomToExtent();
-                Near(0, 9, control.PixelToWord(0, 0), 0.0625);
-                Near(6, 4.5, control.PixelToWord(96, 72), 0.0625);
+                Near(0, 9, control.PixelToWorld(0, 0), 0.0625);
+                Near(6, 4.5, control.PixelToWorld(96, 72), 0.0625);
                 Assert.InRange(control.ScaleFactor / (0.0625 * 96 / 0.0254), 0.99, 1.01);
 
                 control.ScaleFactor = 0.03125 * 96 / 0.0254;
-                Near(3, 6.75, control.PixelToWord(0, 0), 0.03125);
+                Near(3, 6.75, control.PixelToWorld(0, 0), 0.03125);
 
                 // A wheel notch zooms in about the cursor: the point under it stays.
                 control.Wheel(40, 30, 120);
-                Near(3 + 40 * 0.03125, 6.75 - 30 * 0.03125, control.PixelToWord(40, 30), 0.03125);
+                Near(3 + 40 * 0.03125, 6.75 - 30 * 0.03125, control.PixelToWorld(40, 30), 0.03125);
                 Assert.InRange(control.ScaleFactor / (0.025 * 96 / 0.0254), 0.99, 1.01);
 
                 // Dragging moves the drawing with the mouse, in Pan mode and with the middle button.
-                Point3d before = control.PixelToWord(100, 75);
+                Point3d before = control.PixelToWorld(100, 75);
                 control.MapOption = MapOptions.Pan;
                 control.Drag(MouseButtons.Left, 100, 75, 110, 70);
-                Near(before.X, before.Y, control.PixelToWord(110, 70), 0.025);
+                Near(before.X, before.Y, control.PixelToWorld(110, 70), 0.025);
                 control.MapOption = MapOptions.None;
                 control.Drag(MouseButtons.Middle, 110, 70, 100, 75);
-                Near(before.X, before.Y, control.PixelToWord(100, 75), 0.025);
+                Near(before.X, before.Y, control.PixelToWorld(100, 75), 0.025);
                 Assert.Equal(MapOptions.None, control.MapOption);
 
                 control.Close();

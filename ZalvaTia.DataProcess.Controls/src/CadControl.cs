@@ -197,9 +197,7 @@ namespace ZalvaTia.DataProcess.Controls
             // Without a device there is no view to act on, so mouse input is ignored.
             if (_helperDevice == null) return;
 
-            MouseButtons button = e.Button;
-
-            switch (button)
+            switch (e.Button)
             {
                 case MouseButtons.Left:
                     switch (MapOption)
@@ -281,9 +279,7 @@ namespace ZalvaTia.DataProcess.Controls
         {
             if (_helperDevice == null) return;
 
-            MouseButtons button = e.Button;
-
-            switch (button)
+            switch (e.Button)
             {
                 case MouseButtons.Left:
                     switch (MapOption)
@@ -324,8 +320,8 @@ namespace ZalvaTia.DataProcess.Controls
         {
             // The scale is measured across the full control width, so it assumes world X is linear
             // in pixel X.
-            Point3d temp = PixelToWord(0, 0);
-            double dist = Math.Abs((PixelToWord(this.Width, this.Height).X - temp.X) / this.Width);
+            Point3d topLeft = PixelToWorld(0, 0);
+            double dist = Math.Abs((PixelToWorld(this.Width, this.Height).X - topLeft.X) / this.Width);
             // Units per pixel become units per metre of screen at 96 dpi (0.0254 m per inch).
             // Example: 0.5 units per pixel gives 0.5 × 96 / 0.0254 ≈ 1890.
             return dist * 96 / 0.0254;
@@ -354,17 +350,17 @@ namespace ZalvaTia.DataProcess.Controls
         /// <param name="pixelX">像素X</param>
         /// <param name="pixelY">像素Y</param>
         /// <returns>转换后的像素</returns>
-        public Point3d PixelToWord(int pixelX, int pixelY)
+        public Point3d PixelToWorld(int pixelX, int pixelY)
         {
-            Point3d wordPnt = new Point3d();
+            Point3d worldPnt = new Point3d();
             using (View view = _helperDevice.ActiveView)
             {
-                wordPnt = view.Position;
-                wordPnt = wordPnt.TransformBy(view.WorldToDeviceMatrix);
+                worldPnt = view.Position;
+                worldPnt = worldPnt.TransformBy(view.WorldToDeviceMatrix);
                 // The device position is truncated to whole pixels so the shift below is a
                 // whole-pixel offset.
-                double deltaX = (int)wordPnt.X;
-                double deltaY = (int)wordPnt.Y;
+                double deltaX = (int)worldPnt.X;
+                double deltaY = (int)worldPnt.Y;
 
                 deltaX = pixelX - deltaX;
                 deltaY = pixelY - deltaY;
@@ -372,10 +368,10 @@ namespace ZalvaTia.DataProcess.Controls
                 // the view is moved back by the same amount. The visible view is unchanged
                 // afterwards.
                 CadHelper.Transform(view, -deltaX, -deltaY);
-                wordPnt = view.Position;
+                worldPnt = view.Position;
                 CadHelper.Transform(view, deltaX, deltaY);
             }
-            return wordPnt;
+            return worldPnt;
         }
 
         /// <summary>
@@ -388,10 +384,10 @@ namespace ZalvaTia.DataProcess.Controls
             {
                 using (View view = _helperDevice.ActiveView)
                 {
-                    Point3d wordPnt = view.Position;
-                    wordPnt = wordPnt.TransformBy(view.WorldToDeviceMatrix);
-                    double deltaX = (int)wordPnt.X;
-                    double deltaY = (int)wordPnt.Y;
+                    Point3d worldPnt = view.Position;
+                    worldPnt = worldPnt.TransformBy(view.WorldToDeviceMatrix);
+                    double deltaX = (int)worldPnt.X;
+                    double deltaY = (int)worldPnt.Y;
 
                     deltaX = e.X - deltaX;
                     deltaY = e.Y - deltaY;
@@ -490,15 +486,15 @@ namespace ZalvaTia.DataProcess.Controls
                         // Each property is set only if this graphics module supports it, so a
                         // module without one of them still loads.
                         if (prs.Contains("WindowHWND"))
-                            prs.AtPut("WindowHWND", (RXObject)new RxVariant(Handle.ToInt32()));
+                            prs.AtPut("WindowHWND", new RxVariant(Handle.ToInt32()));
                         if (prs.Contains("WindowHDC"))
-                            prs.AtPut("WindowHDC", (RXObject)new RxVariant(_panelGraphics.GetHdc().ToInt32()));
+                            prs.AtPut("WindowHDC", new RxVariant(_panelGraphics.GetHdc().ToInt32()));
                         if (prs.Contains("DoubleBufferEnabled"))
-                            prs.AtPut("DoubleBufferEnabled", (RXObject)new RxVariant(true));
+                            prs.AtPut("DoubleBufferEnabled", new RxVariant(true));
                         if (prs.Contains("EnableSoftwareHLR"))
-                            prs.AtPut("EnableSoftwareHLR", (RXObject)new RxVariant(true));
+                            prs.AtPut("EnableSoftwareHLR", new RxVariant(true));
                         if (prs.Contains("DiscardBackFaces"))
-                            prs.AtPut("DiscardBackFaces", (RXObject)new RxVariant(true));
+                            prs.AtPut("DiscardBackFaces", new RxVariant(true));
                     }
 
                     // A GS model lets the device cache geometry; RefreshCache invalidates that
