@@ -135,14 +135,14 @@ namespace ZalvaTia.DataProcess.Controls
             _fieldDomain = fieldDomain;
             // Must follow the field assignments: the getter builds the items from _fieldDomain and
             // _fieldConfigs.
-            AffectFieldItems.CollectionChanged += AffectFildConfigurations_CollectionChanged;
+            AffectFieldItems.CollectionChanged += AffectFieldItems_CollectionChanged;
         }
 
         #endregion Constructors
 
         #region Private Methods
 
-        private void AffectFildConfigurations_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        private void AffectFieldItems_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {

@@ -13,16 +13,16 @@ namespace ZalvaTia.DataProcess.Controls
     public partial class BatchOptionWindow3 : ModernWindow
     {
         BatchOptionAllViewModel batchOptionAllViewModel;
-        public BatchOptionWindow3(ObservableCollection<ProjectItem> _ProjectItems)
+        public BatchOptionWindow3(ObservableCollection<ProjectItem> projectItems)
         {
             InitializeComponent();
-            batchOptionAllViewModel = new BatchOptionAllViewModel(_ProjectItems);
+            batchOptionAllViewModel = new BatchOptionAllViewModel(projectItems);
             this.DataContext = batchOptionAllViewModel;
 
-            this.ContentRendered += BatchOptionWindow2_ContentRendered;
+            this.ContentRendered += BatchOptionWindow3_ContentRendered;
         }
 
-        private void BatchOptionWindow2_ContentRendered(object sender, EventArgs e)
+        private void BatchOptionWindow3_ContentRendered(object sender, EventArgs e)
         {
         }
         /// <summary>
@@ -31,12 +31,12 @@ namespace ZalvaTia.DataProcess.Controls
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
-            foreach (var _projectitem in batchOptionAllViewModel.ProjectItems)
+            foreach (var projectItem in batchOptionAllViewModel.ProjectItems)
             {
-                foreach (var _children in _projectitem.Children)
+                foreach (var child in projectItem.Children)
                 {
-                    _children.IsExpanded = false;
-                    _children.IsSelected = false;
+                    child.IsExpanded = false;
+                    child.IsSelected = false;
                 }
             }
             this.DataContext = null;

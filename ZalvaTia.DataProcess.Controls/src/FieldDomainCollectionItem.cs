@@ -97,16 +97,16 @@ namespace ZalvaTia.DataProcess.Controls
                 }
             }
         }
-        private ObservableCollection<FieldDomainItem> _fieldDomainItem = new ObservableCollection<FieldDomainItem>();
+        private ObservableCollection<FieldDomainItem> _fieldDomainItems = new ObservableCollection<FieldDomainItem>();
         public ObservableCollection<FieldDomainItem> FieldDomainItems
         {
             get
             {
-                return _fieldDomainItem;
+                return _fieldDomainItems;
             }
             set
             {
-                _fieldDomainItem = value;
+                _fieldDomainItems = value;
                 // Replacing the collection rewrites DomainStr from it. Any serialization error is
                 // swallowed and the old text stays.
                 if (!DomainEditing)
@@ -149,7 +149,7 @@ namespace ZalvaTia.DataProcess.Controls
             foreach (var item in fieldDomains)
             {
                 FieldDomainItem fieldDomainItem = new FieldDomainItem(item, fieldConfig.FieldType);
-                _fieldDomainItem.Add(fieldDomainItem);
+                _fieldDomainItems.Add(fieldDomainItem);
             }
             if (FieldDomainItems.Count > 0)
             {
@@ -180,7 +180,7 @@ namespace ZalvaTia.DataProcess.Controls
                     // Lifts the serializer's default length limit so that large domain sets still
                     // parse.
                     javaScriptSerializer.MaxJsonLength = int.MaxValue;
-                    Dictionary<string, object> keyValuePairs = (Dictionary<string, object>)javaScriptSerializer.Deserialize<Dictionary<string, object>>(value);
+                    Dictionary<string, object> keyValuePairs = javaScriptSerializer.Deserialize<Dictionary<string, object>>(value);
 
                     foreach (var item in keyValuePairs)
                     {

@@ -176,7 +176,7 @@ namespace ZalvaTia.DataProcess.Controls
                         var child = item as FieldDomainItem;
                         if (child != null)
                         {
-                            var domain = (item as FieldDomainItem).FieldDomain;
+                            var domain = child.FieldDomain;
                             var parent = child.Parent;
                             if (parent == null)
                             {
@@ -196,7 +196,7 @@ namespace ZalvaTia.DataProcess.Controls
                         var child = item as FieldDomainItem;
                         if (child != null)
                         {
-                            var domain = (item as FieldDomainItem).FieldDomain;
+                            var domain = child.FieldDomain;
                             var parent = child.Parent;
                             if (parent == null)
                             {
@@ -305,7 +305,7 @@ namespace ZalvaTia.DataProcess.Controls
         /// Appends the lowest index from 1 upward not already used by a sibling, e.g. "类别1" and
         /// "类别2" taken gives "类别3". Only direct siblings are checked.
         /// </summary>
-        private string GetDiffrentName(IEnumerable<FieldDomainItem> fieldDomainItems, string name, int index = 1)
+        private string GetDifferentName(IEnumerable<FieldDomainItem> fieldDomainItems, string name, int index = 1)
         {
             var destName = string.Format("{0}{1}", name, index);
             var result = fieldDomainItems.Any(x => x.Name == destName);
@@ -327,7 +327,7 @@ namespace ZalvaTia.DataProcess.Controls
                 // Numeric fields get bare numbers as default names, e.g. "1", "2".
                 initName = string.Empty;
             }
-            var destName = GetDiffrentName(collection, initName);
+            var destName = GetDifferentName(collection, initName);
             var fieldDomainItem = new FieldDomainItem(new FieldDomain { Name = destName }, FieldConfig.FieldType);
             // Parent stays null under the root, which makes the collection handler add the domain
             // to the top-level FieldDomains.
@@ -356,7 +356,7 @@ namespace ZalvaTia.DataProcess.Controls
             return SelectedFieldDomainItem != null;
         }
 
-        private void SelectedFieldCategorieChanged()
+        private void SelectedFieldDomainItemChanged()
         {
             AddFieldDomainItemCmd.RaiseCanExecuteChanged();
             RemoveSelectedFieldDomainItemsCmd.RaiseCanExecuteChanged();

@@ -16,13 +16,13 @@ namespace ZalvaTia.DataProcess.Controls
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string fileName = System.IO.Path.GetExtension(value.ToString());
+            string extension = System.IO.Path.GetExtension(value.ToString());
             Visibility target = Visibility.Collapsed;
             //常规 标注符号
             string type = parameter.ToString();
             // The extension is lowercased before matching, so ".SHP" and ".shp" both match. A name
             // without an extension gives an empty string and falls to default.
-            switch (fileName.ToLower())
+            switch (extension.ToLower())
             {
                 case ".shp":
                     switch (type)
