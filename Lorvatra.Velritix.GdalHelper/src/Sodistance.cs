@@ -10,11 +10,11 @@ namespace Lorvatra.Velritix.GdalHelper
         /// Returns the length of the shape in the JSON. Empty input, or input that fails to parse,
         /// gives 0.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             Double retval = 0;
 
-            if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()))
+            if (args[0] == null || string.IsNullOrEmpty(args[0].ToString()))
             {
                 retval = 0;
             }
@@ -23,7 +23,7 @@ namespace Lorvatra.Velritix.GdalHelper
 
                 try
                 {
-                    OSGeo.OGR.Geometry geometrySrc = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                    OSGeo.OGR.Geometry geometrySrc = GeometryHelper.JsonStrToGeometry(args[0].ToString());
                     retval = geometrySrc.Length();
                 }
                 catch

@@ -7,36 +7,36 @@ namespace Lorvatra.Velritix.GdalHelper
     [SQLiteFunction(Name = "sogi", Arguments = 1, FuncType = FunctionType.Aggregate)]   
     public class Sogi : SQLiteFunction
     {
-        // arg0, this use's own context data, holds the running intersection as JSON; "no" marks
+        // contextData, this use's own, holds the running intersection as JSON; "no" marks
         // an empty result and stops further intersecting.
-        public override void Step(object[] arg1, int stepNumber, ref object arg0)
+        public override void Step(object[] args, int stepNumber, ref object contextData)
         {
-            if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()))
+            if (args[0] == null || string.IsNullOrEmpty(args[0].ToString()))
             {
                 return;
             }
             try
             {
-                OSGeo.OGR.Geometry geometry_src = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                OSGeo.OGR.Geometry geometry_src = GeometryHelper.JsonStrToGeometry(args[0].ToString());
 
                 if (geometry_src == null)
                     return;
 
-                if (string.IsNullOrEmpty(arg0 as string))
+                if (string.IsNullOrEmpty(contextData as string))
                 {
-                    arg0 = arg1[0].ToString();
+                    contextData = args[0].ToString();
                 }
-                else if (!arg0.Equals("no"))
+                else if (!contextData.Equals("no"))
                 {
-                    OSGeo.OGR.Geometry geometry_r = GeometryHelper.JsonStrToGeometry((string)arg0);
-                    OSGeo.OGR.Geometry geometry_union = geometry_r.Intersection(geometry_src);
-                    if (geometry_union == null || geometry_union.IsEmpty())
+                    OSGeo.OGR.Geometry geometry_r = GeometryHelper.JsonStrToGeometry((string)contextData);
+                    OSGeo.OGR.Geometry geometry_intersection = geometry_r.Intersection(geometry_src);
+                    if (geometry_intersection == null || geometry_intersection.IsEmpty())
                     {
-                        arg0 = "no";
+                        contextData = "no";
                     }
                     else
                     {         
-                        arg0 = GeometryHelper.GeometryToJsonStr(geometry_union); 
+                        contextData = GeometryHelper.GeometryToJsonStr(geometry_intersection); 
                     }
                    
                 }

@@ -8,17 +8,17 @@ namespace Lorvatra.Velritix.GdalHelper
         /// <summary>
         /// Returns the first argument as text, or the second one when the first is null or empty.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             string retval;
 
-            if (arg1[0]==null || string.IsNullOrEmpty(arg1[0].ToString()))
+            if (args[0]==null || string.IsNullOrEmpty(args[0].ToString()))
             {
-                retval = arg1[1].ToString();
+                retval = args[1].ToString();
             }
             else
             {
-                retval = arg1[0].ToString();
+                retval = args[0].ToString();
             }
        
             return retval;

@@ -11,11 +11,11 @@ namespace Lorvatra.Velritix.GdalHelper
         /// Returns the JSON of the intersection of two shapes, or an empty string when either is
         /// empty, they don't intersect, or parsing fails.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             string retval = string.Empty;
-            if ((arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()))
-                || (arg1[1] == null || string.IsNullOrEmpty(arg1[1].ToString())))
+            if ((args[0] == null || string.IsNullOrEmpty(args[0].ToString()))
+                || (args[1] == null || string.IsNullOrEmpty(args[1].ToString())))
             {
                 retval = string.Empty;
             }
@@ -24,15 +24,15 @@ namespace Lorvatra.Velritix.GdalHelper
 
                 try
                 {
-                    OSGeo.OGR.Geometry geometrySrc = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
-                    OSGeo.OGR.Geometry geometryDest = GeometryHelper.JsonStrToGeometry(arg1[1].ToString());
+                    OSGeo.OGR.Geometry geometrySrc = GeometryHelper.JsonStrToGeometry(args[0].ToString());
+                    OSGeo.OGR.Geometry geometryDest = GeometryHelper.JsonStrToGeometry(args[1].ToString());
                     if (geometrySrc.Intersect(geometryDest))
                     {
 
-                        OSGeo.OGR.Geometry geometry_union = geometrySrc.Intersection(geometryDest);
+                        OSGeo.OGR.Geometry geometry_intersection = geometrySrc.Intersection(geometryDest);
                         OSGeo.OGR.wkbGeometryType wkbGeometryTypeSrc = geometrySrc.GetGeometryType();
                         OSGeo.OGR.wkbGeometryType wkbGeometryTypeDest = geometryDest.GetGeometryType();
-                        OSGeo.OGR.wkbGeometryType wkbGeometryTypeUnion = geometry_union.GetGeometryType();
+                        OSGeo.OGR.wkbGeometryType wkbGeometryTypeIntersection = geometry_intersection.GetGeometryType();
 
                         #region Bug Is set to Empty
                         // For polygon sources, only a polygonal result is kept. Anything with an
@@ -43,27 +43,27 @@ namespace Lorvatra.Velritix.GdalHelper
 
                             case OSGeo.OGR.wkbGeometryType.wkbPolygon:
                             case OSGeo.OGR.wkbGeometryType.wkbMultiPolygon:
-                                switch (wkbGeometryTypeUnion)
+                                switch (wkbGeometryTypeIntersection)
                                 {
                                     case OSGeo.OGR.wkbGeometryType.wkbPolygon:
                                     case OSGeo.OGR.wkbGeometryType.wkbMultiPolygon:
-                                        if (geometry_union.Area() < 0.001)
+                                        if (geometry_intersection.Area() < 0.001)
                                         {
-                                            geometry_union = null;
+                                            geometry_intersection = null;
                                         }
                                         break;
                                     case OSGeo.OGR.wkbGeometryType.wkbGeometryCollection:
-                                        if (geometry_union.Area() < 0.001)
+                                        if (geometry_intersection.Area() < 0.001)
                                         {
-                                            geometry_union = null;
+                                            geometry_intersection = null;
                                         }
                                         else
                                         {
                                             OSGeo.OGR.Geometry geometry_p = null;
-                                            int gcount = geometry_union.GetGeometryCount();
+                                            int gcount = geometry_intersection.GetGeometryCount();
                                             for (int i = 0; i < gcount; i++)
                                             {
-                                                OSGeo.OGR.Geometry geometryRef = geometry_union.GetGeometryRef(i);
+                                                OSGeo.OGR.Geometry geometryRef = geometry_intersection.GetGeometryRef(i);
                                                 switch (geometryRef.GetGeometryType())
                                                 {
                                                     case OSGeo.OGR.wkbGeometryType.wkbPolygon:
@@ -81,11 +81,11 @@ namespace Lorvatra.Velritix.GdalHelper
                                                         break;
                                                 }
                                             }
-                                            geometry_union = geometry_p;
+                                            geometry_intersection = geometry_p;
                                         }
                                         break;
                                     default:
-                                        geometry_union = null;
+                                        geometry_intersection = null;
                                         break;
                                 }
                                 break;
@@ -94,13 +94,13 @@ namespace Lorvatra.Velritix.GdalHelper
                         }
                         #endregion
 
-                        if (geometry_union == null || geometry_union.IsEmpty())
+                        if (geometry_intersection == null || geometry_intersection.IsEmpty())
                         {
                             retval = string.Empty;
                         }
                         else
                         {
-                            retval = GeometryHelper.GeometryToJsonStr(geometry_union);
+                            retval = GeometryHelper.GeometryToJsonStr(geometry_intersection);
                         }
                     }
                 }

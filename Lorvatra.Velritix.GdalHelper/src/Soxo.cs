@@ -9,11 +9,11 @@ namespace Lorvatra.Velritix.GdalHelper
         /// Returns the JSON of the first shape minus the second. Empty input or any failure gives
         /// an empty string.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             string retval = string.Empty;
-            if ((arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()))
-                || (arg1[1] == null || string.IsNullOrEmpty(arg1[1].ToString())))
+            if ((args[0] == null || string.IsNullOrEmpty(args[0].ToString()))
+                || (args[1] == null || string.IsNullOrEmpty(args[1].ToString())))
             {
                 retval = string.Empty;
             }
@@ -22,8 +22,8 @@ namespace Lorvatra.Velritix.GdalHelper
 
                 try
                 {
-                    OSGeo.OGR.Geometry geometrySrc = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
-                    OSGeo.OGR.Geometry geometryDest = GeometryHelper.JsonStrToGeometry(arg1[1].ToString());
+                    OSGeo.OGR.Geometry geometrySrc = GeometryHelper.JsonStrToGeometry(args[0].ToString());
+                    OSGeo.OGR.Geometry geometryDest = GeometryHelper.JsonStrToGeometry(args[1].ToString());
 
                     OSGeo.OGR.Geometry geometry_Difference = geometrySrc.Difference(geometryDest);
 

@@ -8,14 +8,14 @@ namespace Lorvatra.Velritix.GdalHelper
         /// <summary>
         /// Smallest y of the shape's bounding box. Bad or empty input gives 0.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             double yValue = 0;
 
             try
             {
                 OSGeo.OGR.Envelope env = new OSGeo.OGR.Envelope();
-                OSGeo.OGR.Geometry geometry = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                OSGeo.OGR.Geometry geometry = GeometryHelper.JsonStrToGeometry(args[0].ToString());
                 geometry.GetEnvelope(env);
                 yValue = env.MinY;
             }
