@@ -71,7 +71,7 @@ namespace Lorvatra.Tests
         public void ChineseFieldTextIsHandedToGdalInTheGbkItIsReadBackIn()
         {
             IntPtr text = GdalExportFunctionHelper.StringToIntPtr("北京市");
-            try { Assert.Equal("北京市", GdalExportFunctionHelper.IntPtrTostring(text)); }
+            try { Assert.Equal("北京市", GdalExportFunctionHelper.IntPtrToString(text)); }
             finally { Marshal.FreeHGlobal(text); }
         }
 

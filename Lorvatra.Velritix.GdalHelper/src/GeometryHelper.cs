@@ -54,9 +54,9 @@ namespace Lorvatra.Velritix.GdalHelper
 
             System.Collections.ArrayList pathsArray = (System.Collections.ArrayList)dictionary["paths"];
             // Only the first path is read; any further paths in the JSON are ignored.
-            System.Collections.ArrayList classArray = (System.Collections.ArrayList)pathsArray[0];
+            System.Collections.ArrayList firstPath = (System.Collections.ArrayList)pathsArray[0];
 
-            foreach (var item in classArray)
+            foreach (var item in firstPath)
             {
                 System.Collections.ArrayList pointArray = (System.Collections.ArrayList)item;
                 double x = Convert.ToDouble(pointArray[0]);
@@ -104,12 +104,12 @@ namespace Lorvatra.Velritix.GdalHelper
                 }
                 else
                 {
-                    using (OSGeo.OGR.Geometry tempPolygon2 = new OSGeo.OGR.Geometry(OSGeo.OGR.wkbGeometryType.wkbPolygon))
+                    using (OSGeo.OGR.Geometry ringPolygon = new OSGeo.OGR.Geometry(OSGeo.OGR.wkbGeometryType.wkbPolygon))
                     {
-                        tempPolygon2.AddGeometry(ring);
+                        ringPolygon.AddGeometry(ring);
                         // Containment is tested only against the most recent polygon, so a hole
                         // counts only when it follows its outer ring.
-                        if (tempPolygon.Contains(tempPolygon2))
+                        if (tempPolygon.Contains(ringPolygon))
                         {
                             tempPolygon.AddGeometry(ring);
                         }
@@ -127,33 +127,33 @@ namespace Lorvatra.Velritix.GdalHelper
             // The separate polygons are merged one after another by union into a single geometry.
             // An invalid part is logged and left out of the merge; an invalid first part gives way
             // to the next valid one, and is kept only when no valid part follows.
-            OSGeo.OGR.Geometry resultMultPolygon = null;
+            OSGeo.OGR.Geometry resultMultiPolygon = null;
 
             foreach (OSGeo.OGR.Geometry polygon in resultPolygon)
             {
-                if (resultMultPolygon == null)
+                if (resultMultiPolygon == null)
                 {
-                    resultMultPolygon = polygon;
+                    resultMultiPolygon = polygon;
                 }
                 else
                 {
-                    if (resultMultPolygon.IsValid() && polygon.IsValid())
+                    if (resultMultiPolygon.IsValid() && polygon.IsValid())
                     {
-                        resultMultPolygon = resultMultPolygon.Union(polygon);
+                        resultMultiPolygon = resultMultiPolygon.Union(polygon);
                     }
                     else
                     {
                         Console.WriteLine("几何体无效");
                         if (polygon.IsValid())
                         {
-                            resultMultPolygon = polygon;
+                            resultMultiPolygon = polygon;
                         }
                     }
                 }
             }
 
             // This is null when "rings" is empty.
-            return resultMultPolygon;
+            return resultMultiPolygon;
 
         }
         /// <summary>
@@ -249,7 +249,7 @@ namespace Lorvatra.Velritix.GdalHelper
 
             for (int i = 0; i < n; i++)
             {
-                List<double[]> classPoints = new List<double[]>();
+                List<double[]> pathPoints = new List<double[]>();
                 var g = single ? geometry : geometry.GetGeometryRef(i);
 
                 int pointCount = g.GetPointCount();
@@ -257,14 +257,13 @@ namespace Lorvatra.Velritix.GdalHelper
                 {
                     double[] point = new double[2];
                     g.GetPoint_2D(j, point);
-                    classPoints.Add(new double[] { point[0], point[1] });
+                    pathPoints.Add(new double[] { point[0], point[1] });
                 }
-                paths.Add(classPoints);
+                paths.Add(pathPoints);
 
             }
             dic.Add("paths", paths);
-            string jsonStr = js.Serialize(dic);
-            return jsonStr;
+            return js.Serialize(dic);
         }
 
         /// <summary>
@@ -294,8 +293,7 @@ namespace Lorvatra.Velritix.GdalHelper
             }
 
             dic.Add("rings", rings);
-            string jsonStr = js.Serialize(dic);
-            return jsonStr;
+            return js.Serialize(dic);
         }
 
         /// <summary>
@@ -330,8 +328,7 @@ namespace Lorvatra.Velritix.GdalHelper
             }
 
             dic.Add("rings", rings);
-            string jsonStr = js.Serialize(dic);
-            return jsonStr;
+            return js.Serialize(dic);
         }
 
     }

@@ -21,7 +21,6 @@ namespace Lorvatra.Velritix
         public static int GetIntPtrSize(IntPtr strPtr)
         {
             int size = 0;
-            size = 0;
             // Counts bytes up to the first zero byte, so the result is the length of a
             // NUL-terminated native string, e.g. 3 for bytes 41 42 43 00.
             while (Marshal.ReadByte(strPtr, size) > 0 )
@@ -35,7 +34,7 @@ namespace Lorvatra.Velritix
         /// Decodes the native bytes as GBK rather than relying on default marshaling, so Chinese
         /// field text keeps its characters.
         /// </summary>
-        public static string IntPtrTostring(IntPtr strPtr)
+        public static string IntPtrToString(IntPtr strPtr)
         {
             int size=GetIntPtrSize(strPtr);
             byte[] byts = new byte[size];
@@ -51,7 +50,7 @@ namespace Lorvatra.Velritix
         public static IntPtr StringToIntPtr(string value)
         {
             // The unmanaged buffer returned here belongs to the caller and must be released with
-            // Marshal.FreeHGlobal. The text is written in GBK, the encoding IntPtrTostring reads.
+            // Marshal.FreeHGlobal. The text is written in GBK, the encoding IntPtrToString reads.
             byte[] byts = Encoding.GetEncoding("GBK").GetBytes(value + "\0");
             IntPtr strPtr = Marshal.AllocHGlobal(byts.Length);
             Marshal.Copy(byts, 0, strPtr, byts.Length);
@@ -69,10 +68,9 @@ namespace Lorvatra.Velritix
         {
             // The handle refers to the native feature, and both native calls below read from it
             // directly.
-            HandleRef intPtr = OSGeo.OGR.Feature.getCPtr(feat);
-            var p = OGR_F_GetFieldAsString(intPtr, fieldIndex);
-            string val = GdalExportFunctionHelper.IntPtrTostring(p);
-            return val;
+            HandleRef handle = OSGeo.OGR.Feature.getCPtr(feat);
+            var p = OGR_F_GetFieldAsString(handle, fieldIndex);
+            return GdalExportFunctionHelper.IntPtrToString(p);
         }
         /// <summary>
         /// 获取一个字段的名称
@@ -82,13 +80,12 @@ namespace Lorvatra.Velritix
         /// <returns></returns>
         public static string GetFieldName(OSGeo.OGR.Feature feat,int fieldIndex)
         {
-            HandleRef intPtr = OSGeo.OGR.Feature.getCPtr(feat);
-            var defn = OGR_F_GetFieldDefnRef(intPtr, fieldIndex);
+            HandleRef handle = OSGeo.OGR.Feature.getCPtr(feat);
+            var defn = OGR_F_GetFieldDefnRef(handle, fieldIndex);
             // The name pointer is a reference owned by the field definition, so it is only read
             // here and never freed.
             var p = OGR_Fld_GetNameRef(defn);
-            string val = GdalExportFunctionHelper.IntPtrTostring(p);
-            return val;
+            return GdalExportFunctionHelper.IntPtrToString(p);
         }
 
         /// <summary>
@@ -99,11 +96,11 @@ namespace Lorvatra.Velritix
         /// <param name="value">字段值</param>
         public static void OGR_F_SetFieldString(OSGeo.OGR.Feature feat, int field,string value)
         {
-            HandleRef intPtr = OSGeo.OGR.Feature.getCPtr(feat);
+            HandleRef handle = OSGeo.OGR.Feature.getCPtr(feat);
             // The GBK copy is freed right after the native setter returns, so the native side has
             // to copy the value during the call.
             var p = GdalExportFunctionHelper.StringToIntPtr(value);
-            OGR_F_SetFieldString(intPtr, field, p);
+            OGR_F_SetFieldString(handle, field, p);
             Marshal.FreeHGlobal(p);
         }
     }
