@@ -14,33 +14,33 @@ namespace Lorvatra.Velritix.DotSpatialHelper
     [SQLiteFunction(Name = "sointersects", Arguments = 2, FuncType = FunctionType.Scalar)]
     public class SoIntersects : SQLiteFunction
     {
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
-            bool b = false;
+            bool intersects = false;
             try
             {
-                object o = arg1[0];
-                Type type = o.GetType();
-                string bs = null;
+                object value = args[0];
+                Type type = value.GetType();
+                string json = null;
                 switch (type.Name)
                 {
                     case "Byte[]":
                         // Blob values are decoded with the system default code page before parsing
                         // as JSON.
-                        bs = System.Text.Encoding.Default.GetString((byte[])o);
+                        json = System.Text.Encoding.Default.GetString((byte[])value);
                         break;
                     default:
-                        bs = o.ToString();
+                        json = value.ToString();
                         break;
                 }
 
-                IGeometry geo1 = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(bs);
+                IGeometry geo1 = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(json);
                 // The second shape may be a blob as well, decoded like the first.
-                IGeometry geo2 = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(arg1[1] is byte[] ? System.Text.Encoding.Default.GetString((byte[])arg1[1]) : arg1[1].ToString());
-                b = geo1.Intersects(geo2);
+                IGeometry geo2 = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(args[1] is byte[] ? System.Text.Encoding.Default.GetString((byte[])args[1]) : args[1].ToString());
+                intersects = geo1.Intersects(geo2);
             }
             catch { }
-            return b;
+            return intersects;
         }
     }
 }

@@ -13,10 +13,10 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// <summary>
         /// 求面积
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             double area = 0;
-            if (arg1[0] == null||string.IsNullOrEmpty(arg1[0].ToString()))
+            if (args[0] == null||string.IsNullOrEmpty(args[0].ToString()))
             {
                 area = 0;
             }
@@ -24,7 +24,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             {
                 try
                 {
-                    string geoStr = arg1[0].ToString();
+                    string geoStr = args[0].ToString();
                     IGeometry geo = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(geoStr);
                     area = geo.Area;
                 }

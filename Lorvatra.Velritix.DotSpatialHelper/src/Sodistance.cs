@@ -14,10 +14,10 @@ namespace Lorvatra.Velritix.DotSpatialHelper
        /// <summary>
        /// 求长度
        /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             double distance = 0;
-            if (arg1[0] == null||string.IsNullOrEmpty(arg1[0].ToString()))
+            if (args[0] == null||string.IsNullOrEmpty(args[0].ToString()))
             {
                 distance = 0;
             }
@@ -25,7 +25,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             {
                 try
                 {
-                    string geoStr = arg1[0].ToString();
+                    string geoStr = args[0].ToString();
                     IGeometry geo = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(geoStr);
                     distance = geo.Length;
                 }

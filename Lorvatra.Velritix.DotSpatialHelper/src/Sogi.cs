@@ -14,37 +14,37 @@ namespace Lorvatra.Velritix.DotSpatialHelper
     public class Sogi : SQLiteFunction
     {
         /// <summary>
-        /// 求几何区域交集. arg0, this use's own context data, holds the running intersection as
+        /// 求几何区域交集. contextData, this use's own, holds the running intersection as
         /// JSON; "no" marks an empty result and stops further intersecting.
         /// </summary>
-        public override void Step(object[] arg1, int stepNumber, ref object arg0)
+        public override void Step(object[] args, int stepNumber, ref object contextData)
         {
-            if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()))
+            if (args[0] == null || string.IsNullOrEmpty(args[0].ToString()))
             {
                 return;
             }
             try
             {
-                IGeometry source = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                IGeometry source = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry(args[0].ToString());
                 if (source == null)
                 {
                     return;
                 }
-                if (string.IsNullOrEmpty(arg0 as string))
+                if (string.IsNullOrEmpty(contextData as string))
                 {
-                    arg0 = arg1[0].ToString();
+                    contextData = args[0].ToString();
                 }
-                else if (!arg0.Equals("no"))
+                else if (!contextData.Equals("no"))
                 {
-                    IGeometry targetGeo = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry((string)arg0);
+                    IGeometry targetGeo = Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.JsonStrToGeometry((string)contextData);
                     IGeometry result = targetGeo.Intersection(source);
                     if (result == null || result.IsEmpty)
                     {
-                        arg0 = "no";
+                        contextData = "no";
                     }
                     else
                     {
-                       arg0=Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.GeometryToJsonStr(result);
+                       contextData=Lorvatra.Velritix.DotSpatialHelper.GeometryHelper.GeometryToJsonStr(result);
                     }
                 }
             }

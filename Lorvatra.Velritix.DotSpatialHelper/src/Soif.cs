@@ -18,17 +18,17 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// <summary>
         /// 如果参数1不为空，则返回参数1结果，否则返回参数2结果
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
             string result;
-            if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()))
+            if (args[0] == null || string.IsNullOrEmpty(args[0].ToString()))
             {
                 // A null second argument throws here, because ToString is called on it.
-                result = arg1[1].ToString();
+                result = args[1].ToString();
             }
             else
             {
-                result = arg1[0].ToString();
+                result = args[0].ToString();
             }
             return result;
         }

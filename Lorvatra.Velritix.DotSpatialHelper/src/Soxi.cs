@@ -18,22 +18,22 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// and for a polygon result whose area falls below 0.001; any exception from parsing or
         /// geometry work is rethrown to the caller.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
-            string rl = string.Empty;
+            string result = string.Empty;
 
             // Both arguments must be non-null and have non-empty text; otherwise the result is an
             // empty string without parsing either one.
-            if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()) || arg1[1] == null || string.IsNullOrEmpty(arg1[1].ToString()))
+            if (args[0] == null || string.IsNullOrEmpty(args[0].ToString()) || args[1] == null || string.IsNullOrEmpty(args[1].ToString()))
             {
-                rl = string.Empty;
+                result = string.Empty;
             }
             else
             {
                 try
                 {
-                    var igeo1 = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
-                    var igeo2 = GeometryHelper.JsonStrToGeometry(arg1[1].ToString());
+                    var igeo1 = GeometryHelper.JsonStrToGeometry(args[0].ToString());
+                    var igeo2 = GeometryHelper.JsonStrToGeometry(args[1].ToString());
                     var type1 = igeo1.OgcGeometryType;
                     var type2 = igeo2.OgcGeometryType;
 
@@ -41,8 +41,8 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                     // leave the result as the empty string.
                     if (igeo1.Intersects(igeo2))
                     {
-                        var igeo3 = GetIntersection(igeo1, igeo2);
-                        var type3 = igeo3.OgcGeometryType;
+                        var intersection = GetIntersection(igeo1, igeo2);
+                        var type3 = intersection.OgcGeometryType;
 
                         // The area filter is chosen by the type of the first input, not of the
                         // intersection, so a polygon first argument drops any intersection smaller
@@ -55,9 +55,9 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                                 // The threshold is in the input's coordinate units; with degree
                                 // coordinates, 0.001 is a square of about 0.0316 by 0.0316
                                 // degrees.
-                                if (igeo3.Area < 0.001)
+                                if (intersection.Area < 0.001)
                                 {
-                                    igeo3 = null;
+                                    intersection = null;
                                 }
                                 break;
                             default:
@@ -66,13 +66,13 @@ namespace Lorvatra.Velritix.DotSpatialHelper
 
                         // A null here comes from the area filter or from an empty list merged by
                         // UnionGeometry; both map to an empty string.
-                        if (igeo3 == null || igeo3.IsEmpty)
+                        if (intersection == null || intersection.IsEmpty)
                         {
-                            rl = string.Empty;
+                            result = string.Empty;
                         }
                         else
                         {
-                            rl = GeometryHelper.GeometryToJsonStr(igeo3);
+                            result = GeometryHelper.GeometryToJsonStr(intersection);
                         }
 
                     }
@@ -83,7 +83,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                     throw e;
                 }
             }
-            return rl;
+            return result;
         }
 
         /// <summary>
@@ -92,7 +92,6 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// </summary>
         private IGeometry GetIntersection(IGeometry geo1, IGeometry geo2)
         {
-            IGeometry rl = null;
             List<IGeometry> geos = new List<IGeometry>();
             var lx1 = geo1.OgcGeometryType;
             var lx2 = geo2.OgcGeometryType;
@@ -113,10 +112,10 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                             // parts that do not touch.
                             if (geo1.Intersects(geo2))
                             {
-                                var igeo = geo1.Intersection(geo2);
-                                if (igeo != null)
+                                var intersection = geo1.Intersection(geo2);
+                                if (intersection != null)
                                 {
-                                    geos.Add(igeo);
+                                    geos.Add(intersection);
                                 }
                             }
                             break;
@@ -125,22 +124,22 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                         case OgcGeometryType.MultiPolygon:
                             for (int i = 0; i < geo2.NumGeometries; i++)
                             {
-                                var igeo = geo2.GetGeometryN(i);
-                                var igeo2 = GetIntersection(geo1, igeo);
-                                if (igeo2 != null)
+                                var part = geo2.GetGeometryN(i);
+                                var partIntersection = GetIntersection(geo1, part);
+                                if (partIntersection != null)
                                 {
-                                    geos.Add(igeo2);
+                                    geos.Add(partIntersection);
                                 }
                             }
                             break;
                         case OgcGeometryType.GeometryCollection:
                             for (int i = 0; i < geo2.NumGeometries; i++)
                             {
-                                var igeo = geo2.GetGeometryN(i);
-                                var igeo2 = GetIntersection(geo1, igeo);
-                                if (igeo2 != null)
+                                var part = geo2.GetGeometryN(i);
+                                var partIntersection = GetIntersection(geo1, part);
+                                if (partIntersection != null)
                                 {
-                                    geos.Add(igeo2);
+                                    geos.Add(partIntersection);
                                 }
                             }
                             break;
@@ -169,11 +168,11 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                             // part of the other.
                             for (int i = 0; i < geo1.NumGeometries; i++)
                             {
-                                var igeo = geo1.GetGeometryN(i);
-                                var igeo2 = GetIntersection(igeo, geo2);
-                                if (igeo2 != null)
+                                var part = geo1.GetGeometryN(i);
+                                var partIntersection = GetIntersection(part, geo2);
+                                if (partIntersection != null)
                                 {
-                                    geos.Add(igeo2);
+                                    geos.Add(partIntersection);
                                 }
                             }
                             break;
@@ -189,9 +188,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             }
 
             //结果合并
-            rl = UnionGeometry(geos);
-
-            return rl;
+            return UnionGeometry(geos);
         }
 
         /// <summary>
@@ -201,13 +198,13 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// </summary>
         private IGeometry UnionGeometry(List<IGeometry> geometries)
         {
-            IGeometry rl = null;
+            IGeometry result = null;
 
             for (int i = 0; i < geometries.Count; i++)
             {
-                if (rl == null)
+                if (result == null)
                 {
-                    rl = geometries[i];
+                    result = geometries[i];
                     continue;
                 }
                 else
@@ -217,16 +214,16 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                     // overlapping pieces are kept as separate parts. A first piece outside these
                     // families, such as a collection, leaves the result unchanged and ignores the
                     // rest.
-                    switch (rl.OgcGeometryType)
+                    switch (result.OgcGeometryType)
                     {
                         case OgcGeometryType.Point:
                         case OgcGeometryType.MultiPoint:
                             var lPoints = new List<IPoint>();
-                            for (int j = 0; j < rl.NumGeometries; j++)
+                            for (int j = 0; j < result.NumGeometries; j++)
                             {
-                                var igeo = rl.GetGeometryN(j);
+                                var part = result.GetGeometryN(j);
                                 // The "as" cast yields null for a part of another type.
-                                lPoints.Add(igeo as IPoint);
+                                lPoints.Add(part as IPoint);
                             }
                             switch (geo.OgcGeometryType)
                             {
@@ -234,8 +231,8 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                                 case OgcGeometryType.MultiPoint:
                                     for (int j = 0; j < geo.NumGeometries; j++)
                                     {
-                                        var igeo = geo.GetGeometryN(j);
-                                        lPoints.Add(igeo as IPoint);
+                                        var part = geo.GetGeometryN(j);
+                                        lPoints.Add(part as IPoint);
                                     }
                                     break;
                                 default:
@@ -243,15 +240,15 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                             }
                             // The result is a Multi type even when only two single points are
                             // combined, e.g. two Points give a MultiPoint with two parts.
-                            rl = new NetTopologySuite.Geometries.MultiPoint(lPoints.ToArray());
+                            result = new NetTopologySuite.Geometries.MultiPoint(lPoints.ToArray());
                             break;
                         case OgcGeometryType.LineString:
                         case OgcGeometryType.MultiLineString:
                             var lLines = new List<ILineString>();
-                            for (int j = 0; j < rl.NumGeometries; j++)
+                            for (int j = 0; j < result.NumGeometries; j++)
                             {
-                                var igeo = rl.GetGeometryN(j);
-                                lLines.Add(igeo as ILineString);
+                                var part = result.GetGeometryN(j);
+                                lLines.Add(part as ILineString);
                             }
                             switch (geo.OgcGeometryType)
                             {
@@ -259,22 +256,22 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                                 case OgcGeometryType.MultiLineString:
                                     for (int j = 0; j < geo.NumGeometries; j++)
                                     {
-                                        var igeo = geo.GetGeometryN(j);
-                                        lLines.Add(igeo as ILineString);
+                                        var part = geo.GetGeometryN(j);
+                                        lLines.Add(part as ILineString);
                                     }
                                     break;
                                 default:
                                     break;
                             }
-                            rl = new NetTopologySuite.Geometries.MultiLineString(lLines.ToArray());
+                            result = new NetTopologySuite.Geometries.MultiLineString(lLines.ToArray());
                             break;
                         case OgcGeometryType.Polygon:
                         case OgcGeometryType.MultiPolygon:
                             var lPolygons = new List<IPolygon>();
-                            for (int j = 0; j < rl.NumGeometries; j++)
+                            for (int j = 0; j < result.NumGeometries; j++)
                             {
-                                var igeo = rl.GetGeometryN(j);
-                                lPolygons.Add(igeo as IPolygon);
+                                var part = result.GetGeometryN(j);
+                                lPolygons.Add(part as IPolygon);
                             }
                             switch (geo.OgcGeometryType)
                             {
@@ -282,19 +279,19 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                                 case OgcGeometryType.MultiPolygon:
                                     for (int j = 0; j < geo.NumGeometries; j++)
                                     {
-                                        var igeo = geo.GetGeometryN(j);
-                                        lPolygons.Add(igeo as IPolygon);
+                                        var part = geo.GetGeometryN(j);
+                                        lPolygons.Add(part as IPolygon);
                                     }
                                     break;
                                 default:
                                     break;
                             }
-                            rl = new NetTopologySuite.Geometries.MultiPolygon(lPolygons.ToArray());
+                            result = new NetTopologySuite.Geometries.MultiPolygon(lPolygons.ToArray());
                             break;
                     }
                 }
             }
-            return rl;
+            return result;
         }
     }
 }

@@ -13,40 +13,40 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// Returns the part of the first shape outside the second; null or empty arguments and any
         /// parse or geometry exception give an empty string.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
-            string rl = string.Empty;
+            string result = string.Empty;
 
-            if (arg1[0] == null || string.IsNullOrEmpty(arg1[0].ToString()) || arg1[1] == null || string.IsNullOrEmpty(arg1[1].ToString()))
+            if (args[0] == null || string.IsNullOrEmpty(args[0].ToString()) || args[1] == null || string.IsNullOrEmpty(args[1].ToString()))
             {
-                rl = string.Empty;
+                result = string.Empty;
             }
             else
             {
                 try
                 {
-                    var igeo1 = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
-                    var igeo2 = GeometryHelper.JsonStrToGeometry(arg1[1].ToString());
+                    var igeo1 = GeometryHelper.JsonStrToGeometry(args[0].ToString());
+                    var igeo2 = GeometryHelper.JsonStrToGeometry(args[1].ToString());
                     // Difference is not symmetric; swapping the arguments returns the remainder of
                     // the second shape instead. When the first shape lies wholly inside the
                     // second, the result is an empty geometry rather than null, so it still goes
                     // through GeometryToJsonStr.
-                    var igeo3 = igeo1.Difference(igeo2);
+                    var difference = igeo1.Difference(igeo2);
 
-                    if (igeo3 == null)
+                    if (difference == null)
                     {
-                        rl = string.Empty;
+                        result = string.Empty;
                     }
                     else
                     {
-                        rl = GeometryHelper.GeometryToJsonStr(igeo3);
+                        result = GeometryHelper.GeometryToJsonStr(difference);
                     }
                 }
                 catch
                 {
                 }
             }
-            return rl;
+            return result;
         }
     }
 }

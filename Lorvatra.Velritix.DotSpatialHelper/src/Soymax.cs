@@ -12,23 +12,23 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// Returns 0 when the argument is null or cannot be parsed, because every exception is
         /// swallowed; a real 0 value cannot be told apart from a failure.
         /// </summary>
-        public override object Invoke(object[] arg1)
+        public override object Invoke(object[] args)
         {
-            double rl = 0;
+            double result = 0;
 
             try
             {
-                var igeo1 = GeometryHelper.JsonStrToGeometry(arg1[0].ToString());
+                var igeo1 = GeometryHelper.JsonStrToGeometry(args[0].ToString());
                 var ienv = igeo1.EnvelopeInternal;
 
                 // For a Point the envelope is degenerate, so MaxY equals the point's Y.
-                rl = ienv.MaxY;
+                result = ienv.MaxY;
             }
             catch
             {
             }
 
-            return rl;
+            return result;
         }
     }
 }
