@@ -32,14 +32,13 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         }
         public virtual DotSpatial.Data.Extent GetMaxExtent()
         {
-            Extent extent = new Extent()
+            return new Extent()
             {
                 MinX = Convert.ToDouble(MetadataInfo.Xmin),
                 MinY = Convert.ToDouble(MetadataInfo.Ymin),
                 MaxX = Convert.ToDouble(MetadataInfo.Xmax),
                 MaxY = Convert.ToDouble(MetadataInfo.Ymax)
             };
-            return extent;
         }
 
         public virtual Bitmap GetBitmap(DotSpatial.Data.Extent extent, Rectangle rect)
@@ -90,9 +89,9 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                         int offsety = (tile.row - startrow) * 256;
                         using (MemoryStream ms = new MemoryStream(tile.buffer))
                         {
-                            using (Bitmap stmp = new Bitmap(ms))
+                            using (Bitmap tileBitmap = new Bitmap(ms))
                             {
-                                graphics.DrawImage(stmp, new Rectangle(offsetx, offsety, 256, 256), new Rectangle(0, 0, 256, 256), GraphicsUnit.Pixel);
+                                graphics.DrawImage(tileBitmap, new Rectangle(offsetx, offsety, 256, 256), new Rectangle(0, 0, 256, 256), GraphicsUnit.Pixel);
                             }
                         }
                     }

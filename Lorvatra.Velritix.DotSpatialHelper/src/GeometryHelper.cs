@@ -20,21 +20,21 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// </summary>
         public static IGeometry JsonStrToGeometry(string geometryStr)
         {
-            IGeometry co = null;
+            IGeometry geometry = null;
             Dictionary<string, object> jsonObj = JsonConvert.DeserializeObject<Dictionary<string, object>>(geometryStr);
             if (jsonObj.ContainsKey("x"))
             {
-                co = JsonStrToPoint(geometryStr);
+                geometry = JsonStrToPoint(geometryStr);
             }
             else if (jsonObj.ContainsKey("paths"))
             {
-                co = JsonStrToLineString(geometryStr);
+                geometry = JsonStrToLineString(geometryStr);
             }
             else if (jsonObj.ContainsKey("rings"))
             {
-                co = JsonStrToPolygon(geometryStr);
+                geometry = JsonStrToPolygon(geometryStr);
             }
-            return co;
+            return geometry;
         }
 
 
@@ -42,13 +42,12 @@ namespace Lorvatra.Velritix.DotSpatialHelper
 
 
         /// <summary>
-        /// Despite the name, this reads well-known text, not JSON.
+        /// Reads a geometry from well-known text.
         /// </summary>
-        public static IGeometry JsonStrToPolygonNew(string jsonStr)
+        public static IGeometry WktStrToGeometry(string wktStr)
         {
             WKTReader rd = new WKTReader();
-            IGeometry polygon = rd.Read(jsonStr);
-            return polygon;
+            return rd.Read(wktStr);
         }
 
         /// <summary>
@@ -65,30 +64,30 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             Polygon polygon = null;
             foreach (JToken ringToken in ringsArr)
             {
-                List<Coordinate> coordButes = new List<Coordinate>();
-                JArray ringsArrtwo = (JArray)ringToken;
+                List<Coordinate> coordinates = new List<Coordinate>();
+                JArray ringArray = (JArray)ringToken;
                 // An empty ring anywhere makes the whole result null, even if earlier rings were
                 // valid.
-                if (ringsArrtwo.Count == 0)
+                if (ringArray.Count == 0)
                 {
                     return null;
                 }
-                foreach (JToken pointToken in ringsArrtwo)
+                foreach (JToken pointToken in ringArray)
                 {
                     JArray pointArray = (JArray)pointToken;
-                    coordButes.Add(new Coordinate(Convert.ToDouble(pointArray[0]), Convert.ToDouble(pointArray[1])));
+                    coordinates.Add(new Coordinate(Convert.ToDouble(pointArray[0]), Convert.ToDouble(pointArray[1])));
                 }
-                if (coordButes.Count > 0)
+                if (coordinates.Count > 0)
                 {
                     // Closes an open ring by repeating its first point, because a LinearRing must
                     // start and end on the same coordinate.
-                    if (!coordButes[0].Equals(coordButes[coordButes.Count - 1]))
+                    if (!coordinates[0].Equals(coordinates[coordinates.Count - 1]))
                     {
-                        coordButes.Add(coordButes[0]);
+                        coordinates.Add(coordinates[0]);
                     }
 
                 }
-                LinearRing ring = new LinearRing(coordButes.ToArray());
+                LinearRing ring = new LinearRing(coordinates.ToArray());
                 if (polygon == null)
                 {
                     shell = ring;
@@ -132,20 +131,19 @@ namespace Lorvatra.Velritix.DotSpatialHelper
                 }
                 else
                 {
-                    IGeometry mulitemp = multiPolygon;
-                    if (mulitemp.Intersects(onePolygon))
+                    if (multiPolygon.Intersects(onePolygon))
                     {
                         // Intersecting the geometry with itself gives back the same area, so only
                         // the union on the next line changes the result.
-                        IGeometry intersection = mulitemp.Intersection(mulitemp);
+                        IGeometry intersection = multiPolygon.Intersection(multiPolygon);
                         multiPolygon = intersection.Union(onePolygon);
                     }
                     else
                     {
                         var list = new List<IPolygon>();
-                        for (int i = 0; i < mulitemp.NumGeometries; i++)
+                        for (int i = 0; i < multiPolygon.NumGeometries; i++)
                         {
-                            var p = mulitemp.GetGeometryN(i) as IPolygon;
+                            var p = multiPolygon.GetGeometryN(i) as IPolygon;
                             list.Add(p);
                         }
                         for (int i = 0; i < onePolygon.NumGeometries; i++)
@@ -169,14 +167,13 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             Dictionary<string, object> jsonObj = JsonConvert.DeserializeObject<Dictionary<string, object>>(jsonStr);
             JArray paths = (JArray)jsonObj["paths"];
             JArray pathsArr = (JArray)paths[0];
-            List<Coordinate> coordButes = new List<Coordinate>();
-            foreach (object obj in pathsArr)
+            List<Coordinate> coordinates = new List<Coordinate>();
+            foreach (object pointToken in pathsArr)
             {
-                JArray pointArray = (JArray)obj;
-                coordButes.Add(new Coordinate(Convert.ToDouble(pointArray[0]), Convert.ToDouble(pointArray[1])));
+                JArray pointArray = (JArray)pointToken;
+                coordinates.Add(new Coordinate(Convert.ToDouble(pointArray[0]), Convert.ToDouble(pointArray[1])));
             }
-            LineString line = new LineString(coordButes.ToArray());
-            return line;
+            return new LineString(coordinates.ToArray());
         }
         public static IGeometry JsonStrToPoint(string jsonStr)
         {
@@ -185,8 +182,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
             // the x axis.
             double x = jsonObj.ContainsKey("x") ? Convert.ToDouble(jsonObj["x"]) : 0;
             double y = jsonObj.ContainsKey("y") ? Convert.ToDouble(jsonObj["y"]) : 0;
-            Point point = new Point(x, y);
-            return point;
+            return new Point(x, y);
         }
 
         /// <summary>
@@ -274,24 +270,23 @@ namespace Lorvatra.Velritix.DotSpatialHelper
 
                 foreach (var item in polygon.Holes)
                 {
-                    List<double[]> ringArray2 = new List<double[]>();
+                    List<double[]> holeArray = new List<double[]>();
                     for (int j = 0; j < item.NumPoints; j++)
                     {
                         var coor = item.Coordinates[j];
-                        ringArray2.Add(new double[] { coor.X, coor.Y });
+                        holeArray.Add(new double[] { coor.X, coor.Y });
                     }
 
                     if (item.Coordinates[0].X != item.Coordinates[item.NumPoints - 1].X || item.Coordinates[0].Y != item.Coordinates[item.NumPoints - 1].Y)
                     {
-                        ringArray2.Add(new double[] { item.Coordinates[0].X, item.Coordinates[0].Y });
+                        holeArray.Add(new double[] { item.Coordinates[0].X, item.Coordinates[0].Y });
                     }
-                    ringsArray.Add(ringArray2);
+                    ringsArray.Add(holeArray);
                 }
 
             }
             jsonObj.Add("rings", ringsArray);
-            string jsonStr = JsonConvert.SerializeObject(jsonObj);
-            return jsonStr;
+            return JsonConvert.SerializeObject(jsonObj);
         }
 
         /// <summary>
@@ -320,25 +315,24 @@ namespace Lorvatra.Velritix.DotSpatialHelper
 
                 foreach (var item in polygon.Holes)
                 {
-                    List<double[]> ringArray2 = new List<double[]>();
+                    List<double[]> holeArray = new List<double[]>();
                     for (int j = 0; j < item.NumPoints; j++)
                     {
                         var coor = item.Coordinates[j];
-                        ringArray2.Add(new double[] { coor.X, coor.Y });
+                        holeArray.Add(new double[] { coor.X, coor.Y });
                     }
 
                     if (item.Coordinates[0].X != item.Coordinates[item.NumPoints - 1].X || item.Coordinates[0].Y != item.Coordinates[item.NumPoints - 1].Y)
                     {
-                        ringArray2.Add(new double[] { item.Coordinates[0].X, item.Coordinates[0].Y });
+                        holeArray.Add(new double[] { item.Coordinates[0].X, item.Coordinates[0].Y });
                     }
-                    ringsArray.Add(ringArray2);
+                    ringsArray.Add(holeArray);
                 }
 
             }
             jsonObj.Add("rings", ringsArray);
             jsonObj.Add("type", OgcGeometryType.Polygon.ToString());
-            string jsonStr = JsonConvert.SerializeObject(jsonObj);
-            return jsonStr;
+            return JsonConvert.SerializeObject(jsonObj);
         }
     }
 }
