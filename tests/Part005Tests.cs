@@ -116,7 +116,7 @@ namespace Lorvatra.Tests
                 {
                     case EditingType.Add: set.Velritix.AddFeature(info.Feature); break;
                     case EditingType.Delete: set.Velritix.RemoveAt(index); break;
-                    case EditingType.Update: set.Velritix.EditeGeometry(index, info.Feature.Geometry); break;
+                    case EditingType.Update: set.Velritix.EditGeometry(index, info.Feature.Geometry); break;
                 }
             }
 

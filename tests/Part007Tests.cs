@@ -104,7 +104,7 @@ namespace Lorvatra.Tests
             added.DataRow["name"] = "d";
             set.Velritix.AddFeature(added);
             set.Velritix.RemoveAt(set.Features.IndexOf(set.Features[0]));
-            set.Velritix.EditeGeometry(0, new Point(40, 40));
+            set.Velritix.EditGeometry(0, new Point(40, 40));
             // A feature no longer in the list (position -1) removes nothing.
             set.Velritix.RemoveAt(-1);
 

@@ -258,7 +258,7 @@ namespace Lorvatra.Editor
                             svLayer.DataSet.Velritix.RemoveAt(index);
                             break;
                         case EditingType.Update:
-                            svLayer.DataSet.Velritix.EditeGeometry(index, featureInfo.Feature.Geometry);
+                            svLayer.DataSet.Velritix.EditGeometry(index, featureInfo.Feature.Geometry);
                             break;
                     }
                 }

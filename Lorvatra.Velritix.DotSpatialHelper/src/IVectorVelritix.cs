@@ -6,7 +6,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
 {
     /// <summary>
     /// Vector package: its features are stored in the geometry and attribute tables. The index of
-    /// RemoveAt and EditeGeometry is the feature's position in the store.
+    /// RemoveAt and EditGeometry is the feature's position in the store.
     /// </summary>
     public interface IVectorVelritix : IDsVelritix
     {
@@ -14,6 +14,6 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         List<IFeature> GetFeatures(DataTable dataTable, string filterExpression, Extent extent);
         void AddFeature(IFeature feature);
         void RemoveAt(int index);
-        void EditeGeometry(int index, IGeometry geometry);
+        void EditGeometry(int index, IGeometry geometry);
     }
 }

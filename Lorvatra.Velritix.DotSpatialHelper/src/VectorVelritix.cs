@@ -159,7 +159,7 @@ namespace Lorvatra.Velritix.DotSpatialHelper
         /// <summary>
         /// Replaces the geometry of the feature at this position in the store.
         /// </summary>
-        public void EditeGeometry(int index, IGeometry geometry)
+        public void EditGeometry(int index, IGeometry geometry)
         {
             OpenConnection();
             try
