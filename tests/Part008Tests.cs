@@ -161,7 +161,7 @@ namespace Lorvatra.Tests
             Assert.Equal(("", 0, 0), (fresh.LayerLegendText, fresh.WordBuffer.Length, fresh.SnapshotConfigInfos.Count));
 
             var record = new SnapshotConfigRecord { LayerLegendText = "parcels", WordBuffer = new byte[] { 9, 8 } };
-            record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", TableIndex = 0, RowIndex = 1, CellIndex = 2, Filed = "OWNER" });
+            record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", TableIndex = 0, RowIndex = 1, CellIndex = 2, Field = "OWNER" });
             record.SnapshotConfigInfos.Add(new SnapshotConfigImageInfo { Name = "map", Layers = new ObservableCollection<string> { "parcels", "roads" } });
             record.SnapshotConfigInfos.Add(new SnapshotConfigScaleInfo { Name = "scale", PictureName = "map" });
             db.SnapshotConfigTable.UpdateMapRecord(record);
@@ -170,7 +170,7 @@ namespace Lorvatra.Tests
             Assert.Equal("parcels", read.LayerLegendText);
             Assert.Equal(new byte[] { 9, 8 }, read.WordBuffer);
             var text = (SnapshotConfigTextInfo)read.SnapshotConfigInfos[0];
-            Assert.Equal(("owner", 1, 2, "OWNER", SnapshotConfigInfoType.Text), (text.Name, text.RowIndex, text.CellIndex, text.Filed, text.SnapshotConfigInfoType));
+            Assert.Equal(("owner", 1, 2, "OWNER", SnapshotConfigInfoType.Text), (text.Name, text.RowIndex, text.CellIndex, text.Field, text.SnapshotConfigInfoType));
             Assert.Equal(new[] { "parcels", "roads" }, ((SnapshotConfigImageInfo)read.SnapshotConfigInfos[1]).Layers);
             Assert.Equal("map", ((SnapshotConfigScaleInfo)read.SnapshotConfigInfos[2]).PictureName);
 
@@ -261,7 +261,7 @@ namespace Lorvatra.Tests
         {
             SnapshotConfigDatabase config = NewHistory().MapManagementCollection.AddMapManagement("/data/city.proj").SnapshotConfigManagement.AddSnapshotConfigDatabase("parcels");
             var record = new SnapshotConfigRecord { LayerLegendText = "parcels", WordBuffer = Template() };
-            record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", Filed = "owner" });
+            record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", Field = "owner" });
             record.SnapshotConfigInfos.Add(new SnapshotConfigScaleInfo { Name = "scale", CellIndex = 1, PictureName = "map" });
             record.SnapshotConfigInfos.Add(new SnapshotConfigImageInfo { Name = "map", TableIndex = 1, Layers = { "parcels" } });
             config.SnapshotConfigTable.UpdateMapRecord(record);
@@ -283,16 +283,16 @@ namespace Lorvatra.Tests
                 // The picture's extent is drawn at the scale written: 200 px at 1:2000 and 96 dpi.
                 var extent = new Extent(0, 0, 100, 50);
                 var rect = new Rectangle(0, 0, 200, 100);
-                helper.CaculateSuitableExtent(extent, ref rect, out double scale);
+                helper.CalculateSuitableExtent(extent, ref rect, out double scale);
                 Assert.Equal(2000, scale);
                 Assert.Equal(200 * 2000 * 0.0254 / 96, extent.Width, 6);
                 // A horizontal line and a point: an extent with no height or no size at all.
                 extent = new Extent(0, 0, 100, 0);
-                helper.CaculateSuitableExtent(extent, ref rect, out scale);
+                helper.CalculateSuitableExtent(extent, ref rect, out scale);
                 Assert.Equal(2000, scale);
                 Assert.Equal(100 * 2000 * 0.0254 / 96, extent.Height, 6);
                 extent = new Extent(5, 5, 5, 5);
-                helper.CaculateSuitableExtent(extent, ref rect, out scale);
+                helper.CalculateSuitableExtent(extent, ref rect, out scale);
                 Assert.Equal(500, scale);
                 Assert.Equal(5 - 100 * 500 * 0.0254 / 96, extent.MinX, 6);
             }

@@ -144,7 +144,7 @@ namespace Lorvatra.Management
         /// <param name="srcExtent">原始视野</param>
         /// <param name="srcRect">原始矩形</param>
         /// <param name="scaleFactor">产生的比例尺系数</param>
-        public void CaculateSuitableExtent(Extent srcExtent, ref Rectangle srcRect, out double scaleFactor)
+        public void CalculateSuitableExtent(Extent srcExtent, ref Rectangle srcRect, out double scaleFactor)
         {
             // Aspect ratio of the map extent; above 1 means wider than tall.
             double nTemp = srcExtent.Width / srcExtent.Height;
@@ -284,7 +284,7 @@ namespace Lorvatra.Management
                             this.CalculateCellSize(doc.Tables[imageInfo.TableIndex], imageInfo.RowIndex, imageInfo.CellIndex, out w, out h);
                             Extent ex = ft.Geometry.EnvelopeInternal.ToExtent();
                             Rectangle rect = new Rectangle(0, 0, (int)w, (int)h);
-                            this.CaculateSuitableExtent(ex, ref rect, out scaleFactor);
+                            this.CalculateSuitableExtent(ex, ref rect, out scaleFactor);
                         }
 
                         Paragraph tempP2 = c.InsertParagraph(string.Format("1:{0}", scaleFactor.ToString()), false, f);
@@ -298,11 +298,11 @@ namespace Lorvatra.Management
                         Paragraph tempP1 = null;
                         if (f == null)
                         {
-                            tempP1 = c.InsertParagraph(ft.DataRow[textInfo.Filed].ToString(), false);
+                            tempP1 = c.InsertParagraph(ft.DataRow[textInfo.Field].ToString(), false);
                         }
                         else
                         {
-                            tempP1 = c.InsertParagraph(ft.DataRow[textInfo.Filed].ToString(), false, f);
+                            tempP1 = c.InsertParagraph(ft.DataRow[textInfo.Field].ToString(), false, f);
                         }
                         tempP1.Alignment = alignment;
                     }
@@ -331,7 +331,7 @@ namespace Lorvatra.Management
                         Extent ex = ft.Geometry.EnvelopeInternal.ToExtent();
                         Rectangle rect = new Rectangle(0, 0, (int)cellWidth, (int)cellHeight);
                         double scaleFactor = 0;
-                        this.CaculateSuitableExtent(ex, ref rect, out scaleFactor);
+                        this.CalculateSuitableExtent(ex, ref rect, out scaleFactor);
                         using (var bitmap = new Bitmap(rect.Width, rect.Height))
                         {
 

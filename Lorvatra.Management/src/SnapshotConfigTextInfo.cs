@@ -15,7 +15,7 @@ namespace Lorvatra.Management
         /// <summary>
         /// 隶属字段
         /// </summary>
-        public string Filed
+        public string Field
         {
             get { return this._field; }
             set { this._field = value; }
