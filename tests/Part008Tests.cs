@@ -164,7 +164,7 @@ namespace Lorvatra.Tests
             record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", TableIndex = 0, RowIndex = 1, CellIndex = 2, Field = "OWNER" });
             record.SnapshotConfigInfos.Add(new SnapshotConfigImageInfo { Name = "map", Layers = new ObservableCollection<string> { "parcels", "roads" } });
             record.SnapshotConfigInfos.Add(new SnapshotConfigScaleInfo { Name = "scale", PictureName = "map" });
-            db.SnapshotConfigTable.UpdateMapRecord(record);
+            db.SnapshotConfigTable.UpdateSnapshotConfigRecord(record);
 
             SnapshotConfigRecord read = configs.GetSnapshotConfigDatabases().Single().SnapshotConfigTable.GetSnapshotConfigRecord();
             Assert.Equal("parcels", read.LayerLegendText);
@@ -174,7 +174,7 @@ namespace Lorvatra.Tests
             Assert.Equal(new[] { "parcels", "roads" }, ((SnapshotConfigImageInfo)read.SnapshotConfigInfos[1]).Layers);
             Assert.Equal("map", ((SnapshotConfigScaleInfo)read.SnapshotConfigInfos[2]).PictureName);
 
-            db.SnapshotConfigTable.UpdateMapRecord(new SnapshotConfigRecord());
+            db.SnapshotConfigTable.UpdateSnapshotConfigRecord(new SnapshotConfigRecord());
             Assert.Null(db.SnapshotConfigTable.GetSnapshotConfigRecord().WordBuffer);
 
             Assert.Null(configs.GetSnapshotConfigDatabase("none"));
@@ -264,7 +264,7 @@ namespace Lorvatra.Tests
             record.SnapshotConfigInfos.Add(new SnapshotConfigTextInfo { Name = "owner", Field = "owner" });
             record.SnapshotConfigInfos.Add(new SnapshotConfigScaleInfo { Name = "scale", CellIndex = 1, PictureName = "map" });
             record.SnapshotConfigInfos.Add(new SnapshotConfigImageInfo { Name = "map", TableIndex = 1, Layers = { "parcels" } });
-            config.SnapshotConfigTable.UpdateMapRecord(record);
+            config.SnapshotConfigTable.UpdateSnapshotConfigRecord(record);
 
             // The caller: the template from the record, the layer by its legend text, the target saved.
             record = config.SnapshotConfigTable.GetSnapshotConfigRecord();

@@ -62,7 +62,7 @@ namespace Lorvatra.Management
         /// 更新快照配置记录
         /// </summary>
         /// <param name="record">记录</param>
-        public void UpdateMapRecord(SnapshotConfigRecord record)
+        public void UpdateSnapshotConfigRecord(SnapshotConfigRecord record)
         {
             this.Connection.Open();
 
