@@ -90,17 +90,17 @@ namespace Lorvatra.Management
         /// <summary>
         /// 快照图层
         /// </summary>
-        /// <param name="ReportProgress">回调</param>
+        /// <param name="reportProgress">回调</param>
         /// <param name="cancellationTokenSource">取消令牌</param>
-        public void DoSnapshot(ReportProgressHandler ReportProgress, CancellationTokenSource cancellationTokenSource)
+        public void DoSnapshot(ReportProgressHandler reportProgress, CancellationTokenSource cancellationTokenSource)
         {
             // Features are reloaded so the loop works on current data.
             this.VectorVelritixSet.ReLoadFeatures(true);
-            double b = 1;
+            double percentPerFeature = 1;
             if (VectorVelritixSet.Features.Count != 0)
             {
                 // Share of progress per feature, e.g. 8 features give 12.5 percent each.
-                b = 100.0 / VectorVelritixSet.Features.Count;
+                percentPerFeature = 100.0 / VectorVelritixSet.Features.Count;
             }
             int i = 0;
             foreach (IFeature feature in VectorVelritixSet.Features)
@@ -128,14 +128,13 @@ namespace Lorvatra.Management
                 i++;
                 // Floor plus the cap at 100 keep the reported value within 0..100 even with
                 // rounding error.
-                double f = Math.Floor(b * i);
-                int d = (int)f;
-                d = d > 100 ? 100 : d;
-                if (ReportProgress == null)
+                int progress = (int)Math.Floor(percentPerFeature * i);
+                progress = progress > 100 ? 100 : progress;
+                if (reportProgress == null)
                 {
                     continue;
                 }
-                ReportProgress("当前进度：", d, 100 );
+                reportProgress("当前进度：", progress, 100 );
             }
         }
         /// <summary>
@@ -147,33 +146,33 @@ namespace Lorvatra.Management
         public void CalculateSuitableExtent(Extent srcExtent, ref Rectangle srcRect, out double scaleFactor)
         {
             // Aspect ratio of the map extent; above 1 means wider than tall.
-            double nTemp = srcExtent.Width / srcExtent.Height;
+            double aspectRatio = srcExtent.Width / srcExtent.Height;
             double w = srcRect.Width;
             double h = srcRect.Height;
             // f is map units per pixel, taken from whichever side limits the fit into the
             // rectangle.
             double f = srcExtent.Width / srcRect.Width;
 
-            if (nTemp > 1)
+            if (aspectRatio > 1)
             {
                 w = srcRect.Width;
-                h = h = srcRect.Width / nTemp;
+                h = srcRect.Width / aspectRatio;
                 if (h > srcRect.Height)
                 {
                     h = srcRect.Height;
-                    w = srcRect.Height * nTemp;
+                    w = srcRect.Height * aspectRatio;
                     f = srcExtent.Height / srcRect.Height;
                 }
             }
             else
             {
                 h = srcRect.Height;
-                w = srcRect.Height * nTemp;
+                w = srcRect.Height * aspectRatio;
                 f = srcExtent.Height / srcRect.Height;
                 if (w > srcRect.Width)
                 {
                     w = srcRect.Width;
-                    h = h = srcRect.Width / nTemp;
+                    h = srcRect.Width / aspectRatio;
                     f = srcExtent.Width / srcRect.Width;
                 }
             }
@@ -181,11 +180,11 @@ namespace Lorvatra.Management
             // Extra margin needed on each side so the extent fills the whole rectangle at f units
             // per pixel, also when the extent has no width or height; negative values are clamped
             // to zero.
-            double widthRate = (srcRect.Width * f - srcExtent.Width) / 2;
-            widthRate = widthRate > 0 ? widthRate : 0;
-            double heightRate = (srcRect.Height * f - srcExtent.Height) / 2;
-            heightRate = heightRate > 0 ? heightRate : 0;
-            srcExtent.ExpandBy(widthRate, heightRate);
+            double widthMargin = (srcRect.Width * f - srcExtent.Width) / 2;
+            widthMargin = widthMargin > 0 ? widthMargin : 0;
+            double heightMargin = (srcRect.Height * f - srcExtent.Height) / 2;
+            heightMargin = heightMargin > 0 ? heightMargin : 0;
+            srcExtent.ExpandBy(widthMargin, heightMargin);
 
             //f是每个像素对应多少米,_dpi是每英寸多少点
             scaleFactor = (f * _dpi) / 0.0254;
@@ -195,11 +194,11 @@ namespace Lorvatra.Management
 
             // Map units per pixel at the rounded scale; since the scale only grows, this is at
             // least f.
-            double cmPerPixle = scaleFactor * 0.0254 / _dpi;
+            double unitsPerPixel = scaleFactor * 0.0254 / _dpi;
 
             // Widens the extent further so that it is drawn at the rounded scale in the same
             // rectangle; a point (f is 0) gets the rectangle at 1:500.
-            srcExtent.ExpandBy((srcRect.Width * cmPerPixle - srcExtent.Width) / 2, (srcRect.Height * cmPerPixle - srcExtent.Height) / 2);
+            srcExtent.ExpandBy((srcRect.Width * unitsPerPixel - srcExtent.Width) / 2, (srcRect.Height * unitsPerPixel - srcExtent.Height) / 2);
         }
 
         /// <summary>
@@ -230,9 +229,9 @@ namespace Lorvatra.Management
             if (list != null && list.Count > 0)
             {
                 cellHeight = 0;
-                List<int> start = list.Select(x=>x[0]).ToList();
-                int min = start.Min();
-                int max = start.Max();
+                List<int> rowIndexes = list.Select(x=>x[0]).ToList();
+                int min = rowIndexes.Min();
+                int max = rowIndexes.Max();
                 for (int i = min; i <= max; i++)
                 {
                     cellHeight = cellHeight + table.Rows[i].Height;
@@ -244,7 +243,7 @@ namespace Lorvatra.Management
         /// Replaces the content of one configured cell with text, a scale string or a rendered map
         /// image for the given feature.
         /// </summary>
-        private void ReplaceCell0(DocX doc, SnapshotConfigInfo configInfo, IFeature ft)
+        private void ReplaceCell(DocX doc, SnapshotConfigInfo configInfo, IFeature ft)
         {
             Table tb = doc.Tables[configInfo.TableIndex];
             Row r = tb.Rows[configInfo.RowIndex];
@@ -287,24 +286,24 @@ namespace Lorvatra.Management
                             this.CalculateSuitableExtent(ex, ref rect, out scaleFactor);
                         }
 
-                        Paragraph tempP2 = c.InsertParagraph(string.Format("1:{0}", scaleFactor.ToString()), false, f);
-                        tempP2.Alignment = alignment;
+                        Paragraph scaleParagraph = c.InsertParagraph(string.Format("1:{0}", scaleFactor.ToString()), false, f);
+                        scaleParagraph.Alignment = alignment;
                     }
                     break;
                 case SnapshotConfigInfoType.Text:
                     {
                         SnapshotConfigTextInfo textInfo = configInfo as SnapshotConfigTextInfo;
 
-                        Paragraph tempP1 = null;
+                        Paragraph textParagraph = null;
                         if (f == null)
                         {
-                            tempP1 = c.InsertParagraph(ft.DataRow[textInfo.Field].ToString(), false);
+                            textParagraph = c.InsertParagraph(ft.DataRow[textInfo.Field].ToString(), false);
                         }
                         else
                         {
-                            tempP1 = c.InsertParagraph(ft.DataRow[textInfo.Field].ToString(), false, f);
+                            textParagraph = c.InsertParagraph(ft.DataRow[textInfo.Field].ToString(), false, f);
                         }
-                        tempP1.Alignment = alignment;
+                        textParagraph.Alignment = alignment;
                     }
                     break;
                 case SnapshotConfigInfoType.Picture:
@@ -337,7 +336,7 @@ namespace Lorvatra.Management
 
                             using (var graphics = Graphics.FromImage(bitmap))
                             {
-                                ((Map)this.Map).Print(graphics, rect, ex);
+                                this.Map.Print(graphics, rect, ex);
                             }
                             using (var ms = new MemoryStream())
                             {
@@ -347,13 +346,13 @@ namespace Lorvatra.Management
                                 Picture picture = image.CreatePicture();
                                 picture.Width = rect.Width;
                                 picture.Height = rect.Height;
-                                Paragraph pp = c.InsertParagraph();
-                                Paragraph pp0 = pp.InsertPicture(picture, 0);
+                                Paragraph paragraph = c.InsertParagraph();
+                                Paragraph pictureParagraph = paragraph.InsertPicture(picture, 0);
                                 // Equal left and right margins centre the image horizontally in
                                 // the cell.
                                 c.MarginLeft = (c.Width - bitmap.Width) / 2;
                                 c.MarginRight = (c.Width - bitmap.Width) / 2;
-                                pp0.Alignment = Alignment.center;
+                                pictureParagraph.Alignment = Alignment.center;
                             }
                         }
                     }
@@ -369,7 +368,7 @@ namespace Lorvatra.Management
         {
             foreach (var info in this.SnapshotConfigRecord.SnapshotConfigInfos)
             {
-                ReplaceCell0(docCopy, info, ft);
+                ReplaceCell(docCopy, info, ft);
             }
         }
     }
