@@ -28,8 +28,8 @@ namespace Lorvatra.Management
             {
                 if (fileName.EndsWith(AnalysisFile.Extension))
                 {
-                    AnalysisFile management = new AnalysisFile(fileName);
-                    list.Add(management);
+                    AnalysisFile analysisFile = new AnalysisFile(fileName);
+                    list.Add(analysisFile);
                 }
             }
             return list;
@@ -39,15 +39,15 @@ namespace Lorvatra.Management
         /// </summary>
         public AnalysisFile GetAnalysisFile(string name)
         {
-            AnalysisFile manager = null;
+            AnalysisFile analysisFile = null;
             // name is the file name without folder or extension.
             string fileName = string.Format("{0}\\{1}{2}", this.Directory, name, AnalysisFile.Extension);
             if (System.IO.File.Exists(fileName))
             {
                 // Returns null when the file is missing.
-                manager = new AnalysisFile(fileName);
+                analysisFile = new AnalysisFile(fileName);
             }
-            return manager;
+            return analysisFile;
         }
         /// <summary>
         /// 删除分析文件

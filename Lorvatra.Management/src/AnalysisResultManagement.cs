@@ -24,15 +24,15 @@ namespace Lorvatra.Management
             {
                 if (fileName.EndsWith(AnalysisResultDatabase.Extension))
                 {
-                    AnalysisResultDatabase management = new AnalysisResultDatabase(fileName);
-                    list.Add(management);
+                    AnalysisResultDatabase database = new AnalysisResultDatabase(fileName);
+                    list.Add(database);
                 }
             }
             return list;
         }
         public AnalysisResultDatabase GetAnalysisResult(string name)
         {
-            AnalysisResultDatabase manager = null;
+            AnalysisResultDatabase database = null;
             DirectoryInfo info = new DirectoryInfo(this.Directory);
             string mapName=info.Parent.Name;
 
@@ -40,9 +40,9 @@ namespace Lorvatra.Management
             // Returns null when no such file exists.
             if (System.IO.File.Exists(fileName))
             {
-                manager = new AnalysisResultDatabase(fileName);
+                database = new AnalysisResultDatabase(fileName);
             }
-            return manager;
+            return database;
         }
         public void Remove(string name)
         {

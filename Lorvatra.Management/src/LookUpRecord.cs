@@ -25,16 +25,16 @@ namespace Lorvatra.Management
         #endregion
         #region property fieldName
         
-        private string _name;
+        private string _fieldName;
         /// <summary>
         /// 字段名称属性
         /// </summary>
         public string FieldName
         {
-            get { return _name; }
+            get { return _fieldName; }
             set
             {
-                _name = value;
+                _fieldName = value;
                 this.OnPropertyChanged("FieldName");
             }
         }

@@ -41,15 +41,15 @@ namespace Lorvatra.Management
         /// 更新地图纪录；
         /// </summary>
         /// <param name="record"></param>
-        public void UpdateMapRecord(ProjectRecord @record)
+        public void UpdateMapRecord(ProjectRecord record)
         {
             this.Connection.Open();
             DataColumn[] columns = this.GetColumns();
             DataTable table = new DataTable();
             table.Columns.AddRange(columns);
             DataRow row = table.NewRow();
-            row["soluPath"] = @record.ProjectPath;
-            row["thumbnailBuffer"] = @record.ThumbnailBuffer;
+            row["soluPath"] = record.ProjectPath;
+            row["thumbnailBuffer"] = record.ThumbnailBuffer;
             // Overwrites row 0, the single row, replacing both columns.
             this.Edit(0, row);
             this.Connection.Close();

@@ -35,12 +35,12 @@ namespace Lorvatra.Management
         /// Replaces any existing file and seeds one row with an empty layer and empty blobs, so
         /// readers always find a row.
         /// </summary>
-        public static void Create(string FileName)
+        public static void Create(string fileName)
         {
-            SQLiteConnection.CreateFile(FileName);
+            SQLiteConnection.CreateFile(fileName);
 
             // Uses its own connection, disposed here, not the instance's.
-            using (SQLiteConnection conn = new SQLiteConnection(string.Format("Data Source = {0}", FileName)))
+            using (SQLiteConnection conn = new SQLiteConnection(string.Format("Data Source = {0}", fileName)))
             {
                 conn.Open();
                 using (SQLiteCommand command = conn.CreateCommand())
