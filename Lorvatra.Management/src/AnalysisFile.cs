@@ -33,15 +33,13 @@ namespace Lorvatra.Management
         }
         public override bool ReName(string destName)
         {
-            bool isSuccess = false;
             string directory = Path.GetDirectoryName(this.FileName);
             string destFileName = string.Format("{0}\\{1}{2}", directory, destName, AnalysisFile.Extension);
             // The file moves within its folder to destName plus ".soal". File.Move throws if the
             // target exists, so true is returned only after a move.
             File.Move(this.FileName, destFileName);
             this.FileName = destFileName;
-            isSuccess = true;
-            return isSuccess;
+            return true;
         }
     }
 }

@@ -21,8 +21,7 @@ namespace Lorvatra.Management
        {
            var files = System.IO.Directory.GetFiles(this.Directory);
            // The match ignores case, so ".PDF" files are listed too. Full paths are returned.
-           List<string> names = files.ToList().Where(x => x.ToLower().EndsWith(".pdf")).ToList();
-           return names;
+           return files.ToList().Where(x => x.ToLower().EndsWith(".pdf")).ToList();
        }
        /// <summary>
        /// 添加图文资料
@@ -46,8 +45,7 @@ namespace Lorvatra.Management
        public  string GetDocument(string name)
        {
            // The path is returned whether or not the file exists.
-           string imagePath = string.Format("{0}\\{1}.pdf", this.Directory, name);
-           return imagePath;
+           return string.Format("{0}\\{1}.pdf", this.Directory, name);
        }
    }
 }

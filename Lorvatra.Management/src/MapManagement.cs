@@ -116,7 +116,6 @@ namespace Lorvatra.Management
         }
         public override bool ReName(string name)
         {
-            bool isSuccess = false;
             string oldName = this.Directory;
             // The new folder sits beside the old one. Directory.Move throws if a folder of that
             // name already exists.
@@ -126,8 +125,7 @@ namespace Lorvatra.Management
             // The managers are rebuilt so they point at the moved folders. Manager objects handed
             // out earlier still hold the old paths.
             this.Configure();
-            isSuccess = true;
-            return isSuccess;
+            return true;
         }
 
 

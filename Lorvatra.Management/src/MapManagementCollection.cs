@@ -44,7 +44,6 @@ namespace Lorvatra.Management
         /// </summary>
         public MapManagement AddMapManagement(string soluPath)
         {
-            MapManagement manager = null;
             // A path ending in "city.proj" gives the folder "city"; when that folder holds the map
             // of another solution with the same file name, "city(1)", "city(2)"... is used.
             string soluName = Path.GetFileNameWithoutExtension(soluPath);
@@ -55,9 +54,7 @@ namespace Lorvatra.Management
                 mapDirectory = string.Format("{0}\\{1}({2})", this.Directory, soluName, i);
             }
             // Create rewrites config.db when the folder already holds this solution's map.
-            manager = MapManagement.Create(mapDirectory, soluPath);
-
-            return manager;
+            return MapManagement.Create(mapDirectory, soluPath);
         }
         /// <summary>
         /// 获取项目方案管理器；

@@ -22,8 +22,7 @@ namespace Lorvatra.Management
            var files = System.IO.Directory.GetFiles(this.Directory);
             // The extension test ignores case, and full paths are returned. Files ending in
             // ".jpeg" are not listed.
-            List<string> names =files.ToList().Where(x=>x.ToLower().EndsWith(".jpg")).ToList();
-           return names;
+            return files.ToList().Where(x=>x.ToLower().EndsWith(".jpg")).ToList();
        }
        public  void AddPicture(Stream stream, string name)
        {
@@ -44,8 +43,7 @@ namespace Lorvatra.Management
        public  string GetPicture(string name)
        {
            // The path is returned even when the file does not exist.
-           string imagePath = string.Format("{0}\\{1}.jpg", this.Directory, name);
-           return imagePath;
+           return string.Format("{0}\\{1}.jpg", this.Directory, name);
        }
    }
 }

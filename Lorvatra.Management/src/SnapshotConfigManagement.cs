@@ -32,7 +32,7 @@ namespace Lorvatra.Management
             string[] files = System.IO.Directory.GetFiles(this.Directory);
 
             var selectedFiles = from x in files
-                                where x.ToLower().EndsWith(".sscg")
+                                where x.ToLower().EndsWith(SnapshotConfigDatabase.Extension)
                                 select x;
             ObservableCollection<SnapshotConfigDatabase> databases = new ObservableCollection<SnapshotConfigDatabase>();
             SnapshotConfigDatabase database = null;
@@ -54,7 +54,7 @@ namespace Lorvatra.Management
         {
             // The path is built by joining directory, name and extension with a backslash, so name
             // must not carry the extension itself.
-            string fileName = string.Format("{0}\\{1}{2}", this.Directory, name, ".sscg");
+            string fileName = string.Format("{0}\\{1}{2}", this.Directory, name, SnapshotConfigDatabase.Extension);
             SnapshotConfigDatabase db = null;
             // Returns null rather than throwing when no configuration of that name exists.
             if (File.Exists(fileName))
@@ -71,12 +71,11 @@ namespace Lorvatra.Management
         /// <returns>快照配置</returns>
         public SnapshotConfigDatabase AddSnapshotConfigDatabase(string name)
         {
-            string fileName = string.Format("{0}\\{1}{2}", this.Directory, name, ".sscg");
+            string fileName = string.Format("{0}\\{1}{2}", this.Directory, name, SnapshotConfigDatabase.Extension);
             // The file must be created first; the constructor that follows only opens an existing
             // file.
             SnapshotConfigDatabase.Create(fileName);
-            SnapshotConfigDatabase database = new SnapshotConfigDatabase(fileName);
-            return database;
+            return new SnapshotConfigDatabase(fileName);
         }
         /// <summary>
         /// 删除快照配置
@@ -86,7 +85,7 @@ namespace Lorvatra.Management
         {
             // Only files with the .sscg extension may be deleted; anything else throws so other
             // files in the folder are never removed here.
-            if (fileName.ToLower().EndsWith(".sscg"))
+            if (fileName.ToLower().EndsWith(SnapshotConfigDatabase.Extension))
             {
                 File.Delete(fileName);
             }
