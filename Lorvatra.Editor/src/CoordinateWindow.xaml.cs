@@ -63,8 +63,7 @@ namespace Lorvatra.Editor
             get
             {
                 // A new instance is built on every read from the current box text.
-                var coordinate = new Coordinate(X, Y);
-                return coordinate;
+                return new Coordinate(X, Y);
             }
         }
     }

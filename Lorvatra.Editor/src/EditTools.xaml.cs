@@ -132,16 +132,16 @@ namespace Lorvatra.Editor
             EditFeatureInfo tempFeatureInfo = null;
 
             // 获取图层编辑信息
-            var lis = _editLayerInfos.Where(x => x.Layer == e.EditInfo.Layer);
+            var layerInfos = _editLayerInfos.Where(x => x.Layer == e.EditInfo.Layer);
             // Layers are matched by reference, and only FeatureInfos[0] of the incoming edit is
             // read, so each ShapeFinished event is treated as one feature's edit.
-            if (lis.Count() > 0)
+            if (layerInfos.Count() > 0)
             {
-                tempInfo = lis.First();
-                var lis2 = tempInfo.FeatureInfos.Where(x => x.Feature == e.EditInfo.FeatureInfos[0].Feature);
-                if (lis2.Count() > 0)
+                tempInfo = layerInfos.First();
+                var featureInfos = tempInfo.FeatureInfos.Where(x => x.Feature == e.EditInfo.FeatureInfos[0].Feature);
+                if (featureInfos.Count() > 0)
                 {
-                    tempFeatureInfo = lis2.First();
+                    tempFeatureInfo = featureInfos.First();
                 }
             }
 
