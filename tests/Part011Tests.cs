@@ -86,7 +86,7 @@ namespace Lorvatra.Tests
             Assert.Same(image, actions.Layer);
 
             // A package that is not editable has no Data entry; without data the layer hides.
-            var online = new SvOnlineLayr(Package("tiles", "online", Meta()), null);
+            var online = new SvOnlineLayer(Package("tiles", "online", Meta()), null);
             Assert.IsType<SvOnlineSet>(online.DataSet);
             Assert.Equal(3, online.ContextMenuItems.Count);
             online.DataSet = null;

@@ -8,7 +8,7 @@ namespace Lorvatra.Symbology
   /// <summary>
   /// Layer for online map sources; behaviour comes entirely from SvLayer.
   /// </summary>
-  public class SvOnlineLayr : SvLayer, ISvOnlineLayer
+  public class SvOnlineLayer : SvLayer, ISvOnlineLayer
   {
     /// <summary>
     /// Returns null when the stored data set is not an ISvOnlineSet.
@@ -19,17 +19,17 @@ namespace Lorvatra.Symbology
       set { base.DataSet = value; }
     }
 
-    public SvOnlineLayr(string fileName, IProgressHandler progressHandler)
+    public SvOnlineLayer(string fileName, IProgressHandler progressHandler)
       : base(fileName, progressHandler)
     {
     }
 
-    public SvOnlineLayr(ISvOnlineSet velritixSet)
+    public SvOnlineLayer(ISvOnlineSet velritixSet)
       : base(velritixSet)
     {
     }
 
-    public SvOnlineLayr(ISvOnlineSet velritixSet, ICollection<ILayer> container)
+    public SvOnlineLayer(ISvOnlineSet velritixSet, ICollection<ILayer> container)
       : base(velritixSet, container)
     {
     }
