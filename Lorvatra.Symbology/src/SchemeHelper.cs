@@ -289,14 +289,12 @@ namespace Lorvatra.Symbology
         }
         public static System.Drawing.Bitmap Base64StringToBitmap(string base64string)
         {
-            System.Drawing.Bitmap bitmap = null;
             // Throws FormatException if the input is not valid Base64.
             byte[] bytes = Convert.FromBase64String(base64string);
             // The stream stays open for the bitmap's lifetime: GDI+ reads from it when the bitmap
             // is drawn or saved.
             System.IO.MemoryStream ms = new System.IO.MemoryStream(bytes);
-            bitmap = new System.Drawing.Bitmap(ms);
-            return bitmap;
+            return new System.Drawing.Bitmap(ms);
         }
         static JavaScriptSerializer js;
         /// <summary>
@@ -306,7 +304,7 @@ namespace Lorvatra.Symbology
         /// </summary>
         private static PictureSymbol GetShapeSymbol(PointShapeType type, float size, System.Drawing.Color color, System.Drawing.Color outLineColor, float outLineWidth)
         {
-            int width = (int)Math.Ceiling((double)(size + 2 * outLineWidth));
+            int width = (int)Math.Ceiling(size + 2 * outLineWidth);
             int height = width;
             System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(width, height);
             using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
@@ -360,8 +358,7 @@ namespace Lorvatra.Symbology
                 }
                 brush.Dispose();
             }
-            PictureSymbol symbol = new PictureSymbol(bitmap);
-            return symbol;
+            return new PictureSymbol(bitmap);
         }
         #endregion
 
@@ -648,8 +645,8 @@ namespace Lorvatra.Symbology
                         //处理渲染规则
                         Dictionary<string, object> symbol_simple = (Dictionary<string, object>)scheme_dic["symbol"];
 
-                        ILineCategory pointCategory01 = DictionaryToLineCategory(symbol_simple);
-                        lineScheme.AddCategory(pointCategory01);
+                        ILineCategory lineCategory01 = DictionaryToLineCategory(symbol_simple);
+                        lineScheme.AddCategory(lineCategory01);
                         //处理渲染
                         break;
                 }
@@ -798,7 +795,7 @@ namespace Lorvatra.Symbology
                             IPolygonCategory polygonCategory = DictionaryToPolygonCategory(symbolDic, field);
                             // An entry whose filter matches one already added is skipped, so
                             // the first entry for each value wins.
-                            if (!polygonScheme.Categories.Any(c => ((IFeatureCategory)c).FilterExpression == ((IFeatureCategory)polygonCategory).FilterExpression))
+                            if (!polygonScheme.Categories.Any(c => c.FilterExpression == polygonCategory.FilterExpression))
                             {
                                 polygonScheme.AddCategory(polygonCategory);
                             }

@@ -135,10 +135,10 @@ namespace Lorvatra.Symbology
     private void SetTransparencyClick(object sender, System.EventArgs e)
     {
       // The transparency entry does nothing unless LayerActions implements ISvLayerActions.
-      var randomize = LayerActions as ISvLayerActions;
-      if (randomize != null)
+      var actions = LayerActions as ISvLayerActions;
+      if (actions != null)
       {
-        randomize.SetTransparency(this);
+        actions.SetTransparency(this);
       }
     }
     /// <summary>
@@ -259,10 +259,10 @@ namespace Lorvatra.Symbology
     /// </summary>
     private void SetDynamicVisibility(object sender, System.EventArgs e)
     {
-      ILayerActions sym = LayerActions;
-      if (sym != null)
+      ILayerActions actions = LayerActions;
+      if (actions != null)
       {
-        sym.DynamicVisibility(this, MapFrame);
+        actions.DynamicVisibility(this, MapFrame);
       }
     }
     #endregion

@@ -16,7 +16,7 @@ namespace Lorvatra.Symbology
     /// Passes a null progress handler.
     /// </summary>
     public SvPointLayer(ISvVectorSet inFeatureSet)
-      : this(inFeatureSet, (IProgressHandler)null)
+      : this(inFeatureSet, null)
     {
     }
 
@@ -55,12 +55,12 @@ namespace Lorvatra.Symbology
       else if (inFeatureSet.NumRows() == 1)
       {
         // Copied so that expanding it leaves the feature set's own extent unchanged.
-        MyExtent = (Extent)inFeatureSet.Extent.Copy();
+        MyExtent = inFeatureSet.Extent.Copy();
         MyExtent.ExpandBy(10, 10);
       }
       else
       {
-        MyExtent = (Extent)inFeatureSet.Extent.Copy();
+        MyExtent = inFeatureSet.Extent.Copy();
       }
 
       // Uses DataSet set by the base constructor. A scheme found by SchemeHelper takes precedence;
