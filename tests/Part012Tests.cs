@@ -25,9 +25,9 @@ namespace Lorvatra.Tests
                 var road = new FieldDomain { Name = "road" };
                 road.Children.Add(new FieldDomain { Name = "highway" });
                 var water = new FieldDomain { Name = "water" };
-                var affect = new AffectFild { FieldName = "note", Error = "水系需注明" };
+                var affect = new AffectField { FieldName = "note", Error = "水系需注明" };
                 affect.FieldDomains.Add(new FieldDomain { Name = "lake" });
-                water.AffectFilds.Add(affect);
+                water.AffectFields.Add(affect);
                 kind.FieldDomains.Add(road);
                 kind.FieldDomains.Add(water);
             }
@@ -73,7 +73,7 @@ namespace Lorvatra.Tests
             var highway = kind.FieldDomains[0].Children.Single();
             Assert.Equal("highway", highway.Name);
             Assert.Same(kind.FieldDomains[0], highway.Parent);
-            var affect = kind.FieldDomains[1].AffectFilds.Single();
+            var affect = kind.FieldDomains[1].AffectFields.Single();
             Assert.Equal(("note", "水系需注明", "lake"), (affect.FieldName, affect.Error, affect.FieldDomains.Single().Name));
         }
 
@@ -149,8 +149,8 @@ namespace Lorvatra.Tests
             // A domain copied for an affected field is a separate tree with the same names.
             var water = saved.FieldConfigs[0].FieldDomains[1];
             var copy = (FieldDomain)water.Clone();
-            Assert.NotSame(water.AffectFilds[0], copy.AffectFilds.Single());
-            Assert.Equal("lake", copy.AffectFilds[0].FieldDomains.Single().Name);
+            Assert.NotSame(water.AffectFields[0], copy.AffectFields.Single());
+            Assert.Equal("lake", copy.AffectFields[0].FieldDomains.Single().Name);
 
             // IsFTS forces IsByte on and IsEditable off; clearing IsByte clears IsFTS again.
             var flags = new PolygonConfig { IsEditable = true };

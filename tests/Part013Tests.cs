@@ -74,22 +74,22 @@ namespace Lorvatra.Tests
         }
 
         [Fact]
-        public void AffectedFieldRowsEditTheAffectFildNotTheSourceField()
+        public void AffectedFieldRowsEditTheAffectFieldNotTheSourceField()
         {
             var fields = Fields();
             var note = fields[1];
             note.FieldDomains.Add(new FieldDomain { Name = "lake" });
             var water = new FieldDomain { Name = "water" };
-            var affectFild = new AffectFild { FieldName = "note", FieldDomains = { (FieldDomain)note.FieldDomains[0].Clone() } };
-            water.AffectFilds.Add(affectFild);
+            var affectField = new AffectField { FieldName = "note", FieldDomains = { (FieldDomain)note.FieldDomains[0].Clone() } };
+            water.AffectFields.Add(affectField);
 
-            var item = new AffectFieldItem(note, affectFild) { Caption = "水系需注明" };
+            var item = new AffectFieldItem(note, affectField) { Caption = "水系需注明" };
             item.DomainStr = "{\"lake\":null,\"river\":null}";
-            Assert.Equal(("note", "水系需注明"), (item.FieldName, affectFild.Error));
-            Assert.Equal(new[] { "lake", "river" }, affectFild.FieldDomains.Select(x => x.Name));
+            Assert.Equal(("note", "水系需注明"), (item.FieldName, affectField.Error));
+            Assert.Equal(new[] { "lake", "river" }, affectField.FieldDomains.Select(x => x.Name));
             Assert.Equal(new[] { "lake" }, note.FieldDomains.Select(x => x.Name));
 
-            var back = FieldDomainCollectionItem.DomainsFromString(typeof(string), FieldDomainCollectionItem.DomainsToString(new[] { water })).Single().AffectFilds.Single();
+            var back = FieldDomainCollectionItem.DomainsFromString(typeof(string), FieldDomainCollectionItem.DomainsToString(new[] { water })).Single().AffectFields.Single();
             Assert.Equal(("note", "水系需注明", "lake,river"), (back.FieldName, back.Error, string.Join(",", back.FieldDomains.Select(x => x.Name))));
         }
     }

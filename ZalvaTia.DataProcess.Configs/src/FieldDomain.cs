@@ -13,7 +13,7 @@ namespace ZalvaTia.DataProcess.Configs
         /// <summary>
         /// 保存受影响字段的键；其余键都是子节点名
         /// </summary>
-        private const string AffectFildsKey = "$affectFilds";
+        private const string AffectFieldsKey = "$affectFilds";
 
         /// <summary>
         /// 名称（值）
@@ -30,7 +30,7 @@ namespace ZalvaTia.DataProcess.Configs
         /// <summary>
         /// 取该值时受影响的字段
         /// </summary>
-        public List<AffectFild> AffectFilds { get; } = new List<AffectFild>();
+        public List<AffectField> AffectFields { get; } = new List<AffectField>();
 
         /// <summary>
         /// 深复制（不含父节点）
@@ -47,15 +47,15 @@ namespace ZalvaTia.DataProcess.Configs
         public static KeyValuePair<string, object> FieldCategoryToKeyValuePair(FieldDomain fieldDomain)
         {
             Dictionary<string, object> value = null;
-            if (fieldDomain.Children.Count > 0 || fieldDomain.AffectFilds.Count > 0)
+            if (fieldDomain.Children.Count > 0 || fieldDomain.AffectFields.Count > 0)
             {
                 value = fieldDomain.Children.Select(FieldCategoryToKeyValuePair).ToDictionary(x => x.Key, x => x.Value);
-                if (fieldDomain.AffectFilds.Count > 0)
+                if (fieldDomain.AffectFields.Count > 0)
                 {
-                    value.Add(AffectFildsKey, fieldDomain.AffectFilds.Select(x => new Dictionary<string, object>
+                    value.Add(AffectFieldsKey, fieldDomain.AffectFields.Select(x => new Dictionary<string, object>
                     {
-                        { nameof(AffectFild.FieldName), x.FieldName },
-                        { nameof(AffectFild.Error), x.Error },
+                        { nameof(AffectField.FieldName), x.FieldName },
+                        { nameof(AffectField.Error), x.Error },
                         { "domain", x.FieldDomains.Select(FieldCategoryToKeyValuePair).ToDictionary(y => y.Key, y => y.Value) }
                     }).ToList());
                 }
@@ -73,16 +73,16 @@ namespace ZalvaTia.DataProcess.Configs
             {
                 foreach (var child in children)
                 {
-                    if (child.Key == AffectFildsKey && child.Value is IEnumerable affectFilds)
+                    if (child.Key == AffectFieldsKey && child.Value is IEnumerable affectFields)
                     {
-                        foreach (var item in affectFilds.OfType<Dictionary<string, object>>())
+                        foreach (var item in affectFields.OfType<Dictionary<string, object>>())
                         {
-                            var affectFild = new AffectFild { FieldName = item[nameof(AffectFild.FieldName)]?.ToString(), Error = item[nameof(AffectFild.Error)]?.ToString() };
+                            var affectField = new AffectField { FieldName = item[nameof(AffectField.FieldName)]?.ToString(), Error = item[nameof(AffectField.Error)]?.ToString() };
                             if (item["domain"] is Dictionary<string, object> domains)
                             {
-                                affectFild.FieldDomains.AddRange(domains.Select(KeyValuePairToFieldCategory));
+                                affectField.FieldDomains.AddRange(domains.Select(KeyValuePairToFieldCategory));
                             }
-                            fieldDomain.AffectFilds.Add(affectFild);
+                            fieldDomain.AffectFields.Add(affectField);
                         }
                     }
                     else

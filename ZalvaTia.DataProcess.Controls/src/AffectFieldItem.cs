@@ -3,22 +3,22 @@ using ZalvaTia.DataProcess.Configs;
 namespace ZalvaTia.DataProcess.Controls
 {
     /// <summary>
-    /// Editing row for a field affected by a domain. Its domain list comes from the AffectFild's
+    /// Editing row for a field affected by a domain. Its domain list comes from the AffectField's
     /// own domains, not from the field config's domains.
     /// </summary>
     public class AffectFieldItem : FieldDomainCollectionItem
     {
-        private AffectFild _affectFild = null;
-        public AffectFild AffectFild
+        private AffectField _affectField = null;
+        public AffectField AffectField
         {
             get
             {
-                return _affectFild;
+                return _affectField;
             }
             set
             {
-                _affectFild = value;
-                OnPropertyChanged("AffectFild");
+                _affectField = value;
+                OnPropertyChanged("AffectField");
             }
         }
 
@@ -26,12 +26,12 @@ namespace ZalvaTia.DataProcess.Controls
         {
             get
             {
-                // Throws if AffectFild is null, unlike Caption below.
-                return AffectFild.FieldName;
+                // Throws if AffectField is null, unlike Caption below.
+                return AffectField.FieldName;
             }
             set
             {
-                AffectFild.FieldName = value;
+                AffectField.FieldName = value;
                 OnPropertyChanged("FieldName");
             }
         }
@@ -39,25 +39,25 @@ namespace ZalvaTia.DataProcess.Controls
         {
             get
             {
-                // Caption reads and writes the AffectFild's Error text, not a field caption.
-                return AffectFild?.Error;
+                // Caption reads and writes the AffectField's Error text, not a field caption.
+                return AffectField?.Error;
             }
             set
             {
-                if (AffectFild != null)
+                if (AffectField != null)
                 {
-                    AffectFild.Error = value;
+                    AffectField.Error = value;
                 }
                 OnPropertyChanged("Caption");
             }
         }
         /// <summary>
-        /// A null affectFild throws while evaluating the base call, before the body runs.
+        /// A null affectField throws while evaluating the base call, before the body runs.
         /// </summary>
-        public AffectFieldItem(FieldConfig fieldConfig, AffectFild affectFild)
-        :base(fieldConfig,affectFild.FieldDomains)
+        public AffectFieldItem(FieldConfig fieldConfig, AffectField affectField)
+        :base(fieldConfig,affectField.FieldDomains)
         {
-            _affectFild = affectFild;
+            _affectField = affectField;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace ZalvaTia.DataProcess.Controls
 {
     /// <summary>
     /// View model for the fields affected by one domain. AffectFieldItems is kept in step with
-    /// FieldDomain.AffectFilds through its CollectionChanged handler.
+    /// FieldDomain.AffectFields through its CollectionChanged handler.
     /// </summary>
     public class AffectFieldItemsSetupViewModel : BaseViewModel
     {
@@ -64,16 +64,16 @@ namespace ZalvaTia.DataProcess.Controls
                     _affectFieldItems = new ObservableCollection<AffectFieldItem>();
                     // Built once. Affected fields whose name matches no field config are dropped
                     // from the view but stay in the model.
-                    var affectFilds = FieldDomain?.AffectFilds;
-                    if (affectFilds?.Count > 0)
+                    var affectFields = FieldDomain?.AffectFields;
+                    if (affectFields?.Count > 0)
                     {
-                        foreach (var affectFild in affectFilds)
+                        foreach (var affectField in affectFields)
                         {
                             // Throws if FieldConfigs is null while the domain has affected fields.
-                            var fieldConfig = FieldConfigs.FirstOrDefault(x => x.Name == affectFild.FieldName);
+                            var fieldConfig = FieldConfigs.FirstOrDefault(x => x.Name == affectField.FieldName);
                             if (fieldConfig != null)
                             {
-                                AffectFieldItem affectFieldItem = new AffectFieldItem(fieldConfig, affectFild);
+                                AffectFieldItem affectFieldItem = new AffectFieldItem(fieldConfig, affectField);
                                 _affectFieldItems.Add(affectFieldItem);
                             }
                         }
@@ -86,10 +86,10 @@ namespace ZalvaTia.DataProcess.Controls
                 _affectFieldItems = value;
                 // Setting a new collection rebuilds the model list, but the change handler stays
                 // on the old collection, so later adds and removes are not mirrored.
-                FieldDomain.AffectFilds.Clear();
+                FieldDomain.AffectFields.Clear();
                 foreach (var item in _affectFieldItems)
                 {
-                    FieldDomain.AffectFilds.Add(item.AffectFild);
+                    FieldDomain.AffectFields.Add(item.AffectField);
                 }
                 OnPropertyChanged("AffectFieldItems");
             }
@@ -123,26 +123,26 @@ namespace ZalvaTia.DataProcess.Controls
             };
             RemoveSelectedAffectFieldItemsCmd = new DelegateCommand()
             {
-                CanExecuteCommand = SelectedAffectFildCmdCanExecute,
+                CanExecuteCommand = SelectedAffectFieldCmdCanExecute,
                 ExecuteCommand = RemoveSelectedAffectFields
             };
             SetDomainCmd = new DelegateCommand()
             {
-                CanExecuteCommand = SelectedAffectFildCmdCanExecute,
+                CanExecuteCommand = SelectedAffectFieldCmdCanExecute,
                 ExecuteCommand = SetDomain
             };
             _fieldConfigs = fieldConfigs;
             _fieldDomain = fieldDomain;
             // Must follow the field assignments: the getter builds the items from _fieldDomain and
             // _fieldConfigs.
-            AffectFieldItems.CollectionChanged += AffectFildConfigurations_CollectionChanged;
+            AffectFieldItems.CollectionChanged += AffectFieldConfigurations_CollectionChanged;
         }
 
         #endregion Constructors
 
         #region Private Methods
 
-        private void AffectFildConfigurations_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        private void AffectFieldConfigurations_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {
@@ -155,7 +155,7 @@ namespace ZalvaTia.DataProcess.Controls
                             {
                                 // Mirrors additions into the domain's model list so the two stay
                                 // the same length and order for appends.
-                                FieldDomain.AffectFilds.Add(value.AffectFild);
+                                FieldDomain.AffectFields.Add(value.AffectField);
                             }
                         }
                     }
@@ -167,7 +167,7 @@ namespace ZalvaTia.DataProcess.Controls
                         {
                             if (item is AffectFieldItem value)
                             {
-                                FieldDomain.AffectFilds.Remove(value.AffectFild);
+                                FieldDomain.AffectFields.Remove(value.AffectField);
                             }
                         }
                     }
@@ -175,7 +175,7 @@ namespace ZalvaTia.DataProcess.Controls
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
                     // A Reset clears the model even though the wrapped items were not individually
                     // removed.
-                    FieldDomain.AffectFilds.Clear();
+                    FieldDomain.AffectFields.Clear();
                     break;
                 // Replace and Move are not mirrored, so the model list can drift from the view if
                 // either happens.
@@ -224,7 +224,7 @@ namespace ZalvaTia.DataProcess.Controls
                         ModernDialog.ShowMessage("已存在该字段，请选择其他字段。","提示",MessageBoxButton.OK,Owner);
                         return;
                     }
-                    AffectFild affectFild = new AffectFild()
+                    AffectField affectField = new AffectField()
                     {
                         FieldName = fieldConfig.Name,
                     };
@@ -234,9 +234,9 @@ namespace ZalvaTia.DataProcess.Controls
                         // the source field's domains.
                         FieldDomain copyFieldDomain = (FieldDomain)item.Clone();
 
-                        affectFild.FieldDomains.Add(copyFieldDomain);
+                        affectField.FieldDomains.Add(copyFieldDomain);
                     }
-                    AffectFieldItem affectFieldItem = new AffectFieldItem(fieldConfig, affectFild);
+                    AffectFieldItem affectFieldItem = new AffectFieldItem(fieldConfig, affectField);
                     AffectFieldItems.Add(affectFieldItem);
                 }
             }
@@ -255,7 +255,7 @@ namespace ZalvaTia.DataProcess.Controls
                 // The dialog edits a config that holds the affected field's own (cloned) domains, so
                 // the source field's domains stay as they are.
                 var fieldConfig = new FieldConfig { Name = SelectedAffectFieldItem.Name, FieldType = SelectedAffectFieldItem.FieldConfig.FieldType };
-                fieldConfig.FieldDomains.AddRange(SelectedAffectFieldItem.AffectFild.FieldDomains);
+                fieldConfig.FieldDomains.AddRange(SelectedAffectFieldItem.AffectField.FieldDomains);
                 Window window = new FieldDomainSetupWindow(FieldConfigs, fieldConfig) { Owner =Owner};
                 var before = FieldDomainCollectionItem.DomainsToString(fieldConfig.FieldDomains);
                 window.ShowDialog();
@@ -268,7 +268,7 @@ namespace ZalvaTia.DataProcess.Controls
                 }
             }
         }
-        private bool SelectedAffectFildCmdCanExecute(object arg)
+        private bool SelectedAffectFieldCmdCanExecute(object arg)
         {
             return SelectedAffectFieldItem != null;
         }

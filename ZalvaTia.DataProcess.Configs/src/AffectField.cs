@@ -5,7 +5,7 @@ namespace ZalvaTia.DataProcess.Configs
     /// <summary>
     /// 受属性域影响的字段
     /// </summary>
-    public class AffectFild
+    public class AffectField
     {
         /// <summary>
         /// 字段名
