@@ -243,7 +243,7 @@ namespace ZalvaTia.DataProcess.Configs
         /// Symbols &gt; InnerList &gt; item[j] &gt; ImageBase64String and copies that value onto
         /// each matching PictureSymbol.
         /// </summary>
-        private void CorrectPictureSymbleFromXmlString(string xml, IFeatureScheme symbology)
+        private void CorrectPictureSymbolFromXmlString(string xml, IFeatureScheme symbology)
         {
             StringReader stringReader = new StringReader(xml);
             XDocument xDocument = null;
@@ -265,34 +265,32 @@ namespace ZalvaTia.DataProcess.Configs
             }
             XElement xElement = xDocument.Root;
             // categories
-            XElement element;
-            var elements1 = GetChildrenElements(xElement, "member");
-            if (elements1 == null)
+            XElement categoriesElement;
+            var rootMembers = GetChildrenElements(xElement, "member");
+            if (rootMembers == null)
             {
-                element = null;
+                categoriesElement = null;
             }
             else
             {
-                element = elements1.FirstOrDefault(x => x.Attribute("name")?.Value == "Categories");
+                categoriesElement = rootMembers.FirstOrDefault(x => x.Attribute("name")?.Value == "Categories");
             }
-            XElement categoriesElement = element;
             if (categoriesElement == null)
             {
                 return;
             }
 
             // innerlist
-            XElement element1;
-            var elements2 = GetChildrenElements(categoriesElement, "member");
-            if (elements2 == null)
+            XElement innerListElement;
+            var categoriesMembers = GetChildrenElements(categoriesElement, "member");
+            if (categoriesMembers == null)
             {
-                element1 = null;
+                innerListElement = null;
             }
             else
             {
-                element1 = elements2.FirstOrDefault(x => x.Attribute("name")?.Value == "InnerList");
+                innerListElement = categoriesMembers.FirstOrDefault(x => x.Attribute("name")?.Value == "InnerList");
             }
-            XElement innerListElement = element1;
             if (innerListElement == null)
             {
                 return;
@@ -330,94 +328,89 @@ namespace ZalvaTia.DataProcess.Configs
 
                                 var pointCategoryitem = items[i];
                                 // 获取PictureSymbol属性下的Symboles
-                                var childem = GetChildrenElements(pointCategoryitem, "member");
-                                XElement symbolertitem;
-                                if (childem == null)
+                                var categoryMembers = GetChildrenElements(pointCategoryitem, "member");
+                                XElement symbolizer;
+                                if (categoryMembers == null)
                                 {
-                                    symbolertitem = null;
+                                    symbolizer = null;
                                 }
                                 else
                                 {
-                                    symbolertitem = childem.FirstOrDefault(x => x.Attribute("name")?.Value == "Symbolizer");
+                                    symbolizer = categoryMembers.FirstOrDefault(x => x.Attribute("name")?.Value == "Symbolizer");
                                 }
-                                var symbolizer = symbolertitem;
                                 if (symbolizer != null)
                                 {
-                                    var member = GetChildrenElements(symbolizer, "member");
-                                    XElement symbolsitem;
-                                    if (member == null)
+                                    var symbolizerMembers = GetChildrenElements(symbolizer, "member");
+                                    XElement symbolsElement;
+                                    if (symbolizerMembers == null)
                                     {
-                                        symbolsitem = null;
+                                        symbolsElement = null;
                                     }
                                     else
                                     {
-                                        symbolsitem = member.FirstOrDefault(x => x.Attribute("name")?.Value == "Symbols");
+                                        symbolsElement = symbolizerMembers.FirstOrDefault(x => x.Attribute("name")?.Value == "Symbols");
                                     }
-                                    var symbols2 = symbolsitem;
-                                    if (symbols2 != null)
+                                    if (symbolsElement != null)
                                     {
-                                        var innerLists = GetChildrenElements(symbols2, "member");
-                                        XElement innerListsitem;
-                                        if (innerLists == null)
+                                        var symbolsMembers = GetChildrenElements(symbolsElement, "member");
+                                        XElement symbolsInnerList;
+                                        if (symbolsMembers == null)
                                         {
-                                            innerListsitem = null;
+                                            symbolsInnerList = null;
                                         }
                                         else
                                         {
-                                            innerListsitem = innerLists.FirstOrDefault(x => x.Attribute("name")?.Value == "InnerList");
+                                            symbolsInnerList = symbolsMembers.FirstOrDefault(x => x.Attribute("name")?.Value == "InnerList");
                                         }
-                                        var symbols3 = innerListsitem;
-                                        if (symbols3 != null)
+                                        if (symbolsInnerList != null)
                                         {
-                                            List<XElement> items3;
-                                            var elements3 = GetChildrenElements(symbols3, "item");
-                                            if (elements3 == null)
+                                            List<XElement> symbolItems;
+                                            var symbolItemElements = GetChildrenElements(symbolsInnerList, "item");
+                                            if (symbolItemElements == null)
                                             {
-                                                items3 = null;
+                                                symbolItems = null;
                                             }
                                             else
                                             {
-                                                items3 = elements3.ToList();
+                                                symbolItems = symbolItemElements.ToList();
                                             }
-                                            var xElementList3 = items3;
-                                            if (xElementList3 != null)
+                                            if (symbolItems != null)
                                             {
                                                 // Symbol j in the XML is assumed to line up with
                                                 // symbol j of the deserialized category.
-                                                var xElementList4 = xElementList3[j];
-                                                var elementsList4 = GetChildrenElements(xElementList4, "member");
-                                                XElement picSymbolItem;
-                                                if (elementsList4 == null)
+                                                var symbolItem = symbolItems[j];
+                                                var symbolMembers = GetChildrenElements(symbolItem, "member");
+                                                XElement imageMember;
+                                                if (symbolMembers == null)
                                                 {
-                                                    picSymbolItem = null;
+                                                    imageMember = null;
                                                 }
                                                 else
                                                 {
-                                                    picSymbolItem = elementsList4.FirstOrDefault(x => x.Attribute("name")?.Value == "ImageBase64String");
+                                                    imageMember = symbolMembers.FirstOrDefault(x => x.Attribute("name")?.Value == "ImageBase64String");
                                                 }
-                                                var picSymbol = picSymbolItem;
-                                                if (picSymbol == null)
+                                                if (imageMember == null)
                                                 {
                                                     continue;
                                                 }
-                                                var imageBase64String = picSymbol.Attribute("value")?.Value;
-                                                var symbol1 = symbol as PictureSymbol;
+                                                var imageBase64String = imageMember.Attribute("value")?.Value;
+                                                var pictureSymbol = symbol as PictureSymbol;
                                                 // A still-existing image file is kept; a missing
                                                 // file or an empty name falls back to the stored
                                                 // Base64 image.
-                                                if (!string.IsNullOrEmpty(symbol1.ImageFilename))
+                                                if (!string.IsNullOrEmpty(pictureSymbol.ImageFilename))
                                                 {
-                                                    if (!File.Exists(symbol1.ImageFilename))
+                                                    if (!File.Exists(pictureSymbol.ImageFilename))
                                                     {
-                                                        symbol1.ImageFilename = string.Empty;
+                                                        pictureSymbol.ImageFilename = string.Empty;
                                                         // 确保imgBase64String所代表的图片不会在本地留下缓存文件
-                                                        symbol1.ImageBase64String = imageBase64String;
+                                                        pictureSymbol.ImageBase64String = imageBase64String;
                                                     }
                                                 }
                                                 else
                                                 {
                                                     // 确保imgBase64String所代表的图片不会在本地留下缓存文件
-                                                    symbol1.ImageBase64String = imageBase64String;
+                                                    pictureSymbol.ImageBase64String = imageBase64String;
                                                 }
                                             }
                                         }
@@ -456,7 +449,7 @@ namespace ZalvaTia.DataProcess.Configs
                                 if (!string.IsNullOrEmpty(name))
                                 {
                                     var value = reader["value"];
-                                    var propertyInfo = propertyInfos.FirstOrDefault((PropertyInfo x) => x.Name == name);
+                                    var propertyInfo = propertyInfos.FirstOrDefault(x => x.Name == name);
                                     // Properties marked DotSpatialAttribute are merged into the
                                     // existing objects, so Symbology, EditorSettings and
                                     // MapLabelLayer must already be set before Open.
@@ -496,7 +489,7 @@ namespace ZalvaTia.DataProcess.Configs
                                                     }
                                                     var featureScheme = xmlDeserializer.Deserialize<IFeatureScheme>(value.ToString());
                                                     // 保存的XML中，PictureSymbol可能无法正确解析Base64String，因此额外修正
-                                                    CorrectPictureSymbleFromXmlString(value.ToString(), featureScheme);
+                                                    CorrectPictureSymbolFromXmlString(value.ToString(), featureScheme);
 
                                                     // A saved scheme of a different type, such as a line
                                                     // scheme for a point layer, is dropped without
@@ -520,10 +513,10 @@ namespace ZalvaTia.DataProcess.Configs
                                             case "FieldItems":
                                                 if (value != null)
                                                 {
-                                                    var value2 = value.ToString();
-                                                    if (!string.IsNullOrEmpty(value2))
+                                                    var valueText = value.ToString();
+                                                    if (!string.IsNullOrEmpty(valueText))
                                                     {
-                                                        var fieldItems = DeserializeToFieldItems(value2);
+                                                        var fieldItems = DeserializeToFieldItems(valueText);
                                                         FieldConfigs.IsAnalysable = fieldItems.IsAnalysable;
                                                         // Only fields that already exist in FieldConfigs are
                                                         // replaced; saved fields that are no longer present
@@ -532,11 +525,11 @@ namespace ZalvaTia.DataProcess.Configs
                                                         for (int i = FieldConfigs.Count - 1; i >= 0; i--)
                                                         {
                                                             var fieldItem = FieldConfigs[i];
-                                                            var fieldItem2 = fieldItems.FirstOrDefault(x => x.Name == fieldItem.Name);
-                                                            if (fieldItem2 != null)
+                                                            var savedFieldItem = fieldItems.FirstOrDefault(x => x.Name == fieldItem.Name);
+                                                            if (savedFieldItem != null)
                                                             {
-                                                                FieldConfigs[i] = fieldItem2;
-                                                                foreach (var fieldCategoryItem in fieldItem2.FieldDomains)
+                                                                FieldConfigs[i] = savedFieldItem;
+                                                                foreach (var fieldCategoryItem in savedFieldItem.FieldDomains)
                                                                 {
                                                                     // Deserialized domains carry no parent links, so the
                                                                     // tree is rebuilt here.
@@ -565,16 +558,16 @@ namespace ZalvaTia.DataProcess.Configs
                                                 }
                                                 else if (propertyInfo.PropertyType == typeof(double))
                                                 {
-                                                    if (double.TryParse(value.ToString(), out double result2))
+                                                    if (double.TryParse(value.ToString(), out double result))
                                                     {
-                                                        propertyInfo.SetValue(this, result2, null);
+                                                        propertyInfo.SetValue(this, result, null);
                                                     }
                                                 }
                                                 else if (propertyInfo.PropertyType == typeof(int))
                                                 {
-                                                    if (int.TryParse(value.ToString(), out int result3))
+                                                    if (int.TryParse(value.ToString(), out int result))
                                                     {
-                                                        propertyInfo.SetValue(this, result3, null);
+                                                        propertyInfo.SetValue(this, result, null);
                                                     }
                                                 }
                                                 else
@@ -627,35 +620,35 @@ namespace ZalvaTia.DataProcess.Configs
             var dic = JavaScriptSerializer.Deserialize<Dictionary<string, object>>(value);
 
             var fieldItems = new FieldConfigCollection();
-            foreach (var item1 in dic)
+            foreach (var entry in dic)
             {
-                var key = item1.Key;
+                var key = entry.Key;
                 if (key != nameof(fieldItems.IsAnalysable))
                 {
-                    var fieldItem = new FieldConfig() { Name = item1.Key };
-                    foreach (var item2 in item1.Value as Dictionary<string, object>)
+                    var fieldItem = new FieldConfig() { Name = entry.Key };
+                    foreach (var setting in entry.Value as Dictionary<string, object>)
                     {
-                        switch (item2.Key)
+                        switch (setting.Key)
                         {
                             case "IsChecked":
-                                bool.TryParse(item2.Value.ToString(), out bool isChecked);
+                                bool.TryParse(setting.Value.ToString(), out bool isChecked);
                                 break;
                             case nameof(FieldConfig.AnalysisName):
-                                fieldItem.AnalysisName = item2.Value?.ToString();
+                                fieldItem.AnalysisName = setting.Value?.ToString();
                                 break;
                             case "caption":
-                                fieldItem.Caption = item2.Value.ToString();
+                                fieldItem.Caption = setting.Value.ToString();
                                 break;
                             case "domain":
                                 fieldItem.FieldDomains.Clear();
-                                if (item2.Value != null)
+                                if (setting.Value != null)
                                 {
-                                    if (item2.Value as Dictionary<string, object> != null)
+                                    if (setting.Value as Dictionary<string, object> != null)
                                     {
-                                        var dic2 = item2.Value as Dictionary<string, object>;
-                                        foreach (var item3 in dic2)
+                                        var domains = setting.Value as Dictionary<string, object>;
+                                        foreach (var domainEntry in domains)
                                         {
-                                            var fieldCategoryItem = FieldDomain.KeyValuePairToFieldCategory(item3);
+                                            var fieldCategoryItem = FieldDomain.KeyValuePairToFieldCategory(domainEntry);
                                             fieldItem.FieldDomains.Add(fieldCategoryItem);
                                         }
                                     }
@@ -669,7 +662,7 @@ namespace ZalvaTia.DataProcess.Configs
                 }
                 else
                 {
-                    bool.TryParse(item1.Value.ToString(), out bool result);
+                    bool.TryParse(entry.Value.ToString(), out bool result);
                     fieldItems.IsAnalysable = result;
                 }
             }
@@ -710,7 +703,7 @@ namespace ZalvaTia.DataProcess.Configs
                         var fieldParam = command.Parameters.Add("name", DbType.String);
                         var valueParam = command.Parameters.Add("value", DbType.String);
                         var xmlSerializer = new XmlSerializer();
-                        var list = new List<string>();
+                        var savedNames = new List<string>();
 
                         foreach (var propertyInfo in propertyInfos)
                         {
@@ -718,7 +711,7 @@ namespace ZalvaTia.DataProcess.Configs
                             // property name already written is skipped so the name primary key is
                             // not violated.
                             if (propertyInfo.GetCustomAttributes(typeof(ShallowCopy), true).Length == 0
-                                && !list.Contains(propertyInfo.Name))
+                                && !savedNames.Contains(propertyInfo.Name))
                             {
                                 if (propertyInfo.GetCustomAttributes(typeof(DotSpatialAttribute), true).Length != 0)
                                 {
@@ -751,7 +744,7 @@ namespace ZalvaTia.DataProcess.Configs
                                     }
                                 }
                                 command.ExecuteNonQuery();
-                                list.Add(propertyInfo.Name);
+                                savedNames.Add(propertyInfo.Name);
                             }
                         }
                         transaction.Commit();

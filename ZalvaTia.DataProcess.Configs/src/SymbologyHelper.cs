@@ -82,9 +82,9 @@ namespace ZalvaTia.DataProcess.Configs
         {
             // Enum.Parse throws on an empty string, so a file whose Symbol table has no rows makes
             // this call fail.
-            var m_value = GetString(fileName, "FeatureType");
+            var value = GetString(fileName, "FeatureType");
 
-            return (FeatureType)Enum.Parse(typeof(FeatureType), m_value);
+            return (FeatureType)Enum.Parse(typeof(FeatureType), value);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace ZalvaTia.DataProcess.Configs
         /// </summary>
         private static string GetString(string fileName, string fieldName)
         {
-            string m_value = string.Empty;
+            string value = string.Empty;
             if (File.Exists(fileName))
             {
                 using (var conn = new SQLiteConnection("Data Source=" + fileName))
@@ -106,7 +106,7 @@ namespace ZalvaTia.DataProcess.Configs
                         {
                             if (reader.Read())
                             {
-                                m_value = reader[fieldName].ToString();
+                                value = reader[fieldName].ToString();
                             }
                             reader.Close();
                         }
@@ -118,7 +118,7 @@ namespace ZalvaTia.DataProcess.Configs
             {
                 throw new FileNotFoundException();
             }
-            return m_value;
+            return value;
         }
         /// <summary>
         /// 获取配置
