@@ -610,9 +610,9 @@ namespace ZalvaTia.DataProcess.Controls
                                     int[] featureIndices = _featureSet.GetCounts(new string[] { featureCategory.FilterExpression }, null, Symbology.EditorSettings.MaxSampleCount);
 
                                     //创建新的分类项
-                                    CategoryItem item1 = new CategoryItem(featureCategory.FilterExpression, featureCategory.LegendText) { Category = featureCategory, Count = featureIndices[0] };
+                                    CategoryItem categoryItem = new CategoryItem(featureCategory.FilterExpression, featureCategory.LegendText) { Category = featureCategory, Count = featureIndices[0] };
                                     //添加到列表
-                                    CategoryItems.Insert(0, item1);
+                                    CategoryItems.Insert(0, categoryItem);
                                 }
 
                             }
